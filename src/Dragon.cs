@@ -1,0 +1,13 @@
+/// <summary>
+/// Behaves as a generic Unique enemy.
+/// </summary>
+public class Dragon : Unique 
+{
+ 
+
+    public Dragon()
+    {
+    }
+
+   
+}

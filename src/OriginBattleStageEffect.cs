@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+
+public class OriginBattleStageEffect
+{
+    /// <summary>
+    /// The array index is the id; dic_ maps each label to its first index.
+    /// </summary>
+    static OriginBattleStageEffect[] list_;
+	 static Dictionary<String, Int32> dic_;
+
+    public String Label { get; private set; }
+	public String Name { get; private set; }
+
+    public static OriginBattleStageEffect GetData(Int32 id)
+    {
+        return list_[id];
+    }
+    public static OriginBattleStageEffect GetData(String label)
+    {
+        if (dic_.ContainsKey(label) == false)
+        {
+            return null;
+        }
+        return list_[dic_[label]];
+    }
+
+    public static Int32 Count
+    {
+        get { return list_.Length; }
+    }
+
+    public static Int32 GetId(String label)
+    {
+        if (dic_.ContainsKey(label) == false)
+        {
+            return -1;
+        }
+        return dic_[label];
+    }
+
+    public static void Init()
+    {
+        Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.EFFBATTLESTAGE);
+
+        // Records start after the fixed byte header; each is label then name.
+        reader.Pos = OriginData.BYTES_HEADER;
+
+        int lang_num = reader.GetInt();
+
+        list_ = new OriginBattleStageEffect[lang_num];
+        dic_ = new Dictionary<String, Int32>();
+
+        for (int i = 0; i < lang_num; ++i)
+        {
+		            OriginBattleStageEffect data = new OriginBattleStageEffect();
+
+            data.Label = reader.GetString();
+            data.Name = reader.GetString();
+
+            list_[i] = data;
+
+            // On a duplicate label the first record keeps the label lookup; later ones can be
+            // reached only by index.
+            if (dic_.ContainsKey(data.Label) == false)
+            {
+                dic_.Add(data.Label, i);
+            }
+        }
+    }
+
+    public static void OnDestroy()
+    {
+        list_ = null;
+        if (dic_ != null)
+        {
+            dic_.Clear();
+            dic_ = null;
+        }
+    }
+}
