@@ -6,7 +6,7 @@ namespace Popup
 	/// Dialog that shows the point total before and after a gain; Done is set once the close layer
 	/// is tapped after the intro animation ends.
 	/// </summary>
-	public class PointGetWindow : global::PauseWindow
+	public class PointGetWindow : PauseWindow
 	{
 		private State state_ = State.NONE;
 

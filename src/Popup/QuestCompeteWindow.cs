@@ -6,7 +6,7 @@ namespace Popup
 	/// Quest completion dialog; only the point-gain quest type shows the before and after point
 	/// totals.
 	/// </summary>
-	public class QuestCompeteWindow : global::PauseWindow
+	public class QuestCompeteWindow : PauseWindow
 	{
 		private State state_ = State.NONE;
 

@@ -5,7 +5,7 @@ namespace Popup
 	/// <summary>
 	/// Asks whether to return to the first floor; Result is true only when the yes layer is tapped.
 	/// </summary>
-	public class Return1FWindow : global::OutGameWindow
+	public class Return1FWindow : OutGameWindow
 	{
 		private State state_ = State.NONE;
 

@@ -6,7 +6,7 @@ namespace Popup
 	/// Dismissal confirmation for a hero; it shows the point total with the hero's points added and
 	/// a preview of the hero.
 	/// </summary>
-	public class ReturnCharaWindow : global::PauseWindow
+	public class ReturnCharaWindow : PauseWindow
 	{
 		private State state_ = State.NONE;
 

@@ -6,7 +6,7 @@ namespace Popup
 	/// Confirms buying (GET) or spending (USE) premium coins; Result is true only on yes, and no
 	/// purchase happens here.
 	/// </summary>
-	public class SxCoinWindow : global::PauseWindow
+	public class SxCoinWindow : PauseWindow
 	{
 		public enum Mode
 		{

@@ -6,7 +6,7 @@ namespace Popup
 	/// Tutorial page for one Type; closing it records that the tutorial was seen, both in analytics
 	/// and in the save data.
 	/// </summary>
-	public class TutorialWindow : global::OutGameWindow
+	public class TutorialWindow : OutGameWindow
 	{
 		/// <summary>
 		/// Type values index the rows of text_list and ILLUST_TBL, so the order must match both

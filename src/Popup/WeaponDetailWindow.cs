@@ -7,11 +7,11 @@ namespace Popup
 	/// Weapon detail with level-up by 1, 10 or 100; TotalUp adds up the ups done while the window
 	/// is open.
 	/// </summary>
-	public class WeaponDetailWindow : global::OutGameWindow
+	public class WeaponDetailWindow : OutGameWindow
 	{
 		private State state_ = State.NONE;
 		private SecurityInt total_up_ = new SecurityInt(0);
-		private global::LevelUpWindow win_;
+		private LevelUpWindow win_;
 		private WeaponData data_;
 		private Garrimex.Atlas icon_;
 		private Garrimex.Atlas item_icon_;

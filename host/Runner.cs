@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using System.Threading;
+using Garrimex;
+using UnityEngine;
+
+/// <summary>
+/// Runs the frames at Define.FRAME_RATE, follows a script of input, and prints the screen each
+/// time it changes: the scene, then each animation drawn with its layers.
+/// </summary>
+public class Runner
+{
+	private readonly TextWriter out_;
+	private readonly double speed_;
+	private string last_screen_ = "";
+
+	public Runner(TextWriter output, double speed)
+	{
+		out_ = output;
+		speed_ = speed;
+	}
+
+	public string Screen { get; private set; } = "";
+
+	public void Launch(string first_scene)
+	{
+		Scenes.Register();
+		PlayerLoop.Launch(first_scene);
+	}
+
+	/// <summary>One frame; false once the app has quit.</summary>
+	public bool Frame()
+	{
+		var start = DateTime.UtcNow;
+		PlayerLoop.RunFrame(1f / Define.FRAME_RATE);
+		Screen = Describe();
+		if (Screen != last_screen_)
+		{
+			out_.WriteLine("--- frame " + PlayerLoop.FrameCount);
+			out_.Write(Screen);
+			last_screen_ = Screen;
+		}
+		if (PlayerLoop.OpenedUrl != null)
+		{
+			out_.WriteLine("open url " + PlayerLoop.OpenedUrl);
+			PlayerLoop.OpenedUrl = null;
+		}
+		if (PlayerLoop.QuitRequested)
+		{
+			out_.WriteLine("quit");
+			return false;
+		}
+		double wait = 1000.0 / (Define.FRAME_RATE * speed_) - (DateTime.UtcNow - start).TotalMilliseconds;
+		if (wait > 0) { Thread.Sleep((int)wait); }
+		return true;
+	}
+
+	private static string Describe()
+	{
+		var sb = new StringBuilder();
+		sb.Append("scene ").Append(PlayerLoop.SceneName).Append('\n');
+		if (DialogManager.Instance.Message != null)
+		{
+			sb.Append("dialog \"").Append(DialogManager.Instance.Message).Append("\" ").Append(string.Join(" / ", DialogManager.Instance.Labels)).Append('\n');
+		}
+		foreach (var kv in Graphic.Drawn)
+		{
+			var ae = kv.Value as Garrimex.AePlayer;
+			if (ae == null)
+			{
+				sb.Append('[').Append(kv.Key).Append("] ").Append(kv.Value.GetType().Name).Append('\n');
+				continue;
+			}
+			sb.Append('[').Append(kv.Key).Append("] ae ").Append(ae.Name).Append('\n');
+			int i = 0;
+			foreach (var layer in ae.Layers)
+			{
+				AeLayer l = layer.Value;
+				string text = l.String;
+				if (l.W != 0 || l.H != 0 || !string.IsNullOrEmpty(text))
+				{
+					sb.Append("  ").Append(i).Append(' ').Append(layer.Key).Append(' ');
+					sb.Append(F(l.X)).Append(',').Append(F(l.Y)).Append(' ').Append(F(l.W)).Append('x').Append(F(l.H));
+					if (!l.Visible) { sb.Append(" hidden"); }
+					if (!string.IsNullOrEmpty(text)) { sb.Append(" \"").Append(text).Append('"'); }
+					sb.Append('\n');
+				}
+				i++;
+			}
+		}
+		return sb.ToString();
+	}
+
+	private static string F(float v)
+	{
+		return v.ToString("0.#", CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>
+	/// Script lines: "tap X Y", "wait N" (frames), "until TEXT [N]" (until the screen shows
+	/// TEXT, at most N frames), "key escape", "dialog yes|no", "type TEXT" (into the text entry).
+	/// Returns false when the app quit or an until ran out.
+	/// </summary>
+	public bool Run(string line)
+	{
+		string[] p = line.Trim().Split(' ', 2);
+		switch (p[0])
+		{
+			case "":
+			case "#":
+				return true;
+			case "tap":
+				var xy = p[1].Split(' ');
+				float x = float.Parse(xy[0], CultureInfo.InvariantCulture), y = float.Parse(xy[1], CultureInfo.InvariantCulture);
+				float sx = x * UnityEngine.Screen.width / Define.DISP_W, sy = UnityEngine.Screen.height - y * UnityEngine.Screen.height / Define.DISP_H;
+				Input.SetMouse(sx, sy, true);
+				if (!Frame()) { return false; }
+				Input.SetMouse(sx, sy, false);
+				return Frame();
+			case "wait":
+				for (int i = int.Parse(p[1]); i > 0; i--) { if (!Frame()) { return false; } }
+				return true;
+			case "until":
+				string text = p[1];
+				int limit = 3000;
+				int sp = text.LastIndexOf(' ');
+				if (sp > 0 && int.TryParse(text.Substring(sp + 1), out int n)) { limit = n; text = text.Substring(0, sp); }
+				for (int i = 0; i < limit; i++)
+				{
+					if (Screen.Contains(text)) { return true; }
+					if (!Frame()) { return false; }
+				}
+				out_.WriteLine("until ran out: " + text);
+				return false;
+			case "key":
+				Input.PressKey(KeyCode.Escape);
+				return Frame();
+			case "dialog":
+				DialogManager.Instance.Answer(p[1] == "yes");
+				return Frame();
+			case "type":
+				foreach (var t in PlayerLoop.FindAll<InputText>()) { t.Text = p[1]; }
+				return true;
+			default:
+				throw new ArgumentException("unknown script line: " + line);
+		}
+	}
+}

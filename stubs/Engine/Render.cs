@@ -1,0 +1,64 @@
+// Stand-in for the Unity engine's rendering, particles and uGUI: they accept their calls and draw nothing.
+namespace UnityEngine
+{
+    public static class GL
+    {
+        public static void Color(Color c) { }
+        public static void Vertex3(float x, float y, float z) { }
+    }
+
+    public static class GUI
+    {
+        public static Matrix4x4 matrix { get; set; }
+    }
+
+    public class Material : Object { }
+    public class Texture : Object { }
+
+    public sealed class Shader : Object
+    {
+        public static int PropertyToID(string name) { return name.GetHashCode(); }
+    }
+
+    public sealed class MaterialPropertyBlock
+    {
+        public void SetColor(int nameID, Color value) { }
+    }
+
+    public class Renderer : Component
+    {
+        public int sortingOrder { get; set; }
+        public void SetPropertyBlock(MaterialPropertyBlock properties) { }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public sealed class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Text : MonoBehaviour
+    {
+        public string text { get; set; }
+    }
+
+    public class Slider : MonoBehaviour
+    {
+        public float value { get; set; }
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ISocialPlatform { }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class EventSystem : MonoBehaviour { }
+}
