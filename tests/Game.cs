@@ -1,44 +1,124 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Runs the host example in its own process, with a fresh data folder, and returns what it printed.
+/// Runs the host example in its own process with a fresh data folder, against the game server
+/// stand-in on a free port of 127.0.0.1 (once StartServer has started it), and returns what the
+/// host printed.
 /// </summary>
 public sealed class Game : IDisposable
 {
 	public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+	public readonly int Port;
+	private readonly StringBuilder server_log_ = new StringBuilder();
+	private Process server_;
 
-	public string Run(string script, int frames = 0, string scene = "_Start_")
+	public Game()
 	{
-		var psi = new ProcessStartInfo("dotnet")
-		{
-			RedirectStandardInput = true,
-			RedirectStandardOutput = true,
-			RedirectStandardError = true,
-		};
-		foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--scene", scene, "--speed", "20", "--frames", frames.ToString(), "-" })
-		{
-			psi.ArgumentList.Add(a);
-		}
-		psi.Environment["UNITY_DATA_PATH"] = DataPath;
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		Port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		Directory.CreateDirectory(Path.Combine(DataPath, "app"));
+	}
+
+	/// <summary>What the server has printed so far: a line a request.</summary>
+	public string ServerLog
+	{
+		get { lock (server_log_) { return server_log_.ToString(); } }
+	}
+
+	/// <summary>Waits up to five seconds for the server to print text; the log so far.</summary>
+	public string WaitLog(string text)
+	{
+		for (int i = 0; i < 100 && !ServerLog.Contains(text); i++) { Thread.Sleep(50); }
+		return ServerLog;
+	}
+
+	public string AppFile(string name)
+	{
+		return Path.Combine(DataPath, "app", name);
+	}
+
+	private static ProcessStartInfo Dotnet(string dll, params string[] args)
+	{
+		var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+		psi.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, dll));
+		foreach (var a in args) { psi.ArgumentList.Add(a); }
+		return psi;
+	}
+
+	public void StartServer(params string[] flags)
+	{
+		StopServer();
+		var args = new[] { "--port", Port.ToString(), "--data", Path.Combine(DataPath, "server") };
+		var psi = Dotnet("GameServer.dll", args);
+		foreach (var f in flags) { psi.ArgumentList.Add(f); }
+		server_ = Process.Start(psi);
+		server_.OutputDataReceived += (s, e) => { if (e.Data != null) { lock (server_log_) { server_log_.Append(e.Data).Append('\n'); } } };
+		server_.BeginOutputReadLine();
+		for (int i = 0; i < 100 && !ServerLog.Contains("listening"); i++) { Thread.Sleep(50); }
+	}
+
+	public void StopServer()
+	{
+		if (server_ != null && !server_.HasExited) { server_.Kill(); server_.WaitForExit(); }
+		server_ = null;
+	}
+
+	/// <summary>Starts the host, feeds it the script line by line, and returns its output.</summary>
+	public string Run(string script, int frames = 0, string scene = "_Start_", Action<string> between = null)
+	{
+		var psi = Dotnet("Host.dll", "--scene", scene, "--speed", "20", "--frames", frames.ToString(), "-");
+		psi.Environment["UNITY_DATA_PATH"] = Path.Combine(DataPath, "app");
+		psi.Environment["PROJECT_MANAGER_URL"] = "http://127.0.0.1:" + Port + "/Api/abs_api";
+		psi.Environment["RESOURCE_URL"] = "http://127.0.0.1:" + Port + "/res/";
 		using (var p = Process.Start(psi))
 		{
-			p.StandardInput.Write(script);
-			p.StandardInput.Close();
+			var output = new StringBuilder();
+			p.OutputDataReceived += (s, e) => { if (e.Data != null) { lock (output) { output.Append(e.Data).Append('\n'); } } };
+			p.BeginOutputReadLine();
 			var err = p.StandardError.ReadToEndAsync();
-			string output = p.StandardOutput.ReadToEnd();
+			string last_until = "";
+			foreach (var line in script.Split('\n'))
+			{
+				if (line.StartsWith("!"))
+				{
+					// The test's own step, once the host has printed what the previous lines wait for.
+					for (int i = 0; i < 600 && !Has(output, last_until); i++) { Thread.Sleep(50); }
+					between(line.Substring(1));
+					continue;
+				}
+				if (line.StartsWith("until ")) { last_until = line.Substring(6); }
+				p.StandardInput.WriteLine(line);
+			}
+			p.StandardInput.Close();
 			p.WaitForExit();
-			Assert.True(p.ExitCode == 0, "host failed:\n" + output + err.Result);
-			return output;
+			string text;
+			lock (output) { text = output.ToString(); }
+			Assert.True(p.ExitCode == 0, "host failed:\n" + text + err.Result);
+			return text;
 		}
+	}
+
+	private static bool Has(StringBuilder output, string until)
+	{
+		int sp = until.LastIndexOf(' ');
+		if (sp > 0 && int.TryParse(until.Substring(sp + 1), out int n)) { until = until.Substring(0, sp); }
+		lock (output) { return output.ToString().Contains(until); }
 	}
 
 	public void Dispose()
 	{
+		StopServer();
 		if (Directory.Exists(DataPath)) { Directory.Delete(DataPath, true); }
 	}
 }

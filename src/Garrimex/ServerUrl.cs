@@ -12,6 +12,6 @@ namespace Garrimex {
 		/** WEB */
 		public static string	WEB				= "https://web.studio.example/";
 		/** リソース */
-		public static string	RESOURCE		= "https://s3-ap-northeast-1.amazonaws.com/example-bucket/" + Define.RES_VERSION + "/Android/";
+		public static string	RESOURCE		= (System.Environment.GetEnvironmentVariable("RESOURCE_URL") ?? "https://s3-ap-northeast-1.amazonaws.com/example-bucket/") + Define.RES_VERSION + "/Android/";
 	}
 }

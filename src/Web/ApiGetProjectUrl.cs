@@ -8,7 +8,7 @@ namespace Web
         const string method = "project_url";
         const string model_method = "api/project_url";
 
-        static string URL = "https://project-manager.example/Api/abs_api";
+        static string URL = global::System.Environment.GetEnvironmentVariable("PROJECT_MANAGER_URL") ?? "https://project-manager.example/Api/abs_api";
 
         public class ResultData
         {
