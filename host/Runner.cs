@@ -62,6 +62,10 @@ public class Runner
 	{
 		var sb = new StringBuilder();
 		sb.Append("scene ").Append(PlayerLoop.SceneName).Append('\n');
+		if (WebViewManager.Url != null)
+		{
+			sb.Append("webview ").Append(WebViewManager.Url).Append('\n');
+		}
 		if (DialogManager.Instance.Message != null)
 		{
 			sb.Append("dialog \"").Append(DialogManager.Instance.Message).Append("\" ").Append(string.Join(" / ", DialogManager.Instance.Labels)).Append('\n');
@@ -101,7 +105,8 @@ public class Runner
 
 	/// <summary>
 	/// Script lines: "tap X Y", "wait N" (frames), "until TEXT [N]" (until the screen shows
-	/// TEXT, at most N frames), "key escape", "dialog yes|no", "type TEXT" (into the text entry).
+	/// TEXT, at most N frames), "key escape", "dialog yes|no", "type TEXT" (into the text entry),
+	/// "ui METHOD [ARG]" (a UI button of the scene), "close" (the web view).
 	/// Returns false when the app quit or an until ran out.
 	/// </summary>
 	public bool Run(string line)
@@ -140,6 +145,15 @@ public class Runner
 				return Frame();
 			case "dialog":
 				DialogManager.Instance.Answer(p[1] == "yes");
+				return Frame();
+			case "ui":
+				// A uGUI button's OnClick: a method of the scene's component, with its argument.
+				var ui = p[1].Split(' ');
+				var scene = Garrimex.SceneManager.Current;
+				scene.GetType().GetMethod(ui[0]).Invoke(scene, ui.Length > 1 ? new object[] { ui[1] } : null);
+				return Frame();
+			case "close":
+				WebViewManager.CloseWebView();
 				return Frame();
 			case "type":
 				foreach (var t in PlayerLoop.FindAll<InputText>()) { t.Text = p[1]; }

@@ -8,6 +8,7 @@ public enum PkgType
 	AE,
 	ATLAS,
 	BYTES,
+	PREFAB,
 }
 
 /// <summary>
@@ -114,6 +115,8 @@ public static class AssetManager
 		public void Update()
 		{
 			if (!Active) { return; }
+			// The last item's count shows for a frame before the manifest ends the install.
+			bool all = list_.Count == 0;
 			foreach (var kv in list_.ToArray())
 			{
 				if (!kv.Value.Done) { continue; }
@@ -121,7 +124,7 @@ public static class AssetManager
 				list_.Remove(kv);
 				Now++;
 			}
-			if (list_.Count == 0)
+			if (all)
 			{
 				Garrimex.File.Write(LocalPath(MANIFEST), System.Text.Encoding.UTF8.GetBytes(Manifest));
 				Installed = true;

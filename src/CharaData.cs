@@ -33,6 +33,12 @@ public abstract class CharaData
 		get { return GameCalc.PowerCalc(Attack, HpMax); }
 	}
 
+	/// <summary>The skeleton for the weapon held (a bare-handed one without).</summary>
+	public virtual Id.Prefab Prefab
+	{
+		get { return OriginBase.Prefabs[(int)(Weapon != null ? Weapon.Origin.Type : ID.ARM_TYPE.NONE)]; }
+	}
+
 	public OriginSkill Skill
 	{
 		get { return OriginBase.OriginSkill; }

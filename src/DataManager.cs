@@ -7,11 +7,14 @@ public static class DataManager
 	{
 		WeaponData.Init();
 		HeroData.Init();
+		ItemData.Init();
 		ShopData.Init();
+		SummonListData.Init();
 	}
 
 	public static void OnDestroy()
 	{
+		SummonListData.OnDestroy();
 		ShopData.OnDestroy();
 		HeroData.OnDestroy();
 		WeaponData.OnDestroy();

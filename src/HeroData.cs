@@ -19,6 +19,31 @@ public class HeroData : CharaData
 		get { return Origin; }
 	}
 
+	/// <summary>Rarity, 1 up: one more than the rank.</summary>
+	public int Rare
+	{
+		get { return Rank + 1; }
+	}
+
+	internal void SetWeapon(WeaponData weapon)
+	{
+		Weapon = weapon;
+	}
+
+	/// <summary>A hero of that kind at level 1 that nobody owns, for showing.</summary>
+	public static HeroData CreateDummy(OriginHero origin)
+	{
+		var hero = new HeroData { Origin = origin, Rank = origin.Rank, Lv = 1 };
+		hero.Hp = hero.HpMax;
+		return hero;
+	}
+
+	/// <summary>In the order the server keeps them.</summary>
+	public static void Sort()
+	{
+		list_.Sort((a, b) => a.SortId != b.SortId ? a.SortId.CompareTo(b.SortId) : a.Id.CompareTo(b.Id));
+	}
+
 	/// <summary>Attack with the job's power-up rate.</summary>
 	public override int Attack
 	{
@@ -59,7 +84,7 @@ public class HeroData : CharaData
 		hero.Hp = data.hp;
 		hero.SortId = data.sort_id;
 		hero.EscapeFloor = data.escape_floor;
-		hero.Weapon = WeaponData.GetData(data.weapon_id);
+		if (data.weapon_id != 0 && WeaponData.GetData(data.weapon_id) != null) { EquipData.UpdateEquip(data.id, data.weapon_id); }
 	}
 
 	public static void Init()

@@ -218,7 +218,7 @@ public class Login
                 // 召喚所情報の更新
                 SummonListData.AddData( login_result_.summon );
 
-                SaveData.SaveOption( login_result_.bgm, login_result_.se, login_result_.lang );
+                SaveData.SaveOption( login_result_.bgm, login_result_.se, login_result_.lang, true );
 
                 state_ = State.GET_MAIL_LIST;
                 break;

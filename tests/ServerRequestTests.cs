@@ -12,7 +12,7 @@ public class ServerRequestTests
 		using (var game = new Game())
 		{
 			game.StartServer();
-			game.Run("until Could not reach the server.\n");
+			game.Run("until Download the game data now?\n");
 			string log = game.WaitLog("manifest");
 			int url = log.IndexOf("api api/project_url retry=0"), version = log.IndexOf("api system/check_version retry=0"), manifest = log.IndexOf("get /res/1.2/Android/manifest");
 			Assert.True(url >= 0 && url < version && version < manifest, log);
@@ -49,7 +49,7 @@ public class ServerRequestTests
 	{
 		using (var game = new Game())
 		{
-			game.Run("until Could not reach the server.\n!server\n" + OK + "until Could not reach the server.\n", between: s => game.StartServer());
+			game.Run("until Could not reach the server.\n!server\n" + OK + "until Download the game data now?\n", between: s => game.StartServer());
 			Assert.Contains("api api/project_url retry=1\napi system/check_version retry=0\n", game.WaitLog("check_version"));
 		}
 	}
@@ -60,7 +60,7 @@ public class ServerRequestTests
 		using (var game = new Game())
 		{
 			game.StartServer("--fail", "system/check_version=2001");
-			game.Run("until A server error occurred. (system/check_version)\n" + LEFT + "until Could not reach the server.\n");
+			game.Run("until A server error occurred. (system/check_version)\n" + LEFT + "until Download the game data now?\n");
 			Assert.Contains("api system/check_version retry=1\nget /res/1.2/Android/manifest", game.WaitLog("manifest"));
 
 			game.StartServer("--fail", "system/check_version=2001");

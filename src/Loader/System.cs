@@ -173,4 +173,48 @@ namespace Loader
 			}
 		}
 	}
+
+	public static class Prefab
+	{
+		public static Garrimex.Prefab Load(Id.Prefab id)
+		{
+			var prefab = new Garrimex.Prefab(id.ToString());
+			prefab.SetData(AssetManager.Read(PkgType.PREFAB, (int)id));
+			return prefab;
+		}
+
+		/// <summary>The prefab turns Ready once its bytes are read.</summary>
+		public static Garrimex.Prefab LoadAsync(Id.Prefab id)
+		{
+			var prefab = new Garrimex.Prefab(id.ToString());
+			new Request(prefab, id);
+			return prefab;
+		}
+
+		private class Request : System.Request
+		{
+			private readonly Garrimex.Prefab prefab_;
+			private readonly Id.Prefab id_;
+			private bool reading_;
+
+			public Request(Garrimex.Prefab prefab, Id.Prefab id)
+			{
+				prefab_ = prefab;
+				id_ = id;
+			}
+
+			public override void Update()
+			{
+				if (!reading_)
+				{
+					Reader.ReadAsync(PkgType.PREFAB, (int)id_);
+					reading_ = true;
+				}
+				byte[] bytes = Reader.CheckAsync();
+				if (bytes == null) { return; }
+				prefab_.SetData(bytes);
+				End();
+			}
+		}
+	}
 }

@@ -21,6 +21,12 @@ namespace UnityEngine
             else if (obj is Component c) { PlayerLoop.DestroyComponent(c); }
         }
 
+        /// <summary>A new object in the scene built from a prefab asset.</summary>
+        public static GameObject Instantiate(GameObject original)
+        {
+            return AssetBundle.Build(original.name, original.prefab_, false);
+        }
+
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -36,13 +42,21 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name)
+        public GameObject(string name) : this(name, false) { }
+
+        /// <summary>An asset (a loaded prefab) is not in the scene: nothing runs or destroys it.</summary>
+        internal GameObject(string name, bool asset)
         {
             this.name = name;
             transform = new Transform();
             transform.gameObject = this;
-            PlayerLoop.AddGameObject(this);
+            asset_ = asset;
+            if (!asset) { PlayerLoop.AddGameObject(this); }
         }
+
+        /// <summary>For a prefab asset: the data Instantiate builds a copy from.</summary>
+        internal byte[] prefab_;
+        private readonly bool asset_;
 
         public Transform transform { get; }
         public int layer { get; set; }
@@ -60,7 +74,7 @@ namespace UnityEngine
             c.gameObject = this;
             c.name = name;
             components_.Add(c);
-            PlayerLoop.AddComponent(c);
+            if (!asset_) { PlayerLoop.AddComponent(c); }
             return c;
         }
 

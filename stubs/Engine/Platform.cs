@@ -66,6 +66,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
+        public static float time { get; internal set; }
     }
 
     /// <summary>The mouse stands for the single touch; the host sets it through SetMouse.</summary>

@@ -33,10 +33,13 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
+    /// <summary>A played system runs for its duration (one second), then stops.</summary>
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        private float start_ = float.MinValue;
+        public float duration { get; set; } = 1;
+        public bool isPlaying { get { return Time.time - start_ < duration; } }
+        public void Play() { start_ = Time.time; }
     }
 }
 

@@ -10,13 +10,17 @@
 //                  strings: a cell "ja|en|cs|ct", or one text for all four), then one record a line,
 //                  cells separated by tabs. Lines starting "//" are comments.
 //   atlas (.atlas) int texture count, then per texture float width, float height.
-//                  Plain form: one line "texture W H" a texture.
+//                  Plain form: one line "texture W H" a texture, or "textures N W H" for N alike.
 //   ae (.ae)       string name (the file's), int frame count, int section count, per section int first and last frame,
 //                  int layer count, then per layer: string name, int kind (0 plain, 1 image,
 //                  2 text), int texture index, float x, y, w, h (top-left origin, y down), string text.
 //                  Plain form: "frames N", "section FIRST LAST" lines, "layers N" (all plain and empty
 //                  at first), then one line a layer to fill: "INDEX NAME KIND X Y W H [TEX] [TEXT...]"
 //                  with KIND plain, image or text (TEX is given for image layers only).
+//   prefab (.prefab) int component count, their names (SkeletonAnimation, MeshRenderer,
+//                  ParticleSystem); int slot count, per slot its name, int attachment count and
+//                  their names; int animation count, per animation its name and float length (s).
+//                  Plain form: lines "component NAME", "slot NAME [ATTACHMENT...]", "animation NAME SECONDS".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,7 +29,7 @@ using System.Text;
 
 public static class ResConv
 {
-    public static readonly string[] Extensions = { ".tbl", ".atlas", ".ae" };
+    public static readonly string[] Extensions = { ".tbl", ".atlas", ".ae", ".prefab" };
 
     /// <summary>The bytes of the plain file at path (its name without extension), or null when none exists.</summary>
     public static byte[] Load(string path)
@@ -46,6 +50,7 @@ public static class ResConv
             case ".tbl": Table(w, lines); break;
             case ".atlas": Atlas(w, lines); break;
             case ".ae": Str(w, name); Ae(w, lines); break;
+            case ".prefab": Prefab(w, lines); break;
             default: throw new ArgumentException("unknown plain form " + ext);
         }
         return ms.ToArray();
@@ -99,9 +104,35 @@ public static class ResConv
     private static void Atlas(BinaryWriter w, string[] lines)
     {
         var tex = new List<string[]>();
-        foreach (var l in Content(lines)) { tex.Add(l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)); }
+        foreach (var l in Content(lines))
+        {
+            var p = l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            int n = p[0] == "textures" ? int.Parse(p[1]) : 1;
+            for (int i = 0; i < n; i++) { tex.Add(n == 1 && p[0] == "texture" ? p : new[] { p[0], p[2], p[3] }); }
+        }
         w.Write(tex.Count);
         foreach (var t in tex) { w.Write(F(t[1])); w.Write(F(t[2])); }
+    }
+
+    private static void Prefab(BinaryWriter w, string[] lines)
+    {
+        var parts = new Dictionary<string, List<string[]>> { { "component", new List<string[]>() }, { "slot", new List<string[]>() }, { "animation", new List<string[]>() } };
+        foreach (var l in Content(lines))
+        {
+            var p = l.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            parts[p[0]].Add(p);
+        }
+        w.Write(parts["component"].Count);
+        foreach (var p in parts["component"]) { Str(w, p[1]); }
+        w.Write(parts["slot"].Count);
+        foreach (var p in parts["slot"])
+        {
+            Str(w, p[1]);
+            w.Write(p.Length - 2);
+            for (int i = 2; i < p.Length; i++) { Str(w, p[i]); }
+        }
+        w.Write(parts["animation"].Count);
+        foreach (var p in parts["animation"]) { Str(w, p[1]); w.Write(F(p[2])); }
     }
 
     private static void Ae(BinaryWriter w, string[] lines)

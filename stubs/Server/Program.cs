@@ -100,11 +100,30 @@ public static partial class Server
 		return null;
 	}
 
-	/// <summary>Other files this server gives: none yet.</summary>
+	/// <summary>The resource packages: the folder of res/ and the Id enum that numbers its items.</summary>
+	static readonly Dictionary<PkgType, KeyValuePair<string, Type>> packages_ = new Dictionary<PkgType, KeyValuePair<string, Type>>
+	{
+		{ PkgType.AE, new KeyValuePair<string, Type>("Ae", typeof(Id.Ae)) },
+		{ PkgType.ATLAS, new KeyValuePair<string, Type>("Atlas", typeof(Id.Atlas)) },
+		{ PkgType.BYTES, new KeyValuePair<string, Type>("Bytes", typeof(Id.Bytes)) },
+		{ PkgType.PREFAB, new KeyValuePair<string, Type>("Prefab", typeof(Id.Prefab)) },
+	};
+
+	/// <summary>GET: under res/VERSION/Android/, the manifest and each package's items as bytes.</summary>
 	static byte[] Get(string path)
 	{
 		Console.WriteLine("get " + path);
-		return null;
+		string[] p = path.Trim('/').Split('/');
+		if (p.Length < 4 || p[0] != "res") { return null; }
+		if (p[3] == "manifest")
+		{
+			var sb = new StringBuilder();
+			foreach (var kv in packages_) { sb.Append(kv.Key).Append(' ').Append(Enum.GetNames(kv.Value.Value).Length).Append('\n'); }
+			return Encoding.UTF8.GetBytes(sb.ToString());
+		}
+		if (p.Length != 5 || !Enum.TryParse(p[3], out PkgType type) || !packages_.ContainsKey(type) || !int.TryParse(p[4], out int id)) { return null; }
+		string name = Enum.GetName(packages_[type].Value, id);
+		return name == null ? null : ResConv.Load(Path.Combine(res_, packages_[type].Key, name));
 	}
 
 	/// <summary>One request: decrypt, dispatch on model/method, answer encrypted with the same iv.</summary>

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using Xunit;
+
+/// <summary>The resource download, the master data and the title screen.</summary>
+public class DownloadTests
+{
+	const string NO = "tap 310 1150\n", YES = "tap 770 1150\n";
+
+	[Fact]
+	public void NoToTheDownloadQuits()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer();
+			string output = game.Run("until Download the game data now?\n" + NO + "wait 5\n");
+			Assert.EndsWith("quit\n", output);
+		}
+	}
+
+	[Fact]
+	public void TheFirstStartDownloadsThenTheNextGoesStraightToTheTitle()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer();
+			string output = game.Run("until Download the game data now?\n" + YES + "until Tap to start\n");
+			Assert.Contains("\"0 / 105\"", output);
+			Assert.Contains("\"105 / 105\"", output);
+			Assert.Contains("scene Title\n", output);
+			Assert.Contains("48 tap_start 140,1050 800x100 \"Tap to start\"", output);
+			Assert.Contains("52 ver 340,100 300x50 \"1.2\"", output);
+
+			output = game.Run("until Tap to start\n");
+			Assert.DoesNotContain("Download the game data now?", output);
+		}
+	}
+
+	[Fact]
+	public void ATableReadsBackFieldByField()
+	{
+		string data = Path.Combine(Path.GetTempPath(), "game-table-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", data);
+		Directory.CreateDirectory(Path.Combine(data, "res", "BYTES"));
+		File.WriteAllBytes(Path.Combine(data, "res", "BYTES", ((int)Id.Bytes.EFFSKILLLIST).ToString()), ResConv.Load(Path.Combine(UnityEngine.Resources.Root, "..", "Bytes", "EFFSKILLLIST")));
+		OriginSkillEffect.Init();
+		var e = OriginSkillEffect.GetData("EF_SLASH");
+		Assert.Equal(("EF_SLASH", "Slash", 1, 50f, 0, 300f, 200f, 0, Id.Se.YOUTOBE_SE_15, 0.1f, Id.Prefab.EFFECT_SLASH_LINE, (Id.Prefab)(-1)),
+			(e.Label, e.Name, e.RangeType, e.Front, e.Fig, e.Width, e.Height, e.Info, e.Se, e.SeTime, e.Prefab1, e.Prefab2));
+		Assert.Equal(3, OriginSkillEffect.Count);
+		Directory.Delete(data, true);
+	}
+}
