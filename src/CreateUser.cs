@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Makes the account: a new one with a fresh player id, or, for a takeover, the one whose player id
-/// was typed into the text entry. The server answers the account's id, which is kept under
-/// "UserId" with the player id under "SmileId".
+/// was typed into the text entry (sent as "?" and the id, so the server looks it up instead of
+/// making it). The server answers the account's id, which is kept under "UserId" with the player
+/// id under "SmileId"; an empty answer means no account has that player id.
 /// </summary>
 public class CreateUser
 {
@@ -34,7 +35,7 @@ public class CreateUser
 		{
 			smile_id_ = Random.Range(100000000, 1000000000).ToString();
 		}
-		api_ = new Web.ApiCreate(smile_id_);
+		api_ = new Web.ApiCreate(takeover ? "?" + smile_id_ : smile_id_);
 		Done = false;
 		CreateComplete = false;
 		return true;

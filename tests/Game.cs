@@ -116,6 +116,12 @@ public sealed class Game : IDisposable
 		lock (output) { return output.ToString().Contains(until); }
 	}
 
+	/// <summary>Run, after agreeing to the download on a first start.</summary>
+	public string Install(string script)
+	{
+		return Run((File.Exists(AppFile("res/manifest")) ? "" : "until Download the game data now?\ntap 770 1150\n") + script);
+	}
+
 	public void Dispose()
 	{
 		StopServer();

@@ -5,7 +5,7 @@
 // or a given result code.
 //
 //   GameServer --port N --data DIR [--res DIR] [--maintenance project_url|check_version]
-//              [--pkgver V] [--fail MODEL/METHOD=CODE[xCOUNT]] [--msg JSON]
+//              [--pkgver V] [--fail MODEL/METHOD=CODE[xCOUNT]] [--msg JSON] [--hack 8000|1002]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +33,7 @@ public static partial class Server
 				case "--maintenance": maintenance_ = args[++i]; break;
 				case "--pkgver": pkgver_ = args[++i]; break;
 				case "--msg": msg_ = args[++i]; break;
+				case "--hack": hack_ = args[++i]; break;
 				case "--fail":
 					var kv = args[++i].Split('=');
 					var code = kv[1].Split('x');
@@ -43,6 +44,7 @@ public static partial class Server
 		Directory.CreateDirectory(data_);
 		res_ = res_ ?? FindRes();
 		Register();
+		RegisterGame();
 		var listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port_ + "/");
 		listener.Start();
@@ -53,8 +55,10 @@ public static partial class Server
 			try { Handle(ctx); }
 			catch (Exception e)
 			{
+				// The client reads every answer as JSON: a failure is an API error with its reason.
 				Console.WriteLine("error " + e);
-				ctx.Response.StatusCode = 500;
+				byte[] body = Encoding.UTF8.GetBytes(new JsonObject { ["result"] = (int)Web.ResultCode.ERROR_API, ["bodys"] = "", ["error"] = e.Message }.ToJsonString());
+				ctx.Response.OutputStream.Write(body, 0, body.Length);
 				ctx.Response.Close();
 			}
 		}
@@ -70,6 +74,18 @@ public static partial class Server
 	}
 
 	static string Base { get { return "http://127.0.0.1:" + port_ + "/"; } }
+	static System.Collections.Specialized.NameValueCollection ctx_query_;
+
+	/// <summary>The web pages (ServerUrl.WEB): what each answers the web view.</summary>
+	static byte[] WebPage(string[] p, System.Collections.Specialized.NameValueCollection query)
+	{
+		string page = string.Join("/", p, 1, p.Length - 1);
+		switch (page)
+		{
+			case "inquiry": return Encoding.UTF8.GetBytes("<html><body>Inquiry from " + query["user_id"] + "</body></html>");
+			default: return null;
+		}
+	}
 
 	static void Handle(HttpListenerContext ctx)
 	{
@@ -83,6 +99,7 @@ public static partial class Server
 		}
 		else
 		{
+			ctx_query_ = ctx.Request.QueryString;
 			body = Get(path);
 			if (body == null) { ctx.Response.StatusCode = 404; body = new byte[0]; }
 		}
@@ -114,6 +131,7 @@ public static partial class Server
 	{
 		Console.WriteLine("get " + path);
 		string[] p = path.Trim('/').Split('/');
+		if (p[0] == "web") { return WebPage(p, ctx_query_); }
 		if (p.Length < 4 || p[0] != "res") { return null; }
 		if (p[3] == "manifest")
 		{
@@ -154,6 +172,11 @@ public static partial class Server
 		}
 		string body_text = (string)bodys["body"];
 		var user = Users.Get(hash);
+		if (user == null && key != "api/project_url" && key != "system/check_version" && key != "user/create")
+		{
+			reply["result"] = (int)Web.ResultCode.USER_ERROR;
+			return reply.ToJsonString();
+		}
 		var result = handler(string.IsNullOrEmpty(body_text) ? new JsonObject() : JsonNode.Parse(body_text), user);
 		if (user != null) { Users.Save(hash, user); }
 		var plain = new JsonArray(new JsonObject

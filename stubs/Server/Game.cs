@@ -1,0 +1,262 @@
+// The game server stand-in's game side: master data read from res/'s plain tables, and the
+// accounts: create, login, check_hack, mail and pay-shop lists, floors and unsent data.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+public static partial class Server
+{
+	static string hack_;
+	static readonly Dictionary<string, List<string[]>> tables_ = new Dictionary<string, List<string[]>>();
+
+	/// <summary>The rows of a master table, cells as written.</summary>
+	static List<string[]> Table(string name)
+	{
+		if (!tables_.TryGetValue(name, out var rows))
+		{
+			rows = File.ReadAllLines(Path.Combine(res_, "Bytes", name + ".tbl"))
+				.Where(l => l.Trim().Length > 0 && !l.StartsWith("//") && !l.StartsWith("#")).Select(l => l.Split('\t')).ToList();
+			tables_[name] = rows;
+		}
+		return rows;
+	}
+
+	static string[] Row(string table, string label) { return Table(table).FirstOrDefault(r => r[0] == label); }
+	static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+	static int Int(JsonNode n) { return n == null ? 0 : (int)n; }
+	static long Long(JsonNode n) { return n == null ? 0 : (long)n; }
+
+	static int NextId(JsonObject u, string key)
+	{
+		int id = Int(u["next_" + key]) + 1;
+		u["next_" + key] = id;
+		return id;
+	}
+
+	/// <summary>A hero as the client takes it: hp and max hp by the game's own rule.</summary>
+	static JsonObject NewUnit(JsonObject u, string label, int sort)
+	{
+		var row = Row("DATHEROLIST", label);
+		int hp = GameCalc.HpCalc(int.Parse(row[18]), 1);
+		return new JsonObject
+		{
+			["id"] = NextId(u, "unit"), ["label"] = label, ["rank"] = int.Parse(row[4]), ["lv"] = 1, ["weapon_id"] = 0,
+			["max_hp"] = hp, ["hp"] = hp, ["sort_id"] = sort, ["escape_floor"] = 0,
+		};
+	}
+
+	static JsonObject NewWeapon(JsonObject u, string label, int local_id)
+	{
+		return new JsonObject { ["server_id"] = NextId(u, "weapon"), ["local_id"] = local_id, ["label"] = label, ["lv"] = 1, ["equip_hero_id"] = -1 };
+	}
+
+	static void AddItem(JsonObject u, string label, int count)
+	{
+		var items = (JsonArray)u["item"];
+		var item = items.FirstOrDefault(i => (string)i["label"] == label);
+		if (item == null) { items.Add(new JsonObject { ["id"] = items.Count + 1, ["label"] = label, ["count"] = count }); }
+		else { item["count"] = Int(item["count"]) + count; }
+	}
+
+	static JsonObject Coins(JsonObject u) { return (JsonObject)u["sx_coin"].DeepClone(); }
+
+	/// <summary>A new account: the master data's first seven heroes, each with a weapon of its kind.</summary>
+	static JsonObject NewUser(string hash, string smile_id, string lang)
+	{
+		var u = new JsonObject
+		{
+			["hash"] = hash, ["smile_id"] = smile_id, ["name"] = "Player" + smile_id, ["lv"] = 1, ["money"] = "1000", ["popular"] = "0",
+			["skill_crest"] = 3, ["skill_crest_max"] = 5, ["floor"] = 1, ["back"] = 1, ["hero_max"] = 20, ["item_max"] = 50, ["weapon_max"] = 50,
+			["sx_coin"] = new JsonObject { ["pay"] = 0, ["ads"] = 0, ["free"] = 300 },
+			["unit"] = new JsonArray(), ["weapon"] = new JsonArray(), ["item"] = new JsonArray(), ["quest"] = new JsonArray(),
+			["shop_effect"] = new JsonArray(), ["mail"] = new JsonArray(), ["bgm"] = 1, ["se"] = 1, ["lang"] = lang, ["last_login"] = 0,
+		};
+		var weapons = Table("DATWEAPONLIST");
+		foreach (var hero in Table("DATHEROLIST").Take(7))
+		{
+			var unit = NewUnit(u, hero[0], ((JsonArray)u["unit"]).Count);
+			var weapon = NewWeapon(u, weapons.First(w => w[7] == hero[12])[0], 0);
+			weapon["equip_hero_id"] = unit["id"].DeepClone();
+			unit["weapon_id"] = weapon["server_id"].DeepClone();
+			((JsonArray)u["unit"]).Add(unit);
+			((JsonArray)u["weapon"]).Add(weapon);
+		}
+		AddItem(u, "IT_HAMMER", 3);
+		AddItem(u, "IT_EVO_STONE", 1);
+		var mails = (JsonArray)u["mail"];
+		mails.Add(Mail(1, "Welcome!", "A gift for your first climb.", 2, "", 500, "IC_SXCOINPAY"));
+		mails.Add(Mail(2, "Supplies", "Gold for the road.", 1, "", 1000, "IC_GEM"));
+		mails.Add(Mail(3, "A hammer", "For your weapons.", 3, "IT_HAMMER", 2, "IC_HAMMER"));
+		return u;
+	}
+
+	static JsonObject Mail(int id, string title, string text, int type, string reward, int num, string icon)
+	{
+		return new JsonObject
+		{
+			["id"] = id, ["mail_type"] = 0, ["state"] = 0, ["title"] = title, ["text"] = text, ["reward_type"] = type,
+			["reward"] = reward, ["reward_num"] = num, ["reward_icon"] = icon, ["received_at"] = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"), ["limit"] = 0,
+		};
+	}
+
+	static IEnumerable<string> AllUsers()
+	{
+		return Directory.GetFiles(data_, "*.json").Select(f => Path.GetFileNameWithoutExtension(f));
+	}
+
+	/// <summary>The floors from the user's floor on, each with its enemies (a boss every fifth).</summary>
+	static JsonArray Floors(int from)
+	{
+		var list = new JsonArray();
+		var enemies = Table("CHRENEMYLIST");
+		var normal = enemies.Where(e => e[4] == "0").ToList();
+		var boss = enemies.Where(e => e[4] == "1").ToList();
+		for (int f = Math.Max(1, from); f < from + 5; f++)
+		{
+			var floor = new JsonArray();
+			int n = f % 5 == 0 ? 1 : 2 + f % 3;
+			for (int i = 0; i < n; i++)
+			{
+				var e = f % 5 == 0 ? boss[(f / 5) % boss.Count] : normal[(f + i) % normal.Count];
+				floor.Add(new JsonObject { ["label"] = e[0], ["lv"] = f, ["weapon"] = "", ["drop"] = Drop(e[f % 5 == 0 ? 12 : 11], f, i), ["weapon_lv"] = 0 });
+			}
+			list.Add(new JsonObject { ["enemys"] = floor, ["floor"] = f, ["return_bonus"] = 10 * f });
+		}
+		return list;
+	}
+
+	/// <summary>A drop of the drop class that the floor allows, picked by weight.</summary>
+	static string Drop(string drop_class, int floor, int seed)
+	{
+		var rows = Table("DATDROPITEMLIST").Where(r => r[1] == drop_class && int.Parse(r[5]) <= floor).ToList();
+		int total = rows.Sum(r => int.Parse(r[4]));
+		int pick = (floor * 37 + seed * 11) % Math.Max(1, total);
+		foreach (var r in rows)
+		{
+			pick -= int.Parse(r[4]);
+			if (pick < 0) { return r[0]; }
+		}
+		return "";
+	}
+
+	/// <summary>Quest counts the client sends, added up; the totals for those quests back.</summary>
+	static JsonArray Quests(JsonObject u, JsonNode sent)
+	{
+		var quests = (JsonArray)u["quest"];
+		var back = new JsonArray();
+		foreach (var q in sent?.AsArray() ?? new JsonArray())
+		{
+			string label = (string)q["label"];
+			var held = quests.FirstOrDefault(x => (string)x["label"] == label);
+			if (held == null) { quests.Add(held = new JsonObject { ["label"] = label, ["count"] = 0 }); }
+			held["count"] = Int(held["count"]) + Int(q["count"]);
+			back.Add(held.DeepClone());
+		}
+		return back;
+	}
+
+	/// <summary>Unsent data: money, drops (items, and weapons with the client's local ids), hero states, floor, crests.</summary>
+	static JsonObject Unsent(JsonObject u, JsonNode body)
+	{
+		var weapons = new JsonArray();
+		foreach (var f in body["floor_datas"]?.AsArray() ?? new JsonArray())
+		{
+			var floor = JsonNode.Parse((string)f);
+			u["money"] = (long.Parse((string)u["money"]) + Long(floor["money"])).ToString();
+			var drops = floor["drops"]?.AsArray() ?? new JsonArray();
+			var ids = floor["drop_local_ids"]?.AsArray() ?? new JsonArray();
+			for (int i = 0; i < drops.Count; i++)
+			{
+				var drop = Row("DATDROPITEMLIST", (string)drops[i]);
+				if (drop == null) { continue; }
+				if (drop[2] == "0") { AddItem(u, drop[3], 1); }
+				else
+				{
+					var w = NewWeapon(u, drop[3], Int(ids[i]));
+					((JsonArray)u["weapon"]).Add(w);
+					weapons.Add(w.DeepClone());
+				}
+			}
+		}
+		foreach (var h in body["hero_datas"]?.AsArray() ?? new JsonArray())
+		{
+			var hero = JsonNode.Parse((string)h);
+			var unit = ((JsonArray)u["unit"]).FirstOrDefault(x => Int(x["id"]) == Int(hero["id"]));
+			if (unit == null) { continue; }
+			unit["hp"] = Int(hero["hp"]);
+			unit["escape_floor"] = Int(hero["escape"]);
+			unit["sort_id"] = Int(hero["sort"]);
+		}
+		u["floor"] = Int(body["floor"]);
+		u["skill_crest"] = Int(body["skill"]);
+		return new JsonObject { ["state"] = weapons.Count > 0 ? 1 : 0, ["drops"] = new JsonObject { ["weapons"] = weapons } };
+	}
+
+	static void RegisterGame()
+	{
+		api_["user/create"] = (b, u) =>
+		{
+			string smile_id = (string)b["smile_id"];
+			if (smile_id.StartsWith("?"))
+			{
+				smile_id = smile_id.Substring(1);
+				string found = AllUsers().FirstOrDefault(h => (string)Users.Get(h)["smile_id"] == smile_id);
+				return new JsonObject { ["hash"] = found ?? "" };
+			}
+			string hash = Guid.NewGuid().ToString("N");
+			Users.Save(hash, NewUser(hash, smile_id, (string)b["lang_1st"]));
+			return new JsonObject { ["hash"] = hash };
+		};
+		api_["user/check_hack"] = (b, u) => new JsonObject { ["check"] = hack_ == null ? 0 : int.Parse(hack_) };
+		api_["user/login"] = (b, u) =>
+		{
+			long last = Long(u["last_login"]);
+			long bonus = last == 0 ? 0 : Math.Max(0, Now - last) * Int(u["floor"]);
+			u["money"] = (long.Parse((string)u["money"]) + bonus).ToString();
+			u["last_login"] = Now;
+			var r = (JsonObject)u.DeepClone();
+			foreach (var key in new[] { "hash", "smile_id", "mail", "back", "last_login" }) { r.Remove(key); }
+			foreach (var key in u.Select(kv => kv.Key).Where(k => k.StartsWith("next_")).ToList()) { r.Remove(key); }
+			r["logout_time_bonus"] = bonus.ToString();
+			r["shop"] = new JsonObject { ["list"] = ShopList(u) };
+			r["pay_shop"] = new JsonObject { ["list"] = PayShopList() };
+			r["summon"] = new JsonObject { ["list"] = new JsonArray(), ["update"] = 600 };
+			return r;
+		};
+		api_["mail/get_mail_list"] = (b, u) => new JsonObject { ["mail_list"] = u["mail"].DeepClone() };
+		api_["shop/get_pay_shop_list"] = (b, u) => new JsonObject { ["list"] = PayShopList() };
+		api_["shop/get_shop_list"] = (b, u) => new JsonObject { ["list"] = ShopList(u) };
+		api_["floor/get_enemy_list"] = (b, u) => new JsonObject { ["floor_enemys"] = Floors(Int(b["floor"])), ["quest_datas"] = Quests(u, b["quest_datas"]) };
+		api_["unsent/send"] = (b, u) => Unsent(u, b);
+		api_["unsent/pre_login"] = (b, u) =>
+		{
+			Unsent(u, JsonNode.Parse((string)b["data"]));
+			return new JsonObject();
+		};
+	}
+
+	static JsonArray ShopList(JsonObject u)
+	{
+		var bought = u["shop"]?.AsArray();
+		var list = new JsonArray();
+		foreach (var s in Table("DATSHOPLIST").Where(s => s[4] != "4"))
+		{
+			var b = bought?.FirstOrDefault(x => (string)x["label"] == s[0]);
+			list.Add(new JsonObject { ["label"] = s[0], ["count"] = b == null ? 0 : Int(b["count"]), ["limit"] = int.Parse(s[13]) });
+		}
+		return list;
+	}
+
+	static JsonArray PayShopList()
+	{
+		var list = new JsonArray();
+		int id = 0;
+		foreach (var s in Table("DATSHOPLIST").Where(s => s[4] == "4"))
+		{
+			list.Add(new JsonObject { ["id"] = ++id, ["label"] = s[0], ["product_id"] = "com.example.tower." + s[0].ToLowerInvariant(), ["start_at"] = "", ["end_at"] = "" });
+		}
+		return list;
+	}
+}
