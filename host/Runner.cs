@@ -120,7 +120,7 @@ public class Runner
 			case "tap":
 				var xy = p[1].Split(' ');
 				float x = float.Parse(xy[0], CultureInfo.InvariantCulture), y = float.Parse(xy[1], CultureInfo.InvariantCulture);
-				float sx = x * UnityEngine.Screen.width / Define.DISP_W, sy = UnityEngine.Screen.height - y * UnityEngine.Screen.height / Define.DISP_H;
+				float sx = (x + Define.DISP_W * 0.5f) * UnityEngine.Screen.width / Define.DISP_W, sy = (y + Define.DISP_H * 0.5f) * UnityEngine.Screen.height / Define.DISP_H;
 				Input.SetMouse(sx, sy, true);
 				if (!Frame()) { return false; }
 				Input.SetMouse(sx, sy, false);

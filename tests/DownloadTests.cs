@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>The resource download, the master data and the title screen.</summary>
 public class DownloadTests
 {
-	const string NO = "tap 310 1150\n", YES = "tap 770 1150\n";
+	const string NO = "tap -230 -190\n", YES = "tap 230 -190\n";
 
 	[Fact]
 	public void NoToTheDownloadQuits()
@@ -28,8 +28,8 @@ public class DownloadTests
 			Assert.Contains("\"0 / 105\"", output);
 			Assert.Contains("\"105 / 105\"", output);
 			Assert.Contains("scene Title\n", output);
-			Assert.Contains("48 tap_start 140,1050 800x100 \"Tap to start\"", output);
-			Assert.Contains("52 ver 340,100 300x50 \"1.2\"", output);
+			Assert.Contains("48 tap_start -400,-190 800x100 \"Tap to start\"", output);
+			Assert.Contains("52 ver -200,810 300x50 \"1.2\"", output);
 
 			output = game.Run("until Tap to start\n");
 			Assert.DoesNotContain("Download the game data now?", output);

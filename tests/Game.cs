@@ -119,7 +119,7 @@ public sealed class Game : IDisposable
 	/// <summary>Run, after agreeing to the download on a first start.</summary>
 	public string Install(string script)
 	{
-		return Run((File.Exists(AppFile("res/manifest")) ? "" : "until Download the game data now?\ntap 770 1150\n") + script);
+		return Run((File.Exists(AppFile("res/manifest")) ? "" : "until Download the game data now?\ntap 230 -190\n") + script);
 	}
 
 	public void Dispose()

@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>The start-up's server steps and the request error paths (Web.Api).</summary>
 public class ServerRequestTests
 {
-	const string OK = "tap 540 1150\n", LEFT = "tap 310 1150\n", RIGHT = "tap 770 1150\n";
+	const string OK = "tap 0 -190\n", LEFT = "tap -230 -190\n", RIGHT = "tap 230 -190\n";
 
 	[Fact]
 	public void ProjectUrlThenVersionCheckThenTheInstaller()

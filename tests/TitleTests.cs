@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>The title screen's jobs: new account, login, takeover, language, inquiry.</summary>
 public class TitleTests
 {
-	const string START = "until tap_start\nwait 15\ntap 540 1100\n", OK = "tap 540 1150\n", YES = "tap 770 1150\n";
+	const string START = "until tap_start\nwait 15\ntap 0 -140\n", OK = "tap 0 -190\n", YES = "tap 230 -190\n";
 
 	static string Prefs(Game game)
 	{
@@ -53,11 +53,11 @@ public class TitleTests
 
 			Directory.Delete(game.AppFile(""), true);
 			Directory.CreateDirectory(game.AppFile(""));
-			string output = game.Install("until tap_start\nwait 15\ntype 123456789x\ntap 190 1560\nuntil Could not create the user.\n" + OK + "wait 5\n");
+			string output = game.Install("until tap_start\nwait 15\ntype 123456789x\ntap -350 -600\nuntil Could not create the user.\n" + OK + "wait 5\n");
 			Assert.DoesNotContain("UserId", Prefs(game));
 
 			System.Threading.Thread.Sleep(1100);
-			output = game.Run("until tap_start\nwait 15\ntype " + smile_id + "\ntap 190 1560\nuntil While you were away\n" + OK + "until scene Main\n");
+			output = game.Run("until tap_start\nwait 15\ntype " + smile_id + "\ntap -350 -600\nuntil While you were away\n" + OK + "until scene Main\n");
 			Assert.Contains("\"UserId\":\"" + user_id + "\"", Prefs(game));
 		}
 	}
@@ -68,11 +68,11 @@ public class TitleTests
 		using (var game = new Game())
 		{
 			game.StartServer();
-			string output = game.Install("until tap_start\nwait 15\ntap 890 1560\nwait 2\ntap 750 460\nuntil Select a language\n" + YES + "until タップしてスタート\n");
+			string output = game.Install("until tap_start\nwait 15\ntap 350 -600\nwait 2\ntap 210 500\nuntil Select a language\n" + YES + "until タップしてスタート\n");
 			Assert.Contains("scene Restart", output);
 			Assert.Contains("\"Language\":\"Japanese\"", Prefs(game));
 
-			output = game.Run("until タップしてスタート\nwait 15\ntap 890 1560\nwait 2\ntap 330 460\nuntil Select a language\n" + YES + "until Tap to start\n");
+			output = game.Run("until タップしてスタート\nwait 15\ntap 350 -600\nwait 2\ntap -210 500\nuntil Select a language\n" + YES + "until Tap to start\n");
 			Assert.Contains("scene Restart", output);
 		}
 	}
@@ -94,7 +94,7 @@ public class TitleTests
 		using (var game = new Game())
 		{
 			game.StartServer();
-			string output = game.Install("until tap_start\nwait 15\ntap 540 1560\nuntil webview\n");
+			string output = game.Install("until tap_start\nwait 15\ntap 0 -600\nuntil webview\n");
 			Assert.Contains("webview http://127.0.0.1:" + game.Port + "/web/inquiry?user_id=", output);
 		}
 	}

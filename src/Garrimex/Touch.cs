@@ -52,7 +52,7 @@ namespace Garrimex
 
 	/// <summary>
 	/// The single touch, read from the engine's pointer once a frame, in screen units with the origin
-	/// at the top left. While Enable is off, nothing reports a touch.
+	/// at the centre and y up, as the layers are placed. While Enable is off, nothing reports a touch.
 	/// </summary>
 	public static class Touch
 	{
@@ -65,8 +65,8 @@ namespace Garrimex
 		{
 			bool down = Input.GetMouseButton(0);
 			Vector3 m = Input.mousePosition;
-			float x = m.x * Define.DISP_W / Screen.width;
-			float y = (Screen.height - m.y) * Define.DISP_H / Screen.height;
+			float x = m.x * Define.DISP_W / Screen.width - Define.DISP_W * 0.5f;
+			float y = m.y * Define.DISP_H / Screen.height - Define.DISP_H * 0.5f;
 			edge_ = down && !push_;
 			release_ = !down && push_;
 			if (edge_)

@@ -13,7 +13,8 @@
 //                  Plain form: one line "texture W H" a texture, or "textures N W H" for N alike.
 //   ae (.ae)       string name (the file's), int frame count, int section count, per section int first and last frame,
 //                  int layer count, then per layer: string name, int kind (0 plain, 1 image,
-//                  2 text), int texture index, float x, y, w, h (top-left origin, y down), string text.
+//                  2 text), int texture index, float x, y, w, h (the bottom-left corner and the size, in
+//                  screen units with the origin at the centre and y up), string text.
 //                  Plain form: "frames N", "section FIRST LAST" lines, "layers N" (all plain and empty
 //                  at first), then one line a layer to fill: "INDEX NAME KIND X Y W H [TEX] [TEXT...]"
 //                  with KIND plain, image or text (TEX is given for image layers only).
