@@ -75,7 +75,10 @@ public class Runner
 			var ae = kv.Value as Garrimex.AePlayer;
 			if (ae == null)
 			{
-				sb.Append('[').Append(kv.Key).Append("] ").Append(kv.Value.GetType().Name).Append('\n');
+				// The framework's own figures (bars, lines, the fade) are left out; the rest say what they show.
+				string name = kv.Value.GetType().Name;
+				if (name == "DrawFade") { sb.Append('[').Append(kv.Key).Append("] fade\n"); }
+				else if (!name.StartsWith("Draw")) { sb.Append('[').Append(kv.Key).Append("] ").Append(kv.Value).Append('\n'); }
 				continue;
 			}
 			sb.Append('[').Append(kv.Key).Append("] ae ").Append(ae.Name).Append('\n');
@@ -94,6 +97,25 @@ public class Runner
 				}
 				i++;
 			}
+		}
+		// The Spine figures, at the place a tap on them aims for (to 20 units), named by the unit they show.
+		var units = new Dictionary<GameObject, Character>();
+		foreach (var list in new Character[][] { InGame.HeroList, InGame.EnemyList })
+		{
+			if (list == null) { continue; }
+			foreach (var c in list) { if (c != null && c.Spine != null && c.Spine.GameObject != null) { units[c.Spine.GameObject] = c; } }
+		}
+		foreach (var sa in PlayerLoop.FindAll<Spine.Unity.SkeletonAnimation>())
+		{
+			if (!sa.gameObject.activeInHierarchy) { continue; }
+			var p = sa.transform.position;
+			var track = sa.state.GetCurrent(0);
+			units.TryGetValue(sa.gameObject, out Character unit);
+			sb.Append("spine ").Append(unit != null && unit.Chara != null ? unit.Chara.OriginBase.Label : sa.gameObject.name).Append(' ')
+				.Append(System.Math.Round(p.x / 20) * 20).Append(',').Append(System.Math.Round((p.y + Config.IN_GAME_CAMERA_Y) / 20) * 20)
+				.Append(' ').Append(track == null ? "-" : track.Animation);
+			if (unit != null) { sb.Append(" hp ").Append(unit.Hp).Append('/').Append(unit.HpMax); }
+			sb.Append('\n');
 		}
 		return sb.ToString();
 	}

@@ -12,7 +12,8 @@ public enum PkgType
 }
 
 /// <summary>
-/// The downloaded resources. The server's "manifest" lists each package with its item count, and
+/// The downloaded resources. The server's "manifest" lists each package with its item count (and
+/// a digest, so a changed package no longer counts as installed), and
 /// each item is the file PACKAGE/ID under the resource address. They are kept under DataPath
 /// "res/" the same way, with the manifest written last, once everything is in.
 /// </summary>
@@ -59,7 +60,7 @@ public static class AssetManager
 		foreach (var line in manifest.Split('\n'))
 		{
 			var p = line.Trim().Split(' ');
-			if (p.Length == 2) { dic[(PkgType)System.Enum.Parse(typeof(PkgType), p[0])] = int.Parse(p[1]); }
+			if (p.Length >= 2) { dic[(PkgType)System.Enum.Parse(typeof(PkgType), p[0])] = int.Parse(p[1]); }
 		}
 		return dic;
 	}

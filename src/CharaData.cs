@@ -44,6 +44,11 @@ public abstract class CharaData
 		get { return OriginBase.OriginSkill; }
 	}
 
+	public OriginSkillEffect SkillEffect
+	{
+		get { return OriginBase.OriginSkill.Effect; }
+	}
+
 	public Color Color
 	{
 		get { return OriginBase.Color; }

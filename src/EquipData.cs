@@ -17,4 +17,11 @@ public static class EquipData
 			hero.SetWeapon(weapon);
 		}
 	}
+
+	/// <summary>Every weapon whose holder the server changed.</summary>
+	public static void UpdateEquip(Web.ApiWeaponEquip.ResultData result)
+	{
+		if (result == null || result.weapons == null) { return; }
+		foreach (var w in result.weapons) { UpdateEquip(w.equip_hero_id, w.server_id); }
+	}
 }

@@ -8,11 +8,97 @@ public class HeroData : CharaData
 	private static Dictionary<int, HeroData> dic_ = new Dictionary<int, HeroData>();
 	private static List<HeroData> list_ = new List<HeroData>();
 
+	private SpineController icon_;
+
 	public OriginHero Origin { get; private set; }
 	public int Id { get; private set; }
 	public int Rank { get; private set; }
 	public int SortId { get; private set; }
 	public int EscapeFloor { get; private set; }
+
+	/// <summary>The party slot, or -1 out of the party.</summary>
+	public int PartyIndex { get; set; } = -1;
+
+	public string Name { get { return Origin.Name; } }
+	public string JobStr { get { return Origin.OriginClass.Name; } }
+	public int Find { get { return GameCalc.FindCalc(this); } }
+	public long Popular { get { return GameCalc.GetHeroPopular(this); } }
+	public bool IsDead { get { return Hp <= 0; } }
+
+	/// <summary>The hero's figure in the lists, made on first use.</summary>
+	public SpineController IconSpine
+	{
+		get
+		{
+			if (icon_ == null)
+			{
+				icon_ = SpineController.Create(this, Garrimex.Layer.ICON, this, ID.MOTION.IDLE);
+				icon_.Visible = false;
+			}
+			return icon_;
+		}
+	}
+
+	/// <summary>The icon shows the weapon held; with motion set it starts its idle motion again.</summary>
+	public void UpdateIcon(bool motion)
+	{
+		if (Weapon != null) { IconSpine.SetAttachment(Weapon.Origin.Image, Weapon.Origin.Image); }
+		else { IconSpine.SubWeaponAttachment(); }
+		if (motion) { IconSpine.SetMotion(ID.MOTION.IDLE, true); }
+	}
+
+	/// <summary>A hero that falls leaves the party for DeadFloorCalc floors.</summary>
+	public override void SubHp(int damage)
+	{
+		base.SubHp(damage);
+		if (IsDead && EscapeFloor == 0) { EscapeFloor = CommonData.Floor + GameCalc.DeadFloorCalc(this); }
+		UnsentData.UpdateHero(this);
+	}
+
+	/// <summary>A hero found fallen when the party loads stands up again.</summary>
+	public void InitDeadProccess()
+	{
+		Hp = HpMax;
+		UnsentData.UpdateHero(this);
+	}
+
+	/// <summary>Fallen heroes whose time away is over come back with full hit points.</summary>
+	public static void ReturnFloor(int floor)
+	{
+		foreach (var hero in list_)
+		{
+			if (hero.EscapeFloor > 0 && floor >= hero.EscapeFloor)
+			{
+				hero.EscapeFloor = 0;
+				hero.Hp = hero.HpMax;
+				UnsentData.UpdateHero(hero);
+			}
+		}
+	}
+
+	/// <summary>Raises the level; the hit points rise with their maximum.</summary>
+	public void LevelUp(int count)
+	{
+		int old = HpMax;
+		Lv += count;
+		Hp += HpMax - old;
+	}
+
+	public int GetEquipAttack(OriginWeapon weapon)
+	{
+		return GameCalc.AttackCalc(Origin.AtkBase, weapon.Power, 1, CommonData.GetPowUpRate(Origin.Job));
+	}
+
+	public int GetEquipPower(OriginWeapon weapon)
+	{
+		return GameCalc.PowerCalc(GetEquipAttack(weapon), HpMax);
+	}
+
+	/// <summary>The heroes whose two weapon types include the weapon's.</summary>
+	public static List<HeroData> GetEquipList(WeaponData weapon)
+	{
+		return list_.FindAll(h => h.Origin.Equip1 == weapon.Origin.Type || h.Origin.Equip2 == weapon.Origin.Type);
+	}
 
 	public override OriginChara OriginBase
 	{
@@ -95,6 +181,7 @@ public class HeroData : CharaData
 
 	public static void OnDestroy()
 	{
+		foreach (var hero in list_) { if (hero.icon_ != null) { hero.icon_.Destroy(); } }
 		dic_.Clear();
 		list_.Clear();
 	}

@@ -46,7 +46,7 @@ public class SoundDebugManager : Garrimex.BaseScene {
 		EffectPlayer.Init();
 
 		state_ = STATE.INIT;
-		Fade.In();
+		Fade.In(Config.FADE_SPEED);
 	}
 
 	//******************************************************
@@ -73,7 +73,7 @@ public class SoundDebugManager : Garrimex.BaseScene {
 				break;
 			case STATE.BACK:
 				// Fade.Out is started once; END then waits for it to finish.
-				Fade.Out();
+				Fade.Out(Config.FADE_SPEED);
 				state_ = STATE.END;
 				break;
 			case STATE.END:

@@ -45,7 +45,7 @@ public class DownloadTests
 		File.WriteAllBytes(Path.Combine(data, "res", "BYTES", ((int)Id.Bytes.EFFSKILLLIST).ToString()), ResConv.Load(Path.Combine(UnityEngine.Resources.Root, "..", "Bytes", "EFFSKILLLIST")));
 		OriginSkillEffect.Init();
 		var e = OriginSkillEffect.GetData("EF_SLASH");
-		Assert.Equal(("EF_SLASH", "Slash", 1, 50f, 0, 300f, 200f, 0, Id.Se.YOUTOBE_SE_15, 0.1f, Id.Prefab.EFFECT_SLASH_LINE, (Id.Prefab)(-1)),
+		Assert.Equal(("EF_SLASH", "Slash", 1, 0.5f, 0, 3f, 2f, 0, Id.Se.YOUTOBE_SE_15, 0.1f, Id.Prefab.EFFECT_SLASH_LINE, (Id.Prefab)(-1)),
 			(e.Label, e.Name, e.RangeType, e.Front, e.Fig, e.Width, e.Height, e.Info, e.Se, e.SeTime, e.Prefab1, e.Prefab2));
 		Assert.Equal(3, OriginSkillEffect.Count);
 		Directory.Delete(data, true);

@@ -96,6 +96,8 @@ namespace Garrimex
 			}
 			playing_ = false;
 			frame_ = 0;
+			// The layers have their places before the first draw, so a range can be measured.
+			for (int i = 0; i < count; i++) { layers_[i].UpdatePos(this, ref frame_data_[i]); }
 		}
 
 		public bool Ready

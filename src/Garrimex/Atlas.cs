@@ -13,7 +13,6 @@ namespace Garrimex
 		}
 
 		private Texture[] textures_;
-		private byte[] pending_;
 
 		public Atlas()
 		{
@@ -24,10 +23,10 @@ namespace Garrimex
 			SetData(bytes);
 		}
 
-		/// <summary>The bytes come later; Ready turns true on the first check after they do.</summary>
+		/// <summary>The bytes that a loader read in the background; the atlas is Ready from now.</summary>
 		public void SetDataAsync(byte[] bytes)
 		{
-			pending_ = bytes;
+			SetData(bytes);
 		}
 
 		private void SetData(byte[] bytes)
@@ -42,15 +41,7 @@ namespace Garrimex
 
 		public bool Ready
 		{
-			get
-			{
-				if (textures_ == null && pending_ != null)
-				{
-					SetData(pending_);
-					pending_ = null;
-				}
-				return textures_ != null;
-			}
+			get { return textures_ != null; }
 		}
 
 		public Texture this[int index]
@@ -61,7 +52,6 @@ namespace Garrimex
 		public void Delete()
 		{
 			textures_ = null;
-			pending_ = null;
 		}
 	}
 }

@@ -136,7 +136,15 @@ public static partial class Server
 		if (p[3] == "manifest")
 		{
 			var sb = new StringBuilder();
-			foreach (var kv in packages_) { sb.Append(kv.Key).Append(' ').Append(Enum.GetNames(kv.Value.Value).Length).Append('\n'); }
+			// Each package with its item count and a digest of its items, so changed data is fetched again.
+			foreach (var kv in packages_)
+			{
+				var sha = System.Security.Cryptography.SHA1.Create();
+				var names = Enum.GetNames(kv.Value.Value);
+				foreach (var n in names) { byte[] b = ResConv.Load(Path.Combine(res_, kv.Value.Key, n)) ?? new byte[0]; sha.TransformBlock(b, 0, b.Length, null, 0); }
+				sha.TransformFinalBlock(new byte[0], 0, 0);
+				sb.Append(kv.Key).Append(' ').Append(names.Length).Append(' ').Append(Convert.ToHexString(sha.Hash).Substring(0, 12)).Append('\n');
+			}
 			return Encoding.UTF8.GetBytes(sb.ToString());
 		}
 		if (p.Length != 5 || !Enum.TryParse(p[3], out PkgType type) || !packages_.ContainsKey(type) || !int.TryParse(p[4], out int id)) { return null; }

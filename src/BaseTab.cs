@@ -1,0 +1,70 @@
+/// <summary>
+/// A scrolling list in a page: rows of frame_height_ stacked downward from the top of the range
+/// layer, moved by the swipe.
+/// </summary>
+public abstract class BaseTab
+{
+	protected Garrimex.AeLayer range_roll_;
+	protected Swipe swipe_;
+	protected bool is_ready_;
+	protected float frame_height_;
+	protected int item_count_;
+
+	public virtual void Init(Garrimex.AeLayer range_layer)
+	{
+	}
+
+	public virtual void Destroy()
+	{
+		is_ready_ = false;
+	}
+
+	public virtual void Start()
+	{
+	}
+
+	public virtual void End()
+	{
+	}
+
+	public virtual void Update()
+	{
+		if (is_ready_) { swipe_.Update(); }
+	}
+
+	public virtual void Disp()
+	{
+	}
+
+	/// <summary>The range shows 1 / rate rows.</summary>
+	protected void SwipeInit(Garrimex.AeLayer range_layer, float rate)
+	{
+		range_roll_ = range_layer;
+		frame_height_ = range_layer.H * rate;
+		swipe_ = new Swipe();
+	}
+
+	protected void SetItemCount(int count, int disp_count)
+	{
+		item_count_ = count;
+		swipe_.Set(frame_height_, disp_count, count, range_roll_, swipe_.Pos);
+	}
+
+	/// <summary>Where the first row's bottom stands: the top row of the range, moved by the swipe.</summary>
+	protected float SwipeY
+	{
+		get { return range_roll_.Y + range_roll_.H - frame_height_ + swipe_.Pos; }
+	}
+
+	/// <summary>A row standing at y shows inside the range.</summary>
+	protected bool IsDispRange(float y)
+	{
+		return y + frame_height_ > range_roll_.Y && y < range_roll_.Y + range_roll_.H;
+	}
+
+	/// <summary>The touch is inside the range.</summary>
+	protected bool SwipeAreaTouchCheck()
+	{
+		return range_roll_.CheckHit(Garrimex.Touch.X(), Garrimex.Touch.Y());
+	}
+}

@@ -1,0 +1,75 @@
+using OutFrame;
+
+/// <summary>
+/// The item list of the bag page: a row an item; a row's sell button opens the sell window.
+/// </summary>
+public class ItemTab : BaseTab
+{
+	private const int DISP_COUNT = 5;
+
+	private readonly ItemFrame[] frames_ = new ItemFrame[DISP_COUNT];
+	private Popup.ItemSellWindow window_;
+
+	public ItemTab(Garrimex.Atlas atlas)
+	{
+		for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = new ItemFrame(atlas); }
+	}
+
+	public override void Destroy()
+	{
+		foreach (var f in frames_) { f.Destroy(); }
+		base.Destroy();
+	}
+
+	public override void Init(Garrimex.AeLayer range_layer)
+	{
+		SwipeInit(range_layer, 0.25f);
+		SetItemCount(ItemData.GetList().Count, DISP_COUNT - 1);
+		is_ready_ = true;
+	}
+
+	public override void Start()
+	{
+		SetItemCount(ItemData.GetList().Count, DISP_COUNT - 1);
+	}
+
+	public override void Update()
+	{
+		if (!is_ready_) { return; }
+		if (window_ != null)
+		{
+			if (!window_.Done) { return; }
+			window_ = null;
+			OutGame.Command = false;
+		}
+		swipe_.Update();
+		if (!SwipeAreaTouchCheck()) { return; }
+		foreach (var f in frames_)
+		{
+			if (f.TapSale)
+			{
+				window_ = new Popup.ItemSellWindow(f.DispData);
+				OutGame.Command = true;
+				break;
+			}
+		}
+	}
+
+	public override void Disp()
+	{
+		if (!is_ready_) { return; }
+		int i = 0;
+		float y = SwipeY;
+		foreach (var item in ItemData.GetList())
+		{
+			if (i < DISP_COUNT && IsDispRange(y))
+			{
+				if (frames_[i].DispData != item) { frames_[i].SetData(item); }
+				frames_[i++].Disp(y);
+			}
+			y -= frame_height_;
+		}
+		for (; i < DISP_COUNT; ++i) { frames_[i].SetData(null); }
+		swipe_.DispScrollBar();
+	}
+}

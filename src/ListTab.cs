@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using OutFrame;
+
+/// <summary>
+/// The hero list of the hero page: a row a hero, in the order the sort window sets; a tapped row
+/// opens the hero's detail.
+/// </summary>
+public class ListTab : BaseTab
+{
+	private const int DISP_COUNT = 5;
+
+	public static ListTab Instance_;
+
+	private readonly EquipFrame[] frames_ = new EquipFrame[DISP_COUNT];
+	private List<HeroData> list_ = new List<HeroData>();
+	private Popup.CharaDetailWindow window_;
+
+	public ListTab(Garrimex.Atlas atlas)
+	{
+		for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = new EquipFrame(atlas); }
+		Instance_ = this;
+	}
+
+	public override void Destroy()
+	{
+		foreach (var f in frames_) { f.Destroy(); }
+		Instance_ = null;
+		base.Destroy();
+	}
+
+	public override void Init(Garrimex.AeLayer range_layer)
+	{
+		SwipeInit(range_layer, 0.25f);
+		Sort();
+		is_ready_ = true;
+	}
+
+	public override void End()
+	{
+		foreach (var h in list_) { if (h.IconSpine != null) { h.IconSpine.Visible = false; } }
+	}
+
+	/// <summary>By the saved sort: level, rarity, attack or hp, up or down; all heroes or the party's.</summary>
+	public void Sort()
+	{
+		int type = SortData.GetValue(SortData.LABEL.BRAVE, SortData.ITEM.TYPE);
+		bool down = SortData.GetValue(SortData.LABEL.BRAVE, SortData.ITEM.ORDER) == 1;
+		bool party = SortData.GetValue(SortData.LABEL.BRAVE, SortData.ITEM.ALL) == 1;
+		list_ = HeroData.GetList().FindAll(h => !party || h.PartyIndex >= 0);
+		System.Func<HeroData, int> key = h => type == 1 ? h.Rare : type == 2 ? h.Attack : type == 3 ? h.HpMax : h.Lv;
+		list_.Sort((a, b) => down ? key(b).CompareTo(key(a)) : key(a).CompareTo(key(b)));
+		SetItemCount(list_.Count, DISP_COUNT - 1);
+	}
+
+	public override void Update()
+	{
+		if (!is_ready_) { return; }
+		if (window_ != null)
+		{
+			if (!window_.Done) { return; }
+			window_ = null;
+			OutGame.Command = false;
+			Sort();
+		}
+		swipe_.Update();
+		if (!SwipeAreaTouchCheck()) { return; }
+		foreach (var f in frames_)
+		{
+			if (f.DispData != null && f.TapEquip)
+			{
+				window_ = new Popup.CharaDetailWindow(f.DispData);
+				OutGame.Command = true;
+				break;
+			}
+		}
+	}
+
+	public override void Disp()
+	{
+		if (!is_ready_) { return; }
+		int i = 0;
+		float y = SwipeY;
+		foreach (var hero in list_)
+		{
+			bool show = i < DISP_COUNT && IsDispRange(y);
+			if (hero.IconSpine != null) { hero.IconSpine.Visible = show; }
+			if (show)
+			{
+				frames_[i].SetData(hero);
+				frames_[i++].Disp(y);
+			}
+			y -= frame_height_;
+		}
+		for (; i < DISP_COUNT; ++i) { frames_[i].SetData(null); }
+		swipe_.DispScrollBar();
+	}
+}

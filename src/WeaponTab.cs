@@ -1,0 +1,136 @@
+using System.Collections.Generic;
+using OutFrame;
+
+/// <summary>
+/// The weapon list of the bag page: a row a weapon, in the order the sort window sets; a tapped
+/// row opens the weapon's detail.
+/// </summary>
+public class WeaponTab : BaseTab
+{
+	private const int DISP_COUNT = 5;
+
+	/// <summary>A weapon's row: name, level, rank and icon; the row's button opens the detail.</summary>
+	private class WeaponFrame : BaseFrame
+	{
+		public WeaponData Data;
+
+		public WeaponFrame(Garrimex.Atlas atlas) : base(atlas, Id.Ae.ITEM)
+		{
+		}
+
+		public bool Tap
+		{
+			get { return ae_ != null && Data != null && ae_[7].Tap; }
+		}
+
+		public override void Disp(float pos)
+		{
+			if (ae_ == null || Data == null) { return; }
+			ae_[14].String = Data.Name;
+			ae_[13].String = Data.Hero != null ? Data.Hero.Name : string.Empty;
+			ae_[11].Number = Data.Lv;
+			ae_[9].Number = Data.Origin.Rare;
+			base.Disp(pos);
+		}
+	}
+
+	public static WeaponTab Instance_;
+
+	private readonly WeaponFrame[] frames_ = new WeaponFrame[DISP_COUNT];
+	private List<WeaponData> list_ = new List<WeaponData>();
+	private Popup.WeaponDetailWindow window_;
+
+	public WeaponTab(Garrimex.Atlas atlas)
+	{
+		for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = new WeaponFrame(atlas); }
+		Instance_ = this;
+	}
+
+	/// <summary>The weapons listed.</summary>
+	public int Count
+	{
+		get { return list_.Count; }
+	}
+
+	public override void Destroy()
+	{
+		foreach (var f in frames_) { f.Destroy(); }
+		Instance_ = null;
+		base.Destroy();
+	}
+
+	public override void Init(Garrimex.AeLayer range_layer)
+	{
+		SwipeInit(range_layer, 0.25f);
+		SetItemCount(list_.Count, DISP_COUNT - 1);
+		is_ready_ = true;
+	}
+
+	/// <summary>The held weapons of one type, or of every type for NONE.</summary>
+	public void ListAdd(ID.ARM_TYPE type)
+	{
+		foreach (var w in WeaponData.GetList())
+		{
+			if ((type == ID.ARM_TYPE.NONE || w.Origin.Type == type) && !list_.Contains(w)) { list_.Add(w); }
+		}
+	}
+
+	public void ListClear()
+	{
+		list_.Clear();
+	}
+
+	/// <summary>By the saved sort: level, rarity, power or the holder's hp, up or down; all weapons or the party's.</summary>
+	public void Sort()
+	{
+		int type = SortData.GetValue(SortData.LABEL.ITEM, SortData.ITEM.TYPE);
+		bool down = SortData.GetValue(SortData.LABEL.ITEM, SortData.ITEM.ORDER) == 1;
+		bool party = SortData.GetValue(SortData.LABEL.ITEM, SortData.ITEM.ALL) == 1;
+		if (party) { list_ = list_.FindAll(w => w.Hero != null && w.Hero.PartyIndex >= 0); }
+		System.Func<WeaponData, int> key = w => type == 1 ? w.Origin.Rare : type == 2 ? w.Power : type == 3 ? (w.Hero != null ? w.Hero.HpMax : 0) : w.Lv;
+		list_.Sort((a, b) => down ? key(b).CompareTo(key(a)) : key(a).CompareTo(key(b)));
+		if (is_ready_) { SetItemCount(list_.Count, DISP_COUNT - 1); }
+	}
+
+	public override void Update()
+	{
+		if (!is_ready_) { return; }
+		if (window_ != null)
+		{
+			if (!window_.Done) { return; }
+			window_ = null;
+			OutGame.Command = false;
+			list_ = list_.FindAll(w => WeaponData.GetList().Contains(w));
+			SetItemCount(list_.Count, DISP_COUNT - 1);
+		}
+		swipe_.Update();
+		if (!SwipeAreaTouchCheck()) { return; }
+		foreach (var f in frames_)
+		{
+			if (f.Tap)
+			{
+				window_ = new Popup.WeaponDetailWindow(f.Data);
+				OutGame.Command = true;
+				break;
+			}
+		}
+	}
+
+	public override void Disp()
+	{
+		if (!is_ready_) { return; }
+		int i = 0;
+		float y = SwipeY;
+		foreach (var w in list_)
+		{
+			if (i < DISP_COUNT && IsDispRange(y))
+			{
+				frames_[i].Data = w;
+				frames_[i++].Disp(y);
+			}
+			y -= frame_height_;
+		}
+		for (; i < DISP_COUNT; ++i) { frames_[i].Data = null; }
+		swipe_.DispScrollBar();
+	}
+}
