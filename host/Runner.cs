@@ -128,7 +128,8 @@ public class Runner
 	/// <summary>
 	/// Script lines: "tap X Y", "wait N" (frames), "until TEXT [N]" (until the screen shows
 	/// TEXT, at most N frames), "key escape", "dialog yes|no", "type TEXT" (into the text entry),
-	/// "ui METHOD [ARG]" (a UI button of the scene), "close" (the web view).
+	/// "ui METHOD [ARG]" (a UI button of the scene), "close" (the web view), "tapspine NAME" (a
+	/// tap on the battle unit of that label, or the owl for OWL, once it is on screen).
 	/// Returns false when the app quit or an until ran out.
 	/// </summary>
 	public bool Run(string line)
@@ -147,6 +148,18 @@ public class Runner
 				if (!Frame()) { return false; }
 				Input.SetMouse(sx, sy, false);
 				return Frame();
+			case "tapspine":
+				// A tap where SpineManager looks for the unit (or the owl) of that name.
+				SpineObject target = p[1] == "OWL" ? InGame.Owl : null;
+				foreach (var list in new Character[][] { InGame.HeroList, InGame.EnemyList })
+				{
+					foreach (var c in list ?? new Character[0]) { if (c.Chara != null && c.Chara.OriginBase.Label == p[1] && c.Spine != null) { target = c; } }
+				}
+				if (target == null || target.Spine == null) { out_.WriteLine("no spine " + p[1]); return false; }
+				// It is tapped once it is on screen.
+				for (int i = 0; i < 3000 && !target.InCamera; i++) { if (!Frame()) { return false; } }
+				var aim = target.Spine.Position;
+				return Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", aim.x, aim.y + target.CenterY + Config.IN_GAME_CAMERA_Y));
 			case "wait":
 				for (int i = int.Parse(p[1]); i > 0; i--) { if (!Frame()) { return false; } }
 				return true;

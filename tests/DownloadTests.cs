@@ -25,8 +25,11 @@ public class DownloadTests
 		{
 			game.StartServer();
 			string output = game.Run("until Download the game data now?\n" + YES + "until Tap to start\n");
-			Assert.Contains("\"0 / 105\"", output);
-			Assert.Contains("\"105 / 105\"", output);
+			// The count rises to the manifest's item count, the bar with it.
+			var counts = System.Text.RegularExpressions.Regex.Matches(output, "\"(\\d+) / 105\"");
+			Assert.True(counts.Count > 2 && counts[0].Groups[1].Value != "105", output);
+			Assert.Equal("105", counts[counts.Count - 1].Groups[1].Value);
+			Assert.Contains("13 gauge -450,-580 900x40", output);
 			Assert.Contains("scene Title\n", output);
 			Assert.Contains("48 tap_start -400,-190 800x100 \"Tap to start\"", output);
 			Assert.Contains("52 ver -200,810 300x50 \"1.2\"", output);

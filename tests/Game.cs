@@ -75,12 +75,14 @@ public sealed class Game : IDisposable
 	}
 
 	/// <summary>Starts the host, feeds it the script line by line, and returns its output.</summary>
-	public string Run(string script, int frames = 0, string scene = "_Start_", Action<string> between = null)
+	public string Run(string script, int frames = 0, string scene = "_Start_", Action<string> between = null, int speed = 20, int seed = 7)
 	{
-		var psi = Dotnet("Host.dll", "--scene", scene, "--speed", "20", "--frames", frames.ToString(), "-");
+		var psi = Dotnet("Host.dll", "--scene", scene, "--speed", speed.ToString(), "--frames", frames.ToString(), "-");
 		psi.Environment["UNITY_DATA_PATH"] = Path.Combine(DataPath, "app");
 		psi.Environment["PROJECT_MANAGER_URL"] = "http://127.0.0.1:" + Port + "/Api/abs_api";
 		psi.Environment["RESOURCE_URL"] = "http://127.0.0.1:" + Port + "/res/";
+		psi.Environment["UNITY_NETWORK_SYNC"] = "1";
+		psi.Environment["UNITY_RANDOM_SEED"] = seed.ToString();
 		using (var p = Process.Start(psi))
 		{
 			var output = new StringBuilder();
@@ -117,9 +119,15 @@ public sealed class Game : IDisposable
 	}
 
 	/// <summary>Run, after agreeing to the download on a first start.</summary>
-	public string Install(string script)
+	public string Install(string script, int speed = 20, int seed = 7)
 	{
-		return Run((File.Exists(AppFile("res/manifest")) ? "" : "until Download the game data now?\ntap 230 -190\n") + script);
+		return Run((File.Exists(AppFile("res/manifest")) ? "" : "until Download the game data now?\ntap 230 -190\n") + script, speed: speed, seed: seed);
+	}
+
+	/// <summary>The server's state of the one account it holds.</summary>
+	public System.Text.Json.Nodes.JsonNode User()
+	{
+		return System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Directory.GetFiles(Path.Combine(DataPath, "server"), "*.json")[0]));
 	}
 
 	public void Dispose()

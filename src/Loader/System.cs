@@ -9,24 +9,22 @@ namespace Loader
 	public static class System
 	{
 		/// <summary>
-		/// Reads one installed item in the background.
+		/// Reads one installed item for a request; the bytes are handed over on the next check.
 		/// </summary>
 		public class ReaderSlot
 		{
-			private global::System.Threading.Tasks.Task<byte[]> task_;
+			private byte[] bytes_;
 
 			public void ReadAsync(PkgType type, int id)
 			{
-				string path = AssetManager.ItemPath(type, id);
-				task_ = global::System.Threading.Tasks.Task.Run(() => Garrimex.File.Read(path));
+				bytes_ = AssetManager.Read(type, id);
 			}
 
 			/// <summary>The bytes once read, else null.</summary>
 			public byte[] CheckAsync()
 			{
-				if (task_ == null || !task_.IsCompleted) { return null; }
-				byte[] bytes = task_.Result;
-				task_ = null;
+				byte[] bytes = bytes_;
+				bytes_ = null;
 				return bytes;
 			}
 		}

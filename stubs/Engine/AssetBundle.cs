@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's asset bundles: a prefab's bytes (made by ResConv from res/'s
 // plain form) become a GameObject with the components they name: a Spine skeleton with its slots,
-// attachments and animation lengths, a mesh renderer, a particle system.
+// attachments and animation lengths, a mesh renderer, a particle system (with its renderer).
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -44,7 +44,7 @@ namespace UnityEngine
                         sa.state = new Spine.AnimationState(lengths);
                         break;
                     case "MeshRenderer": go.AddComponent<MeshRenderer>(); break;
-                    case "ParticleSystem": go.AddComponent<ParticleSystem>(); break;
+                    case "ParticleSystem": go.AddComponent<ParticleSystem>(); go.AddComponent<ParticleSystemRenderer>(); break;
                     default: throw new System.ArgumentException("unknown component " + c);
                 }
             }

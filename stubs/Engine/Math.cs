@@ -112,10 +112,8 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random rand_ = new System.Random();
-
-        /// <summary>Not a Unity member: a fixed seed for a repeatable run.</summary>
-        public static void InitState(int seed) { rand_ = new System.Random(seed); }
+        // UNITY_RANDOM_SEED fixes the sequence, for a repeatable run.
+        private static System.Random rand_ = int.TryParse(System.Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED"), out int seed) ? new System.Random(seed) : new System.Random();
 
         public static float value { get { return (float)rand_.NextDouble(); } }
         public static float Range(float min, float max) { return min + (float)rand_.NextDouble() * (max - min); }

@@ -25,6 +25,9 @@ namespace UnityEngine.Networking
     public class UnityWebRequest
     {
         private static readonly HttpClient client_ = new HttpClient { Timeout = System.TimeSpan.FromSeconds(20) };
+        // UNITY_NETWORK_SYNC=1 answers each request before the frame goes on, so a run with a fixed
+        // random seed repeats exactly.
+        private static readonly bool sync_ = System.Environment.GetEnvironmentVariable("UNITY_NETWORK_SYNC") == "1";
         private string url_;
         private WWWForm form_;
         private Task task_;
@@ -49,6 +52,7 @@ namespace UnityEngine.Networking
                 }
                 catch (System.Exception) { isError = true; }
             });
+            if (sync_) { task_.Wait(); }
             return new AsyncOperation();
         }
     }

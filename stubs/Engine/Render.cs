@@ -32,6 +32,7 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
+    public class ParticleSystemRenderer : Renderer { }
 
     /// <summary>A played system runs for its duration (one second), then stops.</summary>
     public sealed class ParticleSystem : Component

@@ -8,7 +8,9 @@ using System.Text.Json.Nodes;
 
 public static partial class Server
 {
+	const int OWL_COINS = 10;
 	static string hack_;
+	static int enemy_lv_;
 	static readonly Dictionary<string, List<string[]>> tables_ = new Dictionary<string, List<string[]>>();
 
 	/// <summary>The rows of a master table, cells as written.</summary>
@@ -120,7 +122,7 @@ public static partial class Server
 			for (int i = 0; i < n; i++)
 			{
 				var e = f % 5 == 0 ? boss[(f / 5) % boss.Count] : normal[(f + i) % normal.Count];
-				floor.Add(new JsonObject { ["label"] = e[0], ["lv"] = f, ["weapon"] = "", ["drop"] = Drop(e[f % 5 == 0 ? 12 : 11], f, i), ["weapon_lv"] = 0 });
+				floor.Add(new JsonObject { ["label"] = e[0], ["lv"] = enemy_lv_ > 0 ? enemy_lv_ : f, ["weapon"] = "", ["drop"] = Drop(e[f % 5 == 0 ? 12 : 11], f, i), ["weapon_lv"] = 0 });
 			}
 			list.Add(new JsonObject { ["enemys"] = floor, ["floor"] = f, ["return_bonus"] = 10 * f });
 		}
@@ -230,6 +232,34 @@ public static partial class Server
 		api_["shop/get_shop_list"] = (b, u) => new JsonObject { ["list"] = ShopList(u) };
 		api_["floor/get_enemy_list"] = (b, u) => new JsonObject { ["floor_enemys"] = Floors(Int(b["floor"])), ["quest_datas"] = Quests(u, b["quest_datas"]) };
 		api_["unsent/send"] = (b, u) => Unsent(u, b);
+		api_["ticker/get_ticker"] = (b, u) => new JsonObject { ["success"] = 1, ["text"] = "News from the tower: floor " + Int(u["floor"]) + " and climbing!", ["time"] = 5 };
+		api_["floor/defeat"] = (b, u) =>
+		{
+			// A wiped party stands up again a few floors down; the floor it fell on is where a rescue reaches.
+			int floor = Int(b["floor"]);
+			foreach (var unit in (JsonArray)u["unit"]) { unit["hp"] = Int(unit["max_hp"]); unit["escape_floor"] = 0; }
+			u["back"] = floor;
+			u["floor"] = Math.Max(1, floor - 3);
+			return new JsonObject
+			{
+				["unit_list"] = u["unit"].DeepClone(), ["floor_data"] = Floors(Int(u["floor"])), ["floor"] = Int(u["floor"]),
+				["back"] = floor, ["quest_datas"] = Quests(u, b["quest_datas"]),
+			};
+		};
+		api_["ad_movie/check_ad_play"] = (b, u) => new JsonObject { ["type"] = 1 };
+		api_["ad_movie/play_ad_movie"] = (b, u) =>
+		{
+			u["ad_playing"] = (string)b["item"] ?? "";
+			return new JsonObject();
+		};
+		api_["ad_movie/end_ad_movie"] = (b, u) =>
+		{
+			// A watched ad (state 1) pays once for the ad the play request announced: coins for the owl.
+			bool paid = Int(b["state"]) == 1 && u["ad_playing"] != null;
+			u.Remove("ad_playing");
+			if (paid && Int(b["owl"]) == 1) { u["sx_coin"]["ads"] = Int(u["sx_coin"]["ads"]) + OWL_COINS; }
+			return new JsonObject { ["state"] = paid ? 1 : 2, ["items"] = new JsonArray(), ["sx_coin"] = Coins(u) };
+		};
 		api_["unsent/pre_login"] = (b, u) =>
 		{
 			Unsent(u, JsonNode.Parse((string)b["data"]));

@@ -6,6 +6,7 @@
 //
 //   GameServer --port N --data DIR [--res DIR] [--maintenance project_url|check_version]
 //              [--pkgver V] [--fail MODEL/METHOD=CODE[xCOUNT]] [--msg JSON] [--hack 8000|1002]
+//              [--enemy-lv N] (every enemy at level N)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +35,7 @@ public static partial class Server
 				case "--pkgver": pkgver_ = args[++i]; break;
 				case "--msg": msg_ = args[++i]; break;
 				case "--hack": hack_ = args[++i]; break;
+				case "--enemy-lv": enemy_lv_ = int.Parse(args[++i]); break;
 				case "--fail":
 					var kv = args[++i].Split('=');
 					var code = kv[1].Split('x');

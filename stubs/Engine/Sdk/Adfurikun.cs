@@ -1,5 +1,6 @@
 // Stand-in for the video-reward ad SDK: it prepares an ad on the frame after initialising, and a
-// played ad reports start, then finish and close on later frames. No ad is shown.
+// played ad reports start, then finish and close on later frames, and the next ad is prepared at
+// once. No ad is shown.
 using System;
 using UnityEngine;
 
@@ -34,7 +35,12 @@ public class AdfurikunMovieRewardUtility : MonoBehaviour
             case Step.PREPARING: step_ = Step.READY; onPrepareSuccess?.Invoke(AppId); break;
             case Step.STARTING: step_ = Step.PLAYING; onStartPlaying?.Invoke(AppId, "standin"); break;
             case Step.PLAYING: step_ = Step.CLOSING; onFinishPlaying?.Invoke(AppId, "standin"); break;
-            case Step.CLOSING: step_ = Step.PREPARING; onCloseAd?.Invoke(AppId, "standin"); break;
+            case Step.CLOSING:
+                // The next ad is prepared as soon as this one closes.
+                onCloseAd?.Invoke(AppId, "standin");
+                step_ = Step.READY;
+                onPrepareSuccess?.Invoke(AppId);
+                break;
         }
     }
 }

@@ -24,7 +24,8 @@ public static class WebViewManager
         Url = url;
         call_back_ = null;
         task_ = client_.GetStringAsync(url);
-        task_.ContinueWith(t => { if (Url == url && t.Status == TaskStatus.RanToCompletion) { call_back_ = t.Result; } });
+        var done = task_.ContinueWith(t => { if (Url == url && t.Status == TaskStatus.RanToCompletion) { call_back_ = t.Result; } });
+        if (System.Environment.GetEnvironmentVariable("UNITY_NETWORK_SYNC") == "1") { done.Wait(); }
     }
 
     public static void SetRect(UnityEngine.Vector2 pos, UnityEngine.Vector2 size) { }
