@@ -32,13 +32,20 @@ public static class Program
 			string line;
 			while ((line = reader.ReadLine()) != null)
 			{
-				if (!runner.Run(line)) { return UnityEngine.PlayerLoop.QuitRequested ? 0 : 1; }
+				if (!runner.Run(line))
+				{
+					bool quit = UnityEngine.PlayerLoop.QuitRequested;
+					UnityEngine.PlayerLoop.Reset();
+					return quit ? 0 : 1;
+				}
 			}
 		}
 		for (int i = 0; i < frames; i++)
 		{
 			if (!runner.Frame()) { break; }
 		}
+		// The app closes: every object is destroyed, as Unity does on quit.
+		UnityEngine.PlayerLoop.Reset();
 		return 0;
 	}
 }

@@ -173,6 +173,23 @@ public class HeroData : CharaData
 		if (data.weapon_id != 0 && WeaponData.GetData(data.weapon_id) != null) { EquipData.UpdateEquip(data.id, data.weapon_id); }
 	}
 
+	/// <summary>A copy of the hero as it stands, for comparing after a change.</summary>
+	public HeroData Clone()
+	{
+		var copy = (HeroData)MemberwiseClone();
+		copy.icon_ = null;
+		return copy;
+	}
+
+	/// <summary>The hero leaves the player.</summary>
+	public static void Remove(HeroData hero)
+	{
+		if (hero.Weapon != null) { hero.Weapon.Hero = null; }
+		if (hero.icon_ != null) { hero.icon_.Destroy(); }
+		dic_.Remove(hero.Id);
+		list_.Remove(hero);
+	}
+
 	public static void Init()
 	{
 		dic_ = new Dictionary<int, HeroData>();

@@ -14,6 +14,14 @@ public class ListTab : BaseTab
 	private readonly EquipFrame[] frames_ = new EquipFrame[DISP_COUNT];
 	private List<HeroData> list_ = new List<HeroData>();
 	private Popup.CharaDetailWindow window_;
+	private Popup.ReturnCharaWindow return_;
+	private Popup.AbilityRisingWindow rising_;
+	private HeroData hero_;
+	private Web.ApiHeroLvUp api_lv_;
+	private Web.ApiHeroRankUp api_rank_;
+
+	/// <summary>A tapped hero is offered to be dismissed instead of shown.</summary>
+	public bool Dismiss;
 
 	public ListTab(Garrimex.Atlas atlas)
 	{
@@ -55,24 +63,77 @@ public class ListTab : BaseTab
 	public override void Update()
 	{
 		if (!is_ready_) { return; }
-		if (window_ != null)
-		{
-			if (!window_.Done) { return; }
-			window_ = null;
-			OutGame.Command = false;
-			Sort();
-		}
+		if (Busy()) { return; }
 		swipe_.Update();
 		if (!SwipeAreaTouchCheck()) { return; }
 		foreach (var f in frames_)
 		{
 			if (f.DispData != null && f.TapEquip)
 			{
-				window_ = new Popup.CharaDetailWindow(f.DispData);
+				hero_ = f.DispData;
+				if (Dismiss) { return_ = new Popup.ReturnCharaWindow(hero_); }
+				else { window_ = new Popup.CharaDetailWindow(hero_); }
 				OutGame.Command = true;
 				break;
 			}
 		}
+	}
+
+	/// <summary>
+	/// What follows the detail window: the levels bought go to the server, an evolution is asked
+	/// of it and shown; a dismissed hero leaves for its popularity.
+	/// </summary>
+	private bool Busy()
+	{
+		if (window_ != null)
+		{
+			if (!window_.Done) { return true; }
+			if (window_.TotalUp > 0) { api_lv_ = new Web.ApiHeroLvUp(hero_, window_.TotalUp); }
+			if (window_.IsEvo)
+			{
+				mygame.Script.Data.PrevUnit = hero_.Clone();
+				api_rank_ = new Web.ApiHeroRankUp(hero_.Id);
+			}
+			window_ = null;
+		}
+		if (api_lv_ != null)
+		{
+			if (!api_lv_.Done) { return true; }
+			HeroData.AddData(api_lv_.Result.hero);
+			api_lv_ = null;
+		}
+		if (api_rank_ != null)
+		{
+			if (!api_rank_.Done) { return true; }
+			var rev = ItemData.GetData(hero_.Origin.RevItem);
+			rev.Num -= hero_.Origin.RevItemNum;
+			HeroData.AddData(api_rank_.Result.hero);
+			mygame.Script.Data.Unit = hero_;
+			rising_ = new Popup.AbilityRisingWindow(hero_, Popup.AbilityRisingWindow.Situation.EVO);
+			api_rank_ = null;
+		}
+		if (rising_ != null)
+		{
+			if (!rising_.Done) { return true; }
+			rising_ = null;
+		}
+		if (return_ != null)
+		{
+			if (!return_.Done) { return true; }
+			if (return_.Result)
+			{
+				CommonData.Popular += hero_.Popular;
+				if (hero_.PartyIndex >= 0) { Party.Out(hero_); }
+				HeroData.Remove(hero_);
+			}
+			return_ = null;
+		}
+		if (OutGame.Command)
+		{
+			OutGame.Command = false;
+			Sort();
+		}
+		return false;
 	}
 
 	public override void Disp()

@@ -11,6 +11,7 @@ public static partial class Server
 	const int OWL_COINS = 10;
 	static string hack_;
 	static int enemy_lv_;
+	static int summon_update_ = 600;
 	static readonly Dictionary<string, List<string[]>> tables_ = new Dictionary<string, List<string[]>>();
 
 	/// <summary>The rows of a master table, cells as written.</summary>
@@ -224,7 +225,7 @@ public static partial class Server
 			r["logout_time_bonus"] = bonus.ToString();
 			r["shop"] = new JsonObject { ["list"] = ShopList(u) };
 			r["pay_shop"] = new JsonObject { ["list"] = PayShopList() };
-			r["summon"] = new JsonObject { ["list"] = new JsonArray(), ["update"] = 600 };
+			r["summon"] = Summons(u);
 			return r;
 		};
 		api_["mail/get_mail_list"] = (b, u) => new JsonObject { ["mail_list"] = u["mail"].DeepClone() };
@@ -232,6 +233,30 @@ public static partial class Server
 		api_["shop/get_shop_list"] = (b, u) => new JsonObject { ["list"] = ShopList(u) };
 		api_["floor/get_enemy_list"] = (b, u) => new JsonObject { ["floor_enemys"] = Floors(Int(b["floor"])), ["quest_datas"] = Quests(u, b["quest_datas"]) };
 		api_["unsent/send"] = (b, u) => Unsent(u, b);
+		api_["summon/get_summon_list"] = (b, u) => Summons(u);
+		api_["hero/lv_up"] = (b, u) =>
+		{
+			// The same cost rule as GameCalc.HeroLvUpCost, with the boost rate of 1.
+			var unit = Unit(u, Int(b["id"]));
+			float a = Int(unit["lv"]), c = a + Int(b["up_lv"]);
+			long cost = GameCalc.RoundLong(((c * (c + 1) * (2 * c + 1) - a * (a + 1) * (2 * a + 1)) * 0.055555556f) + (9 * (c - a)));
+			u["money"] = Math.Max(0, long.Parse((string)u["money"]) - cost).ToString();
+			int old = Int(unit["max_hp"]);
+			unit["lv"] = (int)c;
+			unit["max_hp"] = GameCalc.HpCalc(int.Parse(Row("DATHEROLIST", (string)unit["label"])[18]), (int)c);
+			unit["hp"] = Int(unit["hp"]) + Int(unit["max_hp"]) - old;
+			return new JsonObject { ["hero"] = unit.DeepClone() };
+		};
+		api_["hero/rank_up"] = (b, u) =>
+		{
+			// The next rank, as the hero it becomes (RevHero) where there is one; the items are spent.
+			var unit = Unit(u, Int(b["id"]));
+			var row = Row("DATHEROLIST", (string)unit["label"]);
+			unit["rank"] = Int(unit["rank"]) + 1;
+			if (row[14] != "NONE") { unit["label"] = row[14]; }
+			if (row[15] != "NONE") { AddItem(u, row[15], -int.Parse(row[16])); }
+			return new JsonObject { ["hero"] = unit.DeepClone() };
+		};
 		api_["ticker/get_ticker"] = (b, u) => new JsonObject { ["success"] = 1, ["text"] = "News from the tower: floor " + Int(u["floor"]) + " and climbing!", ["time"] = 5 };
 		api_["floor/defeat"] = (b, u) =>
 		{
@@ -265,6 +290,24 @@ public static partial class Server
 			Unsent(u, JsonNode.Parse((string)b["data"]));
 			return new JsonObject();
 		};
+	}
+
+	/// <summary>Three heroes on offer, not owned yet, each for money or coins by turns.</summary>
+	static JsonObject Summons(JsonObject u)
+	{
+		var owned = ((JsonArray)u["unit"]).Select(x => (string)x["label"]).ToList();
+		var list = new JsonArray();
+		int round = NextId(u, "summon");
+		foreach (var hero in Table("DATHEROLIST").Where(h => !owned.Contains(h[0])).Take(3))
+		{
+			list.Add(new JsonObject { ["id"] = 1000 * round + list.Count + 1, ["label"] = hero[0], ["sx_coin"] = list.Count % 2, ["summoned"] = 0 });
+		}
+		return new JsonObject { ["list"] = list, ["update"] = summon_update_ };
+	}
+
+	static JsonObject Unit(JsonObject u, int id)
+	{
+		return (JsonObject)((JsonArray)u["unit"]).First(x => Int(x["id"]) == id);
 	}
 
 	static JsonArray ShopList(JsonObject u)

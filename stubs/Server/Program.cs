@@ -6,7 +6,7 @@
 //
 //   GameServer --port N --data DIR [--res DIR] [--maintenance project_url|check_version]
 //              [--pkgver V] [--fail MODEL/METHOD=CODE[xCOUNT]] [--msg JSON] [--hack 8000|1002]
-//              [--enemy-lv N] (every enemy at level N)
+//              [--enemy-lv N] (every enemy at level N) [--summon-update S] (the summon list's seconds)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +36,7 @@ public static partial class Server
 				case "--msg": msg_ = args[++i]; break;
 				case "--hack": hack_ = args[++i]; break;
 				case "--enemy-lv": enemy_lv_ = int.Parse(args[++i]); break;
+				case "--summon-update": summon_update_ = int.Parse(args[++i]); break;
 				case "--fail":
 					var kv = args[++i].Split('=');
 					var code = kv[1].Split('x');

@@ -1,0 +1,84 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using Xunit;
+
+/// <summary>The hero page: list, detail, level-up, evolution, dismissal, sort, summon list.</summary>
+public class HeroTests
+{
+	/// <summary>A new account on the hero page, its list showing.</summary>
+	const string HEROES = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nwait 30\ntap -90 -890\nwait 10\n";
+	/// <summary>The list's first and second rows, the detail window's buttons, the level-up window's OK.</summary>
+	const string ROW0 = "tap 340 -77\nuntil \"Back\"\nwait 15\n", ROW1 = "tap 340 -240\n";
+	const string CLOSE = "tap -300 -510\nwait 5\n", LV1 = "tap 0 -390\n", LV10 = "tap -300 -390\n", LV100 = "tap 300 -510\n", EVO = "tap 0 -510\n";
+	const string OK = "until Raise the level\nwait 10\ntap 0 -510\nwait 5\n";
+
+	static JsonNode Unit(Game game, string label)
+	{
+		return game.User()["unit"].AsArray().First(u => (string)u["label"] == label);
+	}
+
+	[Fact]
+	public void LevelUpsTakeTheirCostOnClientAndServerAndTooLittleMoneyIsRefused()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer();
+			// Lv1 -> 2 costs round(((2*3*5 - 1*2*3) / 18) + 9) = 10; Lv2 -> 12 costs round(((12*13*25 - 30) / 18) + 90) = 305.
+			string output = game.Install(HEROES + ROW0 + LV1 + OK + LV10 + OK + LV100 + "wait 20\n" + CLOSE + "wait 30\n", speed: 100);
+			Assert.Contains("115 text115 0,0 0x0 \"Aldo\"", output);
+			Assert.Contains("money 240,132 300x60 \"685\"", output);
+			Assert.Equal(12, (int)Unit(game, "HR_ALDO")["lv"]);
+			Assert.Equal("685", (string)game.User()["money"]);
+			// Lv12 -> 112 costs far more than 685: the window never opens.
+			Assert.True(output.LastIndexOf("ae LEVELUP_DIALOG") < output.IndexOf("money 240,132 300x60 \"685\""));
+		}
+	}
+
+	[Fact]
+	public void DismissalsAddPopularityAndThenAnEvolutionWithItsItemRaisesTheRank()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer();
+			// Dismiss mode; two heroes leave for their popularity, then Aldo (20 popularity and an evolution stone) evolves.
+			const string DISMISS = "until \"Yes\"\nwait 15\ntap -300 -510\nwait 10\n";
+			string output = game.Install(HEROES + "tap 210 70\nwait 5\n" + ROW1 + DISMISS + ROW1 + DISMISS + "tap 210 70\nwait 5\n"
+				+ ROW0 + EVO + "until ae STATUS\nwait 15\ntap -300 -510\nwait 30\n", speed: 100);
+			// Bran (rank 0) gives (0 + 1) * 10, Cora (rank 1) gives (1 + 1) * 10.
+			Assert.Contains("popular -480,132 260x60 \"30\"", output);
+			Assert.Matches("30 text30 \\S+ 0x0 \"Aldo\\+\"", output);
+			var aldo = game.User()["unit"].AsArray().First(u => (int)u["id"] == 1);
+			Assert.Equal(("HR_ALDO_EX", 1), ((string)aldo["label"], (int)aldo["rank"]));
+			Assert.Contains("api hero/rank_up retry=0", game.ServerLog);
+		}
+	}
+
+	[Fact]
+	public void TheSortReordersTheListAndSurvivesARestart()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer();
+			// By rarity, highest first: Gale (rank 2) leads.
+			string output = game.Install(HEROES + "tap 420 70\nuntil Sort heroes\nwait 15\ntap 0 -390\nwait 2\ntap -300 -270\nwait 2\ntap 0 -510\nwait 20\n", speed: 100);
+			Assert.Matches("ae EQUIP_LIST\n(  .*\n)*  30 text30 \\S+ 0x0 \"Gale\"", output.Substring(output.LastIndexOf("scene Main")));
+			output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\ntap -90 -890\nwait 20\n", speed: 100);
+			Assert.Contains("\"BRAVE-TYPE\":1", System.IO.File.ReadAllText(game.AppFile("PlayerPrefs.json")));
+			int list = output.IndexOf("ae EQUIP_LIST", output.LastIndexOf("scene Main"));
+			Assert.Matches("30 text30 \\S+ 0x0 \"Gale\"", output.Substring(list, 3000));
+		}
+	}
+
+	[Fact]
+	public void TheSummonListShowsAndRefreshesWhenItsTimeIsUp()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer("--summon-update", "2");
+			// The list's time is wall-clock seconds: 2400 frames at speed 20 are 4 seconds.
+			string output = game.Install(HEROES + "tap -210 70\nuntil \"Hugo\"\nwait 2400\n", speed: 20);
+			Assert.Matches("text14 \\S+ 0x0 \"Hugo\"", output);
+			Assert.Contains("api summon/get_summon_list retry=0", game.WaitLog("summon"));
+		}
+	}
+}
