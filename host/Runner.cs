@@ -115,6 +115,7 @@ public class Runner
 				.Append(System.Math.Round(p.x / 20) * 20).Append(',').Append(System.Math.Round((p.y + Config.IN_GAME_CAMERA_Y) / 20) * 20)
 				.Append(' ').Append(track == null ? "-" : track.Animation);
 			if (unit != null) { sb.Append(" hp ").Append(unit.Hp).Append('/').Append(unit.HpMax); }
+			foreach (var slot in sa.skeleton.Slots) { if (slot.Attachment != null && slot.Name.StartsWith("WPI_")) { sb.Append(" holds ").Append(slot.Attachment.Name); } }
 			sb.Append('\n');
 		}
 		return sb.ToString();
@@ -129,7 +130,8 @@ public class Runner
 	/// Script lines: "tap X Y", "wait N" (frames), "until TEXT [N]" (until the screen shows
 	/// TEXT, at most N frames), "key escape", "dialog yes|no", "type TEXT" (into the text entry),
 	/// "ui METHOD [ARG]" (a UI button of the scene), "close" (the web view), "tapspine NAME" (a
-	/// tap on the battle unit of that label, or the owl for OWL, once it is on screen).
+	/// tap on the battle unit of that label, or the owl for OWL, once it is on screen), "drag X Y DY"
+	/// (pressed at X Y, moved by DY, released).
 	/// Returns false when the app quit or an until ran out.
 	/// </summary>
 	public bool Run(string line)
@@ -160,6 +162,17 @@ public class Runner
 				for (int i = 0; i < 3000 && !target.InCamera; i++) { if (!Frame()) { return false; } }
 				var aim = target.Spine.Position;
 				return Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", aim.x, aim.y + target.CenterY + Config.IN_GAME_CAMERA_Y));
+			case "drag":
+				// Pressed at X Y, moved by DY over ten frames, then released.
+				var d = p[1].Split(' ');
+				float dx0 = float.Parse(d[0], CultureInfo.InvariantCulture), dy0 = float.Parse(d[1], CultureInfo.InvariantCulture), ddy = float.Parse(d[2], CultureInfo.InvariantCulture);
+				for (int i = 0; i <= 10; i++)
+				{
+					Input.SetMouse((dx0 + Define.DISP_W * 0.5f) * UnityEngine.Screen.width / Define.DISP_W, (dy0 + ddy * i / 10 + Define.DISP_H * 0.5f) * UnityEngine.Screen.height / Define.DISP_H, true);
+					if (!Frame()) { return false; }
+				}
+				Input.SetMouse((dx0 + Define.DISP_W * 0.5f) * UnityEngine.Screen.width / Define.DISP_W, (dy0 + ddy + Define.DISP_H * 0.5f) * UnityEngine.Screen.height / Define.DISP_H, false);
+				return Frame();
 			case "wait":
 				for (int i = int.Parse(p[1]); i > 0; i--) { if (!Frame()) { return false; } }
 				return true;

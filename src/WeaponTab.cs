@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using OutFrame;
 
 /// <summary>
-/// The weapon list of the bag page: a row a weapon, in the order the sort window sets; a tapped
-/// row opens the weapon's detail.
+/// The weapon list of the bag page: a row a weapon, in the order the sort window sets. A row's
+/// button opens the weapon's detail; the rest of the row picks the weapon to give to a hero.
 /// </summary>
 public class WeaponTab : BaseTab
 {
@@ -21,6 +21,12 @@ public class WeaponTab : BaseTab
 		public bool Tap
 		{
 			get { return ae_ != null && Data != null && ae_[7].Tap; }
+		}
+
+		/// <summary>The rest of the row: the weapon is picked to be given to a hero.</summary>
+		public bool TapRow
+		{
+			get { return ae_ != null && Data != null && ae_[0].Tap; }
 		}
 
 		public override void Disp(float pos)
@@ -111,6 +117,12 @@ public class WeaponTab : BaseTab
 			{
 				window_ = new Popup.WeaponDetailWindow(f.Data);
 				OutGame.Command = true;
+				break;
+			}
+			if (f.TapRow)
+			{
+				BaggagePage.Instance_.HaveEquipProv = f.Data;
+				BaggagePage.Instance_.SetEquipMode(true);
 				break;
 			}
 		}

@@ -234,6 +234,25 @@ public static partial class Server
 		api_["floor/get_enemy_list"] = (b, u) => new JsonObject { ["floor_enemys"] = Floors(Int(b["floor"])), ["quest_datas"] = Quests(u, b["quest_datas"]) };
 		api_["unsent/send"] = (b, u) => Unsent(u, b);
 		api_["summon/get_summon_list"] = (b, u) => Summons(u);
+		api_["weapon/equip"] = (b, u) =>
+		{
+			// The id may still be the local id of a drop; the weapon the hero held and the one's old holder change too.
+			var weapons = (JsonArray)u["weapon"];
+			int id = Int(b["weapon_id"]), hero = Int(b["hero_id"]);
+			var weapon = weapons.FirstOrDefault(w => Int(w["server_id"]) == id) ?? weapons.First(w => Int(w["local_id"]) == id);
+			var changed = new JsonArray();
+			foreach (var w in weapons.Where(w => w != weapon && Int(w["equip_hero_id"]) == hero))
+			{
+				w["equip_hero_id"] = -1;
+				changed.Add(w.DeepClone());
+			}
+			int old = Int(weapon["equip_hero_id"]);
+			if (old > 0) { Unit(u, old)["weapon_id"] = 0; }
+			weapon["equip_hero_id"] = hero;
+			Unit(u, hero)["weapon_id"] = Int(weapon["server_id"]);
+			changed.Add(weapon.DeepClone());
+			return new JsonObject { ["weapons"] = changed };
+		};
 		api_["hero/lv_up"] = (b, u) =>
 		{
 			// The same cost rule as GameCalc.HeroLvUpCost, with the boost rate of 1.
