@@ -53,12 +53,12 @@ public abstract class BasePage
 		if (tab_ != null) { tab_.Disp(); }
 	}
 
-	/// <summary>The old tab ends and the new one starts.</summary>
+	/// <summary>The old tab ends and the new one starts, once it has been initialised.</summary>
 	protected void ChangeTab(BaseTab tab)
 	{
-		if (tab_ != null) { tab_.End(); }
+		if (tab_ != null && tab_.Initialised) { tab_.End(); }
 		tab_ = tab;
-		if (tab_ != null) { tab_.Start(); }
+		if (tab_ != null && tab_.Initialised) { tab_.Start(); }
 	}
 
 	protected void SetSwipeLayer(Garrimex.AeLayer layer)

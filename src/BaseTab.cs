@@ -10,6 +10,12 @@ public abstract class BaseTab
 	protected float frame_height_;
 	protected int item_count_;
 
+	/// <summary>Init has given the tab its range; a page may switch to a tab before that.</summary>
+	public bool Initialised
+	{
+		get { return swipe_ != null; }
+	}
+
 	public virtual void Init(Garrimex.AeLayer range_layer)
 	{
 	}

@@ -3,6 +3,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>The resource download, the master data and the title screen.</summary>
+[Collection("InProcess")]
 public class DownloadTests
 {
 	const string NO = "tap -230 -190\n", YES = "tap 230 -190\n";
@@ -44,13 +45,15 @@ public class DownloadTests
 	{
 		string data = Path.Combine(Path.GetTempPath(), "game-table-" + Guid.NewGuid().ToString("N"));
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", data);
-		Directory.CreateDirectory(Path.Combine(data, "res", "BYTES"));
-		File.WriteAllBytes(Path.Combine(data, "res", "BYTES", ((int)Id.Bytes.EFFSKILLLIST).ToString()), ResConv.Load(Path.Combine(UnityEngine.Resources.Root, "..", "Bytes", "EFFSKILLLIST")));
+		// Where the game reads its tables: the data path, or the one an earlier run in this process set.
+		string tables = Path.Combine(AssetManager.DataPath + "res", "BYTES");
+		Directory.CreateDirectory(tables);
+		File.WriteAllBytes(Path.Combine(tables, ((int)Id.Bytes.EFFSKILLLIST).ToString()), ResConv.Load(Path.Combine(UnityEngine.Resources.Root, "..", "Bytes", "EFFSKILLLIST")));
 		OriginSkillEffect.Init();
 		var e = OriginSkillEffect.GetData("EF_SLASH");
 		Assert.Equal(("EF_SLASH", "Slash", 1, 0.5f, 0, 3f, 2f, 0, Id.Se.YOUTOBE_SE_15, 0.1f, Id.Prefab.EFFECT_SLASH_LINE, (Id.Prefab)(-1)),
 			(e.Label, e.Name, e.RangeType, e.Front, e.Fig, e.Width, e.Height, e.Info, e.Se, e.SeTime, e.Prefab1, e.Prefab2));
 		Assert.Equal(3, OriginSkillEffect.Count);
-		Directory.Delete(data, true);
+		if (Directory.Exists(data)) { Directory.Delete(data, true); }
 	}
 }

@@ -137,24 +137,39 @@ namespace Loader
 			return new Garrimex.Atlas(AssetManager.Read(PkgType.ATLAS, (int)id));
 		}
 
-		/// <summary>The atlas turns Ready once its bytes are read.</summary>
+		private static readonly Dictionary<Id.Atlas, Garrimex.Atlas> requested_ = new Dictionary<Id.Atlas, Garrimex.Atlas>();
+
+		/// <summary>
+		/// The atlas turns Ready once its bytes are read. An atlas requested again while it loads or
+		/// is loaded (and not deleted) is the same atlas.
+		/// </summary>
 		public static Garrimex.Atlas LoadAsync(Id.Atlas id)
 		{
-			var atlas = new Garrimex.Atlas();
+			Garrimex.Atlas atlas;
+			if (requested_.TryGetValue(id, out atlas) && (atlas.Ready || Request.Pending(atlas))) { return atlas; }
+			atlas = new Garrimex.Atlas();
+			requested_[id] = atlas;
 			new Request(atlas, id);
 			return atlas;
 		}
 
 		private class Request : System.Request
 		{
+			private static readonly HashSet<Garrimex.Atlas> pending_ = new HashSet<Garrimex.Atlas>();
 			private readonly Garrimex.Atlas atlas_;
 			private readonly Id.Atlas id_;
 			private bool reading_;
+
+			public static bool Pending(Garrimex.Atlas atlas)
+			{
+				return pending_.Contains(atlas);
+			}
 
 			public Request(Garrimex.Atlas atlas, Id.Atlas id)
 			{
 				atlas_ = atlas;
 				id_ = id;
+				pending_.Add(atlas);
 			}
 
 			public override void Update()
@@ -167,6 +182,7 @@ namespace Loader
 				byte[] bytes = Reader.CheckAsync();
 				if (bytes == null) { return; }
 				atlas_.SetDataAsync(bytes);
+				pending_.Remove(atlas_);
 				End();
 			}
 		}

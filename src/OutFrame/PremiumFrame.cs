@@ -404,6 +404,7 @@ public class PremiumTab : BaseTab {
       if (api_buy_.Done) {
         // The coin balance is updated from the server result before any granted item is handled.
         CommonData.UpdateSmileCoin(api_buy_.Result.sx_coin);
+        if (fetch_data_.CostType == ID.COST_TYPE.MONEY) { CommonData.Money -= fetch_data_.Cost; }
         mode_ = PremiumTab.Mode.FREE;
         OutGame.Command = false;
         if (api_buy_.Result.items != null) {

@@ -157,7 +157,7 @@ namespace Popup
 				// this pause is separate from the one held by the base class.
 				Main.Pause = true;
 				WebViewManager.Init();
-				WebViewManager.OpenWebView( web_view_url + "?lang="  + CommonData.Language + "&label=" + shop_data_.Label );
+				WebViewManager.OpenWebView( Garrimex.ServerUrl.WEB + web_view_url + "?lang="  + CommonData.Language + "&label=" + shop_data_.Label );
 				WebViewManager.SetRect( new Vector2( 0, 0 ), new Vector2( 1080, 1920 ) );
 				state_ = State.RATE_WAIT;
 				}

@@ -40,6 +40,22 @@ namespace ShopEffect
 		protected abstract void Apply(float rate);
 	}
 
+	/// <summary>A boost of one of CommonData's rates.</summary>
+	public class Rate : Base
+	{
+		private readonly global::System.Action<float> set_;
+
+		public Rate(global::System.Action<float> set)
+		{
+			set_ = set;
+		}
+
+		protected override void Apply(float rate)
+		{
+			set_(rate);
+		}
+	}
+
 	public static class System
 	{
 		internal class Timer
@@ -63,6 +79,10 @@ namespace ShopEffect
 		public static void Init()
 		{
 			dic_ = new Dictionary<ID.SHOP_MODE, Base>();
+			dic_[ID.SHOP_MODE.SPM_MONEY_DROP] = new Rate(r => CommonData.MoneyDropRate = r);
+			dic_[ID.SHOP_MODE.SPM_ITEM_DROP] = new Rate(r => CommonData.ItemDropRate = r);
+			dic_[ID.SHOP_MODE.SPM_SKILL_CREST] = new Rate(r => CommonData.FindSkillCrestRate = r);
+			dic_[ID.SHOP_MODE.SPM_POW_UP_COST] = new Rate(r => CommonData.PowUpCostRate = r);
 			task_ = new Garrimex.Task(Update, Garrimex.Priority.SYSTEM_SCENE_MAIN);
 		}
 

@@ -224,12 +224,27 @@ public static partial class Server
 			foreach (var key in u.Select(kv => kv.Key).Where(k => k.StartsWith("next_")).ToList()) { r.Remove(key); }
 			r["logout_time_bonus"] = bonus.ToString();
 			r["shop"] = new JsonObject { ["list"] = ShopList(u) };
+			r["shop_effect"] = Effects(u);
 			r["pay_shop"] = new JsonObject { ["list"] = PayShopList() };
 			r["summon"] = Summons(u);
 			return r;
 		};
 		api_["mail/get_mail_list"] = (b, u) => new JsonObject { ["mail_list"] = u["mail"].DeepClone() };
 		api_["shop/get_pay_shop_list"] = (b, u) => new JsonObject { ["list"] = PayShopList() };
+		api_["shop/purchase"] = (b, u) =>
+		{
+			// The paid coins of the pay-shop row the product is, granted once per store transaction.
+			var done = (JsonArray)(u["purchases"] ??= new JsonArray());
+			string transaction = (string)b["transaction_id"];
+			if (!done.Any(t => (string)t == transaction))
+			{
+				var good = Table("DATSHOPLIST").First(r => "com.example.tower." + r[0].ToLowerInvariant() == (string)b["product_id"]);
+				done.Add(transaction);
+				u["sx_coin"]["pay"] = Int(u["sx_coin"]["pay"]) + (int.TryParse(good[8], out int coins) ? coins : 0) + int.Parse(good[9]);
+			}
+			return new JsonObject { ["sx_coin"] = Coins(u) };
+		};
+		api_["shop/buy"] = (b, u) => Buy(u, Row("DATSHOPLIST", (string)b["label"]));
 		api_["shop/get_shop_list"] = (b, u) => new JsonObject { ["list"] = ShopList(u) };
 		api_["floor/get_enemy_list"] = (b, u) => new JsonObject { ["floor_enemys"] = Floors(Int(b["floor"])), ["quest_datas"] = Quests(u, b["quest_datas"]) };
 		api_["unsent/send"] = (b, u) => Unsent(u, b);
@@ -302,7 +317,11 @@ public static partial class Server
 			bool paid = Int(b["state"]) == 1 && u["ad_playing"] != null;
 			u.Remove("ad_playing");
 			if (paid && Int(b["owl"]) == 1) { u["sx_coin"]["ads"] = Int(u["sx_coin"]["ads"]) + OWL_COINS; }
-			return new JsonObject { ["state"] = paid ? 1 : 2, ["items"] = new JsonArray(), ["sx_coin"] = Coins(u) };
+			// A shop good paid by the ad is granted as if bought.
+			var items = new JsonArray();
+			var good = Row("DATSHOPLIST", (string)b["item"] ?? "");
+			if (paid && Int(b["owl"]) != 1 && good != null) { items.Add(Grant(u, good, 0)); }
+			return new JsonObject { ["state"] = paid ? 1 : 2, ["items"] = items, ["sx_coin"] = Coins(u) };
 		};
 		api_["unsent/pre_login"] = (b, u) =>
 		{
@@ -336,7 +355,8 @@ public static partial class Server
 		foreach (var s in Table("DATSHOPLIST").Where(s => s[4] != "4"))
 		{
 			var b = bought?.FirstOrDefault(x => (string)x["label"] == s[0]);
-			list.Add(new JsonObject { ["label"] = s[0], ["count"] = b == null ? 0 : Int(b["count"]), ["limit"] = int.Parse(s[13]) });
+			int count = b == null ? 0 : Int(b["count"]), max = int.Parse(s[13]);
+			list.Add(new JsonObject { ["label"] = s[0], ["count"] = count, ["limit"] = max > 0 ? max - count : 0 });
 		}
 		return list;
 	}
@@ -348,6 +368,91 @@ public static partial class Server
 		foreach (var s in Table("DATSHOPLIST").Where(s => s[4] == "4"))
 		{
 			list.Add(new JsonObject { ["id"] = ++id, ["label"] = s[0], ["product_id"] = "com.example.tower." + s[0].ToLowerInvariant(), ["start_at"] = "", ["end_at"] = "" });
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// A shop good bought: its cost (money, any coins free first, or paid coins) checked and taken,
+	/// its count and what is left of its limit, and the good granted.
+	/// </summary>
+	static JsonObject Buy(JsonObject u, string[] good)
+	{
+		var bought = (JsonArray)(u["shop"] ??= new JsonArray());
+		var entry = bought.FirstOrDefault(x => (string)x["label"] == good[0]);
+		if (entry == null) { bought.Add(entry = new JsonObject { ["label"] = good[0], ["count"] = 0 }); }
+		int cost = int.Parse(good[5]), max = int.Parse(good[13]), count = Int(entry["count"]);
+		if (max > 0 && count >= max) { throw new InvalidOperationException("limit reached: " + good[0]); }
+		var coins = u["sx_coin"];
+		switch (int.Parse(good[4]))
+		{
+			case 0:
+				long money = long.Parse((string)u["money"]);
+				if (money < cost) { throw new InvalidOperationException("too little money"); }
+				u["money"] = (money - cost).ToString();
+				break;
+			case 1:
+				if (Int(coins["free"]) + Int(coins["ads"]) + Int(coins["pay"]) < cost) { throw new InvalidOperationException("too few coins"); }
+				foreach (var kind in new[] { "free", "ads", "pay" })
+				{
+					int take = Math.Min(cost, Int(coins[kind]));
+					coins[kind] = Int(coins[kind]) - take;
+					cost -= take;
+				}
+				break;
+			case 2:
+				if (Int(coins["pay"]) < cost) { throw new InvalidOperationException("too few paid coins"); }
+				coins["pay"] = Int(coins["pay"]) - cost;
+				break;
+		}
+		entry["count"] = ++count;
+		return new JsonObject
+		{
+			["sx_coin"] = Coins(u), ["items"] = new JsonArray(Grant(u, good, count)), ["count"] = count, ["limit"] = max > 0 ? max - count : 0,
+		};
+	}
+
+	/// <summary>The good by its ItemMode1 (ID.SHOP_MODE): a hero, a weapon, money, or a boost's rate and time.</summary>
+	static JsonObject Grant(JsonObject u, string[] good, int count)
+	{
+		int mode = int.Parse(good[7]), floor = Math.Max(1, Int(u["floor"]));
+		switch (mode)
+		{
+			case 0:
+			case 1:
+				var heroes = Table("DATHEROLIST").Where(h => h[6] == "1").ToList();
+				var unit = NewUnit(u, mode == 1 ? good[8] : heroes[count % heroes.Count][0], ((JsonArray)u["unit"]).Count);
+				((JsonArray)u["unit"]).Add(unit);
+				return new JsonObject { ["hero"] = unit.DeepClone() };
+			case 2:
+			case 3:
+				var weapons = Table("DATWEAPONLIST");
+				var weapon = NewWeapon(u, mode == 3 ? good[8] : weapons[(count * 3 + floor) % weapons.Count][0], 0);
+				((JsonArray)u["weapon"]).Add(weapon);
+				return new JsonObject { ["weapon"] = weapon.DeepClone() };
+			case 4:
+			case 5:
+				// GameCalc.GetShopMoneyADS and GameCalc.GetShopMoney, by the same initial values.
+				var initial = Table("DATINITIALDATALIST").ToDictionary(r => r[0], r => r[2]);
+				long money = mode == 4
+					? Math.Min(100000000, GameCalc.RoundLong(floor * floor / long.Parse(initial["ShopADSFactorSub"]) + long.Parse(initial["ShopADSFactorAdd"])) * 100)
+					: long.Parse(initial["PayMoneyCalcBase"]) * floor;
+				u["money"] = (long.Parse((string)u["money"]) + money).ToString();
+				return new JsonObject { ["money"] = money.ToString() };
+			default:
+				var effect = new JsonObject { ["mode"] = mode, ["rate"] = int.Parse(good[8]), ["time"] = int.Parse(good[9]), ["end"] = Now + int.Parse(good[9]) };
+				if (mode > 7) { ((JsonArray)(u["shop_effect"] ??= new JsonArray())).Add(effect); }
+				return new JsonObject { ["item"] = effect.DeepClone() };
+		}
+	}
+
+	/// <summary>The boosts still running, with the seconds they have left.</summary>
+	static JsonArray Effects(JsonObject u)
+	{
+		var list = new JsonArray();
+		foreach (var e in (JsonArray)(u["shop_effect"] ??= new JsonArray()))
+		{
+			if (Long(e["end"]) > Now) { list.Add(new JsonObject { ["mode"] = Int(e["mode"]), ["rate"] = Int(e["rate"]), ["time"] = (int)(Long(e["end"]) - Now) }); }
 		}
 		return list;
 	}

@@ -11,6 +11,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Linq;
 using System.Text;
 using System.Text.Json.Nodes;
 
@@ -86,6 +87,13 @@ public static partial class Server
 		switch (page)
 		{
 			case "inquiry": return Encoding.UTF8.GetBytes("<html><body>Inquiry from " + query["user_id"] + "</body></html>");
+			case "payment": return Encoding.UTF8.GetBytes("<html><body>Payment methods: in-app purchase.</body></html>");
+			case "tokusho": return Encoding.UTF8.GetBytes("<html><body>Seller notice.</body></html>");
+			// The rate pages answer their callback, read (result 0), with the draw's weights.
+			case "Gacha/hero_rate":
+			case "Gacha/weapon_rate":
+				var pool = p[2] == "hero_rate" ? Table("DATHEROLIST").Where(h => h[6] == "1").Select(h => h[0]) : Table("DATWEAPONLIST").Select(w => w[0]);
+				return Encoding.UTF8.GetBytes(new JsonObject { ["result"] = 0, ["label"] = query["label"], ["rates"] = new JsonArray(pool.Select(l => (JsonNode)l).ToArray()) }.ToJsonString());
 			default: return null;
 		}
 	}
