@@ -33,6 +33,12 @@ public class MailData
 		return icon == null ? global::Id.Atlas.ITEM_LIST : icon.Atlas;
 	}
 
+	/// <summary>The state the server gives the mail once its reward is asked for.</summary>
+	public void SetState(int state)
+	{
+		State = state;
+	}
+
 	public static List<MailData> GetList()
 	{
 		return list_;

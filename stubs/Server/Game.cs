@@ -231,6 +231,29 @@ public static partial class Server
 		};
 		api_["mail/get_mail_list"] = (b, u) => new JsonObject { ["mail_list"] = u["mail"].DeepClone() };
 		api_["shop/get_pay_shop_list"] = (b, u) => new JsonObject { ["list"] = PayShopList() };
+		api_["mail/get_mail_reward"] = (b, u) =>
+		{
+			// A mail's reward once (1 money, 2 paid coins, 3 item, 4 weapon, 5 hero, 6 popularity); again it is COMPLETED (1).
+			var mail = ((JsonArray)u["mail"]).FirstOrDefault(m => Int(m["id"]) == Int(b["id"]));
+			var r = new JsonObject { ["id"] = Int(b["id"]), ["success"] = mail == null ? 4 : Int(mail["state"]) != 0 ? 1 : 0, ["state"] = 1 };
+			if (Int(r["success"]) == 0)
+			{
+				mail["state"] = 1;
+				string label = (string)mail["reward"];
+				int num = Int(mail["reward_num"]);
+				switch (Int(mail["reward_type"]))
+				{
+					case 1: u["money"] = (long.Parse((string)u["money"]) + num).ToString(); r["money"] = num; break;
+					case 2: u["sx_coin"]["pay"] = Int(u["sx_coin"]["pay"]) + num; break;
+					case 3: AddItem(u, label, num); r["item"] = new JsonObject { ["label"] = label, ["count"] = num }; break;
+					case 4: var w = NewWeapon(u, label, 0); ((JsonArray)u["weapon"]).Add(w); r["weapon"] = new JsonArray(w.DeepClone()); break;
+					case 5: var h = NewUnit(u, label, ((JsonArray)u["unit"]).Count); ((JsonArray)u["unit"]).Add(h); r["hero"] = new JsonArray(h.DeepClone()); break;
+					case 6: u["popular"] = (long.Parse((string)u["popular"]) + num).ToString(); r["popular"] = num; break;
+				}
+			}
+			r["sx_coin"] = Coins(u);
+			return r;
+		};
 		api_["shop/purchase"] = (b, u) =>
 		{
 			// The paid coins of the pay-shop row the product is, granted once per store transaction.
