@@ -28,12 +28,15 @@ public class DialogManager
         return 0;
     }
 
-    /// <summary>Host input: presses the decide (true) or cancel (false) button.</summary>
+    /// <summary>
+    /// Host input: presses the decide (true) or cancel (false) button. The callback is told
+    /// whether the dialog was cancelled, so the decide button answers false.
+    /// </summary>
     public void Answer(bool decide)
     {
         var del = pending_;
         pending_ = null;
         Message = null;
-        del?.Invoke(decide);
+        del?.Invoke(!decide);
     }
 }
