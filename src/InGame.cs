@@ -189,6 +189,33 @@ public static class InGame
 		Party.EntryAutoHero();
 	}
 
+	/// <summary>
+	/// Back to the first floor for the return bonus: the floor's units leave, the run's counters
+	/// start again, and the server hears of the bonus and the floor with the unsent data.
+	/// </summary>
+	public static void Return1F()
+	{
+		int bonus = GameCalc.GetReturn1fBonus();
+		CommonData.Money += bonus;
+		UnsentData.DropMoney(bonus, CommonData.Floor);
+		SpineManager.ChangeFloor();
+		for (int i = 0; i < EnemyList.Length; i++) { EnemyList[i] = new CharacterEnemy(); }
+		EnemyData.Clear();
+		Owl = null;
+		Playing = false;
+		CommonData.Floor = 1;
+		CommonData.Kill = 0;
+		CommonData.Escape = 0;
+		CommonData.UseSkill = 0;
+		CommonData.DeadCount = 0;
+		SaveData.PlaySec = 0;
+		HeroData.ReturnFloor(CommonData.Floor);
+		UnsentData.ChangeFloor();
+		Party.RefreshHero();
+		Party.EntryAutoHero();
+		step_ = Step.FLOOR;
+	}
+
 	/// <summary>Asks for the floors ahead once the next two are not known.</summary>
 	private static void RequestFloors()
 	{

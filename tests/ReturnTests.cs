@@ -1,0 +1,24 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>The quest page's return to the first floor, with its bonus.</summary>
+public class ReturnTests
+{
+	[Fact]
+	public void ReturningTo1FPaysTheBonusAndStartsAgainFromFloor1()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer();
+			// Some floors climbed, then the quest page's return button and Yes.
+			string output = game.Install("until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nwait 2500\n"
+				+ "tap -270 -890\nwait 30\ntap -420 70\nuntil Restart bonus\nwait 15\ntap -300 -510\nwait 900\n", speed: 100);
+			int dialog = output.LastIndexOf("38 text38 0,0 0x0 \"Return to 1F\"");
+			int bonus = int.Parse(Regex.Match(output.Substring(0, dialog), "text22 0,0 0x0 \"\\+(\\d+)\"", RegexOptions.RightToLeft).Groups[1].Value);
+			long before = long.Parse(Regex.Match(output.Substring(0, dialog), "money 240,132 300x60 \"(\\d+)\"", RegexOptions.RightToLeft).Groups[1].Value);
+			Assert.True(bonus > 0);
+			Assert.Contains("money 240,132 300x60 \"" + (before + bonus) + "\"", output.Substring(dialog));
+			Assert.True((int)game.User()["floor"] <= 2, game.User().ToJsonString());
+		}
+	}
+}
