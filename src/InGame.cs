@@ -161,10 +161,7 @@ public static class InGame
 	/// <summary>Up a floor: what this floor left is cleared and saved, fallen heroes may come back, an owl may come.</summary>
 	private static void NextFloor()
 	{
-		SpineManager.ChangeFloor();
-		for (int i = 0; i < EnemyList.Length; i++) { EnemyList[i] = new CharacterEnemy(); }
-		EnemyData.Clear();
-		Owl = null;
+		ClearFloor();
 		CommonData.Floor++;
 		HeroData.ReturnFloor(CommonData.Floor);
 		foreach (var h in HeroList) { if (h.Hero != null) { UnsentData.UpdateHero(h.Hero); } }
@@ -177,10 +174,7 @@ public static class InGame
 	/// <summary>The server's answer to a wipe: the heroes' states, the floor to go on from, the floors ahead.</summary>
 	private static void Defeat(Web.ApiDefeat.ResultData result)
 	{
-		SpineManager.ChangeFloor();
-		for (int i = 0; i < EnemyList.Length; i++) { EnemyList[i] = new CharacterEnemy(); }
-		EnemyData.Clear();
-		Owl = null;
+		ClearFloor();
 		if (result.unit_list != null) { foreach (var u in result.unit_list) { HeroData.AddData(u); } }
 		FloorData.AddDataList(result.floor_data);
 		CommonData.Floor = result.floor;
@@ -198,10 +192,7 @@ public static class InGame
 		int bonus = GameCalc.GetReturn1fBonus();
 		CommonData.Money += bonus;
 		UnsentData.DropMoney(bonus, CommonData.Floor);
-		SpineManager.ChangeFloor();
-		for (int i = 0; i < EnemyList.Length; i++) { EnemyList[i] = new CharacterEnemy(); }
-		EnemyData.Clear();
-		Owl = null;
+		ClearFloor();
 		Playing = false;
 		CommonData.Floor = 1;
 		CommonData.Kill = 0;
@@ -214,6 +205,15 @@ public static class InGame
 		Party.RefreshHero();
 		Party.EntryAutoHero();
 		step_ = Step.FLOOR;
+	}
+
+	/// <summary>The floor's figures, enemies and owl leave.</summary>
+	private static void ClearFloor()
+	{
+		SpineManager.ChangeFloor();
+		for (int i = 0; i < EnemyList.Length; i++) { EnemyList[i] = new CharacterEnemy(); }
+		EnemyData.Clear();
+		Owl = null;
 	}
 
 	/// <summary>Asks for the floors ahead once the next two are not known.</summary>

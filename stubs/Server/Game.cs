@@ -443,7 +443,7 @@ public static partial class Server
 		{
 			case 0:
 			case 1:
-				var heroes = Table("DATHEROLIST").Where(h => h[6] == "1").ToList();
+				var heroes = GachaHeroes();
 				var unit = NewUnit(u, mode == 1 ? good[8] : heroes[count % heroes.Count][0], ((JsonArray)u["unit"]).Count);
 				((JsonArray)u["unit"]).Add(unit);
 				return new JsonObject { ["hero"] = unit.DeepClone() };
@@ -467,6 +467,12 @@ public static partial class Server
 				if (mode > 7) { ((JsonArray)(u["shop_effect"] ??= new JsonArray())).Add(effect); }
 				return new JsonObject { ["item"] = effect.DeepClone() };
 		}
+	}
+
+	/// <summary>The heroes the hero draw gives (GachaType 1).</summary>
+	static List<string[]> GachaHeroes()
+	{
+		return Table("DATHEROLIST").Where(h => h[6] == "1").ToList();
 	}
 
 	/// <summary>The boosts still running, with the seconds they have left.</summary>

@@ -92,7 +92,7 @@ public static partial class Server
 			// The rate pages answer their callback, read (result 0), with the draw's weights.
 			case "Gacha/hero_rate":
 			case "Gacha/weapon_rate":
-				var pool = p[2] == "hero_rate" ? Table("DATHEROLIST").Where(h => h[6] == "1").Select(h => h[0]) : Table("DATWEAPONLIST").Select(w => w[0]);
+				var pool = p[2] == "hero_rate" ? GachaHeroes().Select(h => h[0]) : Table("DATWEAPONLIST").Select(w => w[0]);
 				return Encoding.UTF8.GetBytes(new JsonObject { ["result"] = 0, ["label"] = query["label"], ["rates"] = new JsonArray(pool.Select(l => (JsonNode)l).ToArray()) }.ToJsonString());
 			default: return null;
 		}
