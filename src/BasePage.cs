@@ -61,6 +61,12 @@ public abstract class BasePage
 		if (tab_ != null && tab_.Initialised) { tab_.Start(); }
 	}
 
+	/// <summary>The page's tutorial, until it has been seen once.</summary>
+	protected void StartTutorial(Popup.TutorialWindow.Type type)
+	{
+		if (tutorial_ == null && UnityEngine.PlayerPrefs.GetInt(SaveData.TUTORIAL + type.ToString()) == 0) { tutorial_ = new Popup.TutorialWindow(type); }
+	}
+
 	protected void SetSwipeLayer(Garrimex.AeLayer layer)
 	{
 		SwipeLayer = layer;

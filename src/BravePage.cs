@@ -34,6 +34,12 @@ public class BravePage : BasePage
 		menu_ae_.Play();
 	}
 
+	public override void Start()
+	{
+		base.Start();
+		StartTutorial(Popup.TutorialWindow.Type.HERO);
+	}
+
 	public override void Destroy()
 	{
 		list_.Destroy();

@@ -8,6 +8,7 @@ public class QuestData
 {
 	private static Dictionary<string, QuestData> dic_ = new Dictionary<string, QuestData>();
 	private static List<QuestData> list_ = new List<QuestData>();
+	private static Queue<QuestData> complete_ = new Queue<QuestData>();
 
 	public OriginQuest Origin { get; private set; }
 	public int Count { get; private set; }
@@ -57,6 +58,7 @@ public class QuestData
 	{
 		dic_ = new Dictionary<string, QuestData>();
 		list_ = new List<QuestData>();
+		complete_.Clear();
 		for (int i = 0; i < OriginQuest.Count; i++)
 		{
 			var q = new QuestData { Origin = OriginQuest.GetData(i) };
@@ -68,13 +70,21 @@ public class QuestData
 		foreach (var c in list)
 		{
 			QuestData q = GetData(c.label);
-			if (q != null) { q.UpdateParam(c.count); }
+			if (q != null) { q.Count = c.count; }
 		}
 	}
 
-	/// <summary>The count the server holds.</summary>
+	/// <summary>The count the server holds; a quest it completes waits for its window.</summary>
 	public void UpdateParam(int count)
 	{
+		bool waiting = IsWaiting;
 		Count = count;
+		if (waiting && IsComplete) { complete_.Enqueue(this); }
+	}
+
+	/// <summary>The next quest completed since it was last asked, or null.</summary>
+	public static QuestData NextComplete()
+	{
+		return complete_.Count > 0 ? complete_.Dequeue() : null;
 	}
 }

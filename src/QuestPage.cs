@@ -1,17 +1,25 @@
+using System.Collections.Generic;
+
 /// <summary>
-/// The quest page. Its menu's first button returns the party to the first floor for the return
-/// bonus, once the player says yes in Return1FWindow.
+/// The quest page: the quests open to the player with their counts, and the window of each quest
+/// completed, with its reward. Its menu's first button returns the party to the first floor for
+/// the return bonus, once the player says yes in Return1FWindow.
 /// </summary>
 public class QuestPage : BasePage
 {
 	private readonly Garrimex.AePlayer menu_ae_;
+	private readonly QuestTab quest_;
 	private Popup.Return1FWindow return_;
+	private QuestData complete_;
+	private Popup.QuestCompeteWindow compete_;
+	private Popup.PointGetWindow point_;
 
 	public QuestPage()
 	{
 		atlas_ = Loader.Atlas.Load(Id.Atlas.QUEST);
 		ae_bg_ = Loader.AePlayer.Load(Id.Ae.BG, atlas_, false);
 		menu_ae_ = Loader.AePlayer.Load(Id.Ae.LIST, atlas_, false);
+		quest_ = new QuestTab(atlas_);
 	}
 
 	public override void Init()
@@ -22,8 +30,15 @@ public class QuestPage : BasePage
 		menu_ae_.Play();
 	}
 
+	public override void Start()
+	{
+		base.Start();
+		StartTutorial(Popup.TutorialWindow.Type.QUEST);
+	}
+
 	public override void Destroy()
 	{
+		quest_.Destroy();
 		menu_ae_.Delete();
 		base.Destroy();
 	}
@@ -31,6 +46,13 @@ public class QuestPage : BasePage
 	public override void ChangeLanguage()
 	{
 		menu_ae_[3].String = OriginSysText.GetData("MENU_1F_RETURN").Text;
+	}
+
+	protected override void SetSwipeRect()
+	{
+		SetSwipeLayer(ae_bg_[3]);
+		quest_.Init(ae_bg_[3]);
+		tab_ = quest_;
 	}
 
 	protected override void Update()
@@ -44,11 +66,45 @@ public class QuestPage : BasePage
 			OutGame.Command = false;
 			return;
 		}
+		if (UpdateComplete()) { return; }
 		if (!OutGame.PauseTab && menu_ae_[1].Tap)
 		{
 			return_ = new Popup.Return1FWindow();
 			OutGame.Command = true;
 		}
+	}
+
+	/// <summary>
+	/// A completed quest shows its window; a point-gain quest then adds its points to the
+	/// popularity and shows the new total.
+	/// </summary>
+	private bool UpdateComplete()
+	{
+		if (compete_ != null)
+		{
+			if (!compete_.Done) { return true; }
+			compete_ = null;
+			OutGame.Command = false;
+			FBase.AchievementOfQuest(complete_.Label, complete_.Name);
+			if (complete_.Origin.Type == ID.QUEST_TYPE.QTYP_0100)
+			{
+				CommonData.Popular += complete_.Effect.Value;
+				point_ = new Popup.PointGetWindow();
+				OutGame.Command = true;
+			}
+			quest_.Start();
+		}
+		if (point_ != null)
+		{
+			if (!point_.Done) { return true; }
+			point_ = null;
+			OutGame.Command = false;
+		}
+		complete_ = OutGame.PauseTab ? null : QuestData.NextComplete();
+		if (complete_ == null) { return false; }
+		compete_ = new Popup.QuestCompeteWindow(complete_);
+		OutGame.Command = true;
+		return true;
 	}
 
 	protected override void Disp()
@@ -57,5 +113,70 @@ public class QuestPage : BasePage
 		Garrimex.Graphic.SetLayer(Garrimex.Layer.MAIN);
 		menu_ae_.Disp();
 		Garrimex.Graphic.SetLayer(Garrimex.Layer.BACK);
+	}
+
+	/// <summary>One quest: its name, its text, and its count against the count it asks for.</summary>
+	private class QuestFrame : OutFrame.BaseFrame
+	{
+		public QuestFrame(Garrimex.Atlas atlas) : base(atlas, Id.Ae.ITEM)
+		{
+		}
+
+		public void Disp(QuestData data, float pos)
+		{
+			ae_[14].String = data.Name;
+			ae_[13].String = data.Text;
+			ae_[8].String = data.IsComplete ? OriginSysText.GetData("DIALOG_QUEST_COMP").Text : data.Count + "/" + data.Effect.Value;
+			Disp(pos);
+		}
+	}
+
+	private class QuestTab : BaseTab
+	{
+		private const int DISP_COUNT = 5;
+
+		private readonly QuestFrame[] frames_ = new QuestFrame[DISP_COUNT];
+
+		public QuestTab(Garrimex.Atlas atlas)
+		{
+			for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = new QuestFrame(atlas); }
+		}
+
+		public override void Destroy()
+		{
+			foreach (var f in frames_) { f.Destroy(); }
+			base.Destroy();
+		}
+
+		public override void Init(Garrimex.AeLayer range_layer)
+		{
+			SwipeInit(range_layer, 0.25f);
+			Start();
+			is_ready_ = true;
+		}
+
+		/// <summary>The quests whose earlier quests are done.</summary>
+		private static List<QuestData> Open()
+		{
+			return QuestData.GetList().FindAll(q => q.IsEnable);
+		}
+
+		public override void Start()
+		{
+			if (Initialised) { SetItemCount(Open().Count, DISP_COUNT - 1); }
+		}
+
+		public override void Disp()
+		{
+			if (!is_ready_) { return; }
+			int i = 0;
+			float y = SwipeY;
+			foreach (var quest in Open())
+			{
+				if (i < DISP_COUNT && IsDispRange(y)) { frames_[i++].Disp(quest, y); }
+				y -= frame_height_;
+			}
+			swipe_.DispScrollBar();
+		}
 	}
 }

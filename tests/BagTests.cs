@@ -6,7 +6,7 @@ using Xunit;
 public class BagTests
 {
 	/// <summary>A new account on the bag page after its tutorial, the weapon list showing.</summary>
-	const string BAG = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nwait 30\ntap 90 -890\nuntil Weapons and items\nwait 15\ntap 0 -350\nwait 20\n";
+	const string BAG = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nuntil Finish quests\nwait 15\ntap 0 -350\nwait 30\ntap 90 -890\nuntil Weapons and items\nwait 15\ntap 0 -350\nwait 20\n";
 	/// <summary>The first row's button, and the dialogs' buttons.</summary>
 	const string ROW0 = "tap 340 -77\nwait 20\n", LEFT = "tap -300 -510\nwait 20\n", MIDDLE = "tap 0 -510\nwait 20\n", RIGHT = "tap 300 -510\nwait 20\n", LOWER = "tap -300 -390\nwait 20\n";
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -5,7 +6,7 @@ using Xunit;
 public class BattleTests
 {
 	/// <summary>A new account, in the Main scene after the opening.</summary>
-	const string MAIN = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\n";
+	const string MAIN = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nuntil Finish quests\nwait 15\ntap 0 -350\n";
 
 	[Fact]
 	public void HeroesFightFloorsAdvanceAndTheDropsReachTheServer()
@@ -13,7 +14,7 @@ public class BattleTests
 		using (var game = new Game())
 		{
 			game.StartServer();
-			string output = game.Install(MAIN + "wait 4000\n", speed: 100);
+			string output = game.Install(MAIN + QuestTests.COMPLETE + "wait 4000\n", speed: 100);
 			// Each kill pays GameCalc.DropMoney(1) = ceil(0.1 + 9) = 10 on the first floor.
 			Assert.Contains("money 240,132 300x60 \"1000\"", output);
 			Assert.Contains("money 240,132 300x60 \"1010\"", output);
@@ -22,7 +23,8 @@ public class BattleTests
 			var user = game.User();
 			Assert.True(System.Math.Max((int)user["floor"], (int)(user["back"] ?? 0)) >= 3, user.ToJsonString());
 			Assert.True(long.Parse((string)user["money"]) > 1000, user.ToJsonString());
-			Assert.True(user["weapon"].AsArray().Count > 7 || (int)user["item"][0]["count"] > 3, user.ToJsonString());
+			// A new account holds 7 weapons and 4 items (3 hammers, a stone); a drop adds to one of them.
+			Assert.True(user["weapon"].AsArray().Count > 7 || user["item"].AsArray().Sum(i => (int)i["count"]) > 4, user.ToJsonString());
 			Assert.Contains("api unsent/send retry=0", game.ServerLog);
 		}
 	}
@@ -59,7 +61,7 @@ public class BattleTests
 		using (var game = new Game())
 		{
 			game.StartServer();
-			string output = game.Install(MAIN + "until spine SPINE_OWL 5000\ntapspine OWL\nuntil \"310\" 3000\n", speed: 100, seed: 5);
+			string output = game.Install(MAIN + QuestTests.COMPLETE + "until spine SPINE_OWL 5000\ntapspine OWL\nuntil \"310\" 3000\n", speed: 100, seed: 2);
 			Assert.Contains("coin -120,132 260x60 \"310\"", output);
 			Assert.Contains("api ad_movie/play_ad_movie retry=0\n", game.ServerLog);
 			Assert.Equal(10, (int)game.User()["sx_coin"]["ads"]);

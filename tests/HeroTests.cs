@@ -6,7 +6,7 @@ using Xunit;
 public class HeroTests
 {
 	/// <summary>A new account on the hero page, its list showing.</summary>
-	const string HEROES = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nwait 30\ntap -90 -890\nwait 10\n";
+	const string HEROES = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nuntil Finish quests\nwait 15\ntap 0 -350\nwait 30\ntap -90 -890\nuntil Level up and evolve\nwait 15\ntap 0 -350\nwait 10\n";
 	/// <summary>The list's first and second rows, the detail window's buttons, the level-up window's OK.</summary>
 	const string ROW0 = "tap 340 -77\nuntil \"Back\"\nwait 15\n", ROW1 = "tap 340 -240\n";
 	const string CLOSE = "tap -300 -510\nwait 5\n", LV1 = "tap 0 -390\n", LV10 = "tap -300 -390\n", LV100 = "tap 300 -510\n", EVO = "tap 0 -510\n";

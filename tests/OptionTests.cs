@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>The footer's options, and the back key.</summary>
 public class OptionTests
 {
-	const string MAIN = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nwait 30\n";
+	const string MAIN = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nuntil Finish quests\nwait 15\ntap 0 -350\nwait 30\n";
 
 	[Fact]
 	public void TheOptionsTurnMusicAndSoundOffAndAreSaved()

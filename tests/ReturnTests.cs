@@ -11,7 +11,7 @@ public class ReturnTests
 		{
 			game.StartServer();
 			// Some floors climbed, then the quest page's return button and Yes.
-			string output = game.Install("until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nwait 2500\n"
+			string output = game.Install("until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nuntil Finish quests\nwait 15\ntap 0 -350\n" + QuestTests.COMPLETE + "wait 600\n"
 				+ "tap -270 -890\nwait 30\ntap -420 70\nuntil Restart bonus\nwait 15\ntap -300 -510\nwait 900\n", speed: 100);
 			int dialog = output.LastIndexOf("38 text38 0,0 0x0 \"Return to 1F\"");
 			int bonus = int.Parse(Regex.Match(output.Substring(0, dialog), "text22 0,0 0x0 \"\\+(\\d+)\"", RegexOptions.RightToLeft).Groups[1].Value);

@@ -8,7 +8,7 @@ using Xunit;
 public class ShopTests
 {
 	/// <summary>A new account on the shop page after its tutorial, the premium list showing.</summary>
-	const string SHOP = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nwait 30\ntap 270 -890\nuntil 800x80 \"Shop\"\nwait 15\ntap 0 -350\nwait 20\n";
+	const string SHOP = "until tap_start\nwait 15\ntap 0 -140\nuntil Heroes climb\ntap 0 -350\nuntil Finish quests\nwait 15\ntap 0 -350\nwait 30\ntap 270 -890\nuntil 800x80 \"Shop\"\nwait 15\ntap 0 -350\nwait 20\n";
 	const string BARGAIN = "tap -210 70\nwait 20\n", COINS = "tap 0 70\nwait 20\n", YES = "tap -300 -510\nwait 30\n";
 
 	[Fact]

@@ -144,7 +144,10 @@ public static partial class Server
 		return "";
 	}
 
-	/// <summary>Quest counts the client sends, added up; the totals for those quests back.</summary>
+	/// <summary>
+	/// Quest counts the client sends, added up; the totals for those quests back. A point-gain
+	/// quest (QTYP_0100) that reaches its count pays that count in popularity.
+	/// </summary>
 	static JsonArray Quests(JsonObject u, JsonNode sent)
 	{
 		var quests = (JsonArray)u["quest"];
@@ -154,7 +157,13 @@ public static partial class Server
 			string label = (string)q["label"];
 			var held = quests.FirstOrDefault(x => (string)x["label"] == label);
 			if (held == null) { quests.Add(held = new JsonObject { ["label"] = label, ["count"] = 0 }); }
-			held["count"] = Int(held["count"]) + Int(q["count"]);
+			var row = Row("DATQUESTLIST", label);
+			int before = Int(held["count"]), target = int.Parse(row[6]);
+			held["count"] = before + Int(q["count"]);
+			if (row[4] == "QTYP_0100" && before < target && Int(held["count"]) >= target)
+			{
+				u["popular"] = (long.Parse((string)u["popular"]) + target).ToString();
+			}
 			back.Add(held.DeepClone());
 		}
 		return back;
