@@ -98,6 +98,23 @@ public class Runner
 				i++;
 			}
 		}
+		// The uGUI texts and sliders of the scene, the sounds playing and the effects shown.
+		foreach (var t in PlayerLoop.FindAll<UnityEngine.UI.Text>())
+		{
+			if (t.gameObject.activeInHierarchy && !string.IsNullOrEmpty(t.text)) { sb.Append("text ").Append(t.gameObject.name).Append(" \"").Append(t.text).Append("\"\n"); }
+		}
+		foreach (var s in PlayerLoop.FindAll<UnityEngine.UI.Slider>())
+		{
+			if (s.gameObject.activeInHierarchy) { sb.Append("slider ").Append(s.gameObject.name).Append(' ').Append(s.value.ToString("0.00", CultureInfo.InvariantCulture)).Append('\n'); }
+		}
+		foreach (var a in PlayerLoop.FindAll<AudioSource>())
+		{
+			if (a.isPlaying) { sb.Append("sound ").Append(a.clip.name).Append(" volume ").Append(a.volume.ToString("0.00", CultureInfo.InvariantCulture)).Append('\n'); }
+		}
+		foreach (var ps in PlayerLoop.FindAll<ParticleSystem>())
+		{
+			if (ps.gameObject.activeInHierarchy && ps.isPlaying) { sb.Append("effect ").Append(ps.gameObject.name).Append('\n'); }
+		}
 		// The Spine figures, at the place a tap on them aims for (to 20 units), named by the unit they show.
 		var units = new Dictionary<GameObject, Character>();
 		foreach (var list in new Character[][] { InGame.HeroList, InGame.EnemyList })
@@ -121,6 +138,12 @@ public class Runner
 		return sb.ToString();
 	}
 
+	/// <summary>A field of the scene's component (a serialized panel), or null.</summary>
+	private static object Field(object target, string name)
+	{
+		return target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)?.GetValue(target);
+	}
+
 	private static string F(float v)
 	{
 		return v.ToString("0.#", CultureInfo.InvariantCulture);
@@ -129,7 +152,7 @@ public class Runner
 	/// <summary>
 	/// Script lines: "tap X Y", "wait N" (frames), "until TEXT [N]" (until the screen shows
 	/// TEXT, at most N frames), "key escape", "dialog yes|no", "type TEXT" (into the text entry),
-	/// "ui METHOD [ARG]" (a UI button of the scene), "close" (the web view), "tapspine NAME" (a
+	/// "ui [PANEL.]METHOD [ARG]" (a UI button of the scene), "slide NAME VALUE" (a slider), "close" (the web view), "tapspine NAME" (a
 	/// tap on the battle unit of that label, or the owl for OWL, once it is on screen), "drag X Y DY"
 	/// (pressed at X Y, moved by DY, released).
 	/// Returns false when the app quit or an until ran out.
@@ -195,10 +218,18 @@ public class Runner
 				DialogManager.Instance.Answer(p[1] == "yes");
 				return Frame();
 			case "ui":
-				// A uGUI button's OnClick: a method of the scene's component, with its argument.
+				// A uGUI button's OnClick: a method of the scene's component, or of one of its
+				// panels (PANEL.METHOD), with its argument: a panel of the scene, or a text.
 				var ui = p[1].Split(' ');
-				var scene = Garrimex.SceneManager.Current;
-				scene.GetType().GetMethod(ui[0]).Invoke(scene, ui.Length > 1 ? new object[] { ui[1] } : null);
+				object scene = Garrimex.SceneManager.Current, button = scene;
+				string method = ui[0];
+				if (method.Contains('.')) { button = Field(scene, method.Split('.')[0]); method = method.Split('.')[1]; }
+				button.GetType().GetMethod(method).Invoke(button, ui.Length > 1 ? new object[] { Field(scene, ui[1]) ?? ui[1] } : null);
+				return Frame();
+			case "slide":
+				// A slider of the scene moved to a value.
+				var slide = p[1].Split(' ');
+				foreach (var s in PlayerLoop.FindAll<UnityEngine.UI.Slider>()) { if (s.gameObject.name == slide[0]) { s.value = float.Parse(slide[1], CultureInfo.InvariantCulture); } }
 				return Frame();
 			case "close":
 				WebViewManager.CloseWebView();

@@ -32,5 +32,63 @@ public static class Scenes
 			Serialize(title, "debug_lang", go.AddComponent<UnityEngine.UI.Text>());
 		});
 		PlayerLoop.RegisterScene("Main", () => new GameObject("Main").AddComponent<Main>());
+		PlayerLoop.RegisterScene("SoundDebug", () =>
+		{
+			// The panels show the master data, so the scene comes up once the start-up has installed it.
+			var go = new GameObject("SoundDebug");
+			go.SetActive(false);
+			new GameObject("AfterStartUp").AddComponent<AfterStartUp>().Scene = go;
+			var scene = go.AddComponent<SoundDebugManager>();
+			var bgm = Panel<SoundDebug.BgmDebug>(scene, "BgmPlayer", "Title", "PlayButton", "VolumeTitle");
+			var se = Panel<SoundDebug.SeDebug>(scene, "SePlayer", "Title", "PlayButton", "VolumeTitle");
+			Volume(bgm).onValueChanged.AddListener(v => bgm.OnChangeVolume());
+			Volume(se).onValueChanged.AddListener(v => se.OnChangeVolume());
+			var hero = Panel<SoundDebug.HeroDebug>(scene, "HeroPlayer", "Title", "PlayButton");
+			Serialize(hero, "InGameRender", new Texture());
+			var bg = new GameObject("InGameBG");
+			bg.transform.parent = go.transform;
+			bg.AddComponent<InGameBG>();
+			Serialize(hero, "InGameBG", bg);
+			Panel<SoundDebug.EffectDebug>(scene, "EffectPlayer", "Title", "PlayButton");
+		});
+	}
+
+	/// <summary>A panel of the scene, with its texts, each named panel.field.</summary>
+	private static T Panel<T>(SoundDebugManager scene, string field, params string[] texts) where T : Component, new()
+	{
+		var go = new GameObject(field);
+		go.transform.parent = scene.transform;
+		var panel = go.AddComponent<T>();
+		foreach (var text in texts)
+		{
+			var t = new GameObject(field + "." + text);
+			t.transform.parent = go.transform;
+			Serialize(panel, text, t.AddComponent<UnityEngine.UI.Text>());
+		}
+		Serialize(scene, field, panel);
+		return panel;
+	}
+
+	/// <summary>A sound panel's volume slider.</summary>
+	private static UnityEngine.UI.Slider Volume(Component panel)
+	{
+		var go = new GameObject(panel.gameObject.name + ".Volume");
+		go.transform.parent = panel.transform;
+		var slider = go.AddComponent<UnityEngine.UI.Slider>();
+		Serialize(panel, "Volume", slider);
+		return slider;
+	}
+
+	/// <summary>Brings a scene's objects up once the start-up has run.</summary>
+	private class AfterStartUp : MonoBehaviour
+	{
+		public GameObject Scene;
+
+		private void Update()
+		{
+			if (!UserEntry.Ready) { return; }
+			Scene.SetActive(true);
+			Destroy(gameObject);
+		}
 	}
 }

@@ -42,20 +42,22 @@ public static class Id
 		DOWNLOAD, SYSWINDOW,
 	}
 
-	/// <summary>Sound effects; the ones between Begin and End are the SE list's rows.</summary>
+	/// <summary>Sound effects: the SE list's rows, from Begin (the first) up to End.</summary>
 	public enum Se
 	{
-		Begin = -1,
 		YOUTOBE_SE_01, YOUTOBE_SE_02, YOUTOBE_SE_03, YOUTOBE_SE_04, YOUTOBE_SE_05, YOUTOBE_SE_06,
 		YOUTOBE_SE_07, YOUTOBE_SE_08, YOUTOBE_SE_09, YOUTOBE_SE_10, YOUTOBE_SE_11, YOUTOBE_SE_12,
 		YOUTOBE_SE_13, YOUTOBE_SE_14, YOUTOBE_SE_15, YOUTOBE_SE_16, YOUTOBE_SE_17,
 		End,
+		Begin = YOUTOBE_SE_01,
 	}
 
+	/// <summary>Music: the BGM list's rows, from Begin (the first) up to End.</summary>
 	public enum Bgm
 	{
-		Begin = -1,
+		BGM_TITLE, BGM_BATTLE,
 		End,
+		Begin = BGM_TITLE,
 	}
 
 	/// <summary>Prefabs; the tables hold these numbers, and -1 means none.</summary>

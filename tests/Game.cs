@@ -21,13 +21,23 @@ public sealed class Game : IDisposable
 	private readonly StringBuilder server_log_ = new StringBuilder();
 	private Process server_;
 
-	public Game()
+	/// <summary>The port of every game in this process: the addresses are read once a process.</summary>
+	private static readonly Lazy<int> in_process_port_ = new Lazy<int>(FreePort);
+
+	/// <summary>A game on a free port; one that Launch runs in this process takes this process's port.</summary>
+	public Game(bool in_process = false)
+	{
+		Port = in_process ? in_process_port_.Value : FreePort();
+		Directory.CreateDirectory(Path.Combine(DataPath, "app"));
+	}
+
+	private static int FreePort()
 	{
 		var l = new TcpListener(IPAddress.Loopback, 0);
 		l.Start();
-		Port = ((IPEndPoint)l.LocalEndpoint).Port;
+		int port = ((IPEndPoint)l.LocalEndpoint).Port;
 		l.Stop();
-		Directory.CreateDirectory(Path.Combine(DataPath, "app"));
+		return port;
 	}
 
 	/// <summary>What the server has printed so far: a line a request.</summary>
@@ -122,6 +132,23 @@ public sealed class Game : IDisposable
 	public string Install(string script, int speed = 20, int seed = 7)
 	{
 		return Run((File.Exists(AppFile("res/manifest")) ? "" : "until Download the game data now?\ntap 230 -190\n") + script, speed: speed, seed: seed);
+	}
+
+	/// <summary>
+	/// The game in this process, from the scene given, for a test that reads or sets its state
+	/// itself; the caller resets the PlayerLoop at the end.
+	/// </summary>
+	public Runner Launch(string scene, StringWriter screen)
+	{
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(DataPath, "app"));
+		Environment.SetEnvironmentVariable("PROJECT_MANAGER_URL", "http://127.0.0.1:" + Port + "/Api/abs_api");
+		Environment.SetEnvironmentVariable("RESOURCE_URL", "http://127.0.0.1:" + Port + "/res/");
+		Environment.SetEnvironmentVariable("UNITY_NETWORK_SYNC", "1");
+		// A quit app keeps AutoSellSetting's instance with its flags dropped; a new process has none.
+		typeof(AutoSellSetting).GetField("instance_", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		var runner = new Runner(screen, 100);
+		runner.Launch(scene);
+		return runner;
 	}
 
 	/// <summary>The server's state of the one account it holds.</summary>

@@ -96,21 +96,14 @@ public class ShopTests
 	[Fact]
 	public void APaidCoinPurchaseRaisesTheCoinsOnClientAndServer()
 	{
-		using (var game = new Game())
+		using (var game = new Game(in_process: true))
 		{
 			game.StartServer();
 			game.Install(SHOP);
 			// The same game in this process, so that this test's own call makes the store pay.
-			Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(game.DataPath, "app"));
-			Environment.SetEnvironmentVariable("PROJECT_MANAGER_URL", "http://127.0.0.1:" + game.Port + "/Api/abs_api");
-			Environment.SetEnvironmentVariable("RESOURCE_URL", "http://127.0.0.1:" + game.Port + "/res/");
-			Environment.SetEnvironmentVariable("UNITY_NETWORK_SYNC", "1");
 			System.Threading.Thread.Sleep(1100);
 			var screen = new StringWriter();
-			// The game's assembly loaded, as the host's is, so that the start finds its start-up method.
-			Assert.NotNull(typeof(UserEntry).Assembly);
-			var runner = new Runner(screen, 100);
-			runner.Launch("_Start_");
+			var runner = game.Launch("_Start_", screen);
 			try
 			{
 				foreach (var line in ("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\n"

@@ -51,9 +51,23 @@ namespace UnityEngine.UI
         public string text { get; set; }
     }
 
+    /// <summary>Setting another value tells the listeners, as a dragged slider does.</summary>
     public class Slider : MonoBehaviour
     {
-        public float value { get; set; }
+        public class SliderEvent
+        {
+            private System.Action<float> listeners_;
+            public void AddListener(System.Action<float> call) { listeners_ += call; }
+            public void Invoke(float value) { listeners_?.Invoke(value); }
+        }
+
+        private float value_;
+        public SliderEvent onValueChanged { get; } = new SliderEvent();
+        public float value
+        {
+            get { return value_; }
+            set { if (value_ != value) { value_ = value; onValueChanged.Invoke(value); } }
+        }
     }
 }
 
