@@ -74,3 +74,25 @@ public abstract class BaseTab
 		return range_roll_.CheckHit(Garrimex.Touch.X(), Garrimex.Touch.Y());
 	}
 }
+
+/// <summary>
+/// A list tab whose rows are drawn by DISP_COUNT frames of one kind, each frame drawing the row
+/// that stands in its place as the list scrolls.
+/// </summary>
+public abstract class FrameTab<T> : BaseTab where T : OutFrame.BaseFrame
+{
+	protected const int DISP_COUNT = 5;
+
+	protected readonly T[] frames_ = new T[DISP_COUNT];
+
+	protected FrameTab(System.Func<T> create)
+	{
+		for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = create(); }
+	}
+
+	public override void Destroy()
+	{
+		foreach (var f in frames_) { f.Destroy(); }
+		base.Destroy();
+	}
+}

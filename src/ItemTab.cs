@@ -3,22 +3,12 @@ using OutFrame;
 /// <summary>
 /// The item list of the bag page: a row an item; a row's sell button opens the sell window.
 /// </summary>
-public class ItemTab : BaseTab
+public class ItemTab : FrameTab<ItemFrame>
 {
-	private const int DISP_COUNT = 5;
-
-	private readonly ItemFrame[] frames_ = new ItemFrame[DISP_COUNT];
 	private Popup.ItemSellWindow window_;
 
-	public ItemTab(Garrimex.Atlas atlas)
+	public ItemTab(Garrimex.Atlas atlas) : base(() => new ItemFrame(atlas))
 	{
-		for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = new ItemFrame(atlas); }
-	}
-
-	public override void Destroy()
-	{
-		foreach (var f in frames_) { f.Destroy(); }
-		base.Destroy();
 	}
 
 	public override void Init(Garrimex.AeLayer range_layer)

@@ -5,13 +5,10 @@ using OutFrame;
 /// The hero list of the hero page: a row a hero, in the order the sort window sets; a tapped row
 /// opens the hero's detail.
 /// </summary>
-public class ListTab : BaseTab
+public class ListTab : FrameTab<EquipFrame>
 {
-	private const int DISP_COUNT = 5;
-
 	public static ListTab Instance_;
 
-	private readonly EquipFrame[] frames_ = new EquipFrame[DISP_COUNT];
 	private List<HeroData> list_ = new List<HeroData>();
 	private Popup.CharaDetailWindow window_;
 	private Popup.ReturnCharaWindow return_;
@@ -23,15 +20,13 @@ public class ListTab : BaseTab
 	/// <summary>A tapped hero is offered to be dismissed instead of shown.</summary>
 	public bool Dismiss;
 
-	public ListTab(Garrimex.Atlas atlas)
+	public ListTab(Garrimex.Atlas atlas) : base(() => new EquipFrame(atlas))
 	{
-		for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = new EquipFrame(atlas); }
 		Instance_ = this;
 	}
 
 	public override void Destroy()
 	{
-		foreach (var f in frames_) { f.Destroy(); }
 		Instance_ = null;
 		base.Destroy();
 	}

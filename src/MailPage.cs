@@ -52,25 +52,15 @@ public class MailPage : BasePage
 		}
 	}
 
-	private class MailTab : BaseTab
+	private class MailTab : FrameTab<MailFrame>
 	{
-		private const int DISP_COUNT = 5;
-
-		private readonly MailFrame[] frames_ = new MailFrame[DISP_COUNT];
 		private MailData open_;
 		private Popup.MailWindow window_;
 		private Web.ApiGetMailReward api_;
 		private Popup.OneWindow refused_;
 
-		public MailTab(Garrimex.Atlas atlas)
+		public MailTab(Garrimex.Atlas atlas) : base(() => new MailFrame(atlas))
 		{
-			for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = new MailFrame(atlas); }
-		}
-
-		public override void Destroy()
-		{
-			foreach (var f in frames_) { f.Destroy(); }
-			base.Destroy();
 		}
 
 		public override void Init(Garrimex.AeLayer range_layer)

@@ -131,21 +131,10 @@ public class QuestPage : BasePage
 		}
 	}
 
-	private class QuestTab : BaseTab
+	private class QuestTab : FrameTab<QuestFrame>
 	{
-		private const int DISP_COUNT = 5;
-
-		private readonly QuestFrame[] frames_ = new QuestFrame[DISP_COUNT];
-
-		public QuestTab(Garrimex.Atlas atlas)
+		public QuestTab(Garrimex.Atlas atlas) : base(() => new QuestFrame(atlas))
 		{
-			for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = new QuestFrame(atlas); }
-		}
-
-		public override void Destroy()
-		{
-			foreach (var f in frames_) { f.Destroy(); }
-			base.Destroy();
 		}
 
 		public override void Init(Garrimex.AeLayer range_layer)

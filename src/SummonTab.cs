@@ -5,12 +5,10 @@ using OutFrame;
 /// next list; a tapped one is hired for its price once confirmed. When the time is up, the server
 /// gives a new list.
 /// </summary>
-public class SummonTab : BaseTab
+public class SummonTab : FrameTab<SummonTab.SummonFrame>
 {
-	private const int DISP_COUNT = 5;
-
 	/// <summary>An offered hero's row: name and price; the row's button hires.</summary>
-	private class SummonFrame : BaseFrame
+	public class SummonFrame : BaseFrame
 	{
 		public SummonListData Data;
 
@@ -35,20 +33,12 @@ public class SummonTab : BaseTab
 		}
 	}
 
-	private readonly SummonFrame[] frames_ = new SummonFrame[DISP_COUNT];
 	private Web.ApiGetSummonList api_;
 	private Popup.TwoWindow confirm_;
 	private SummonListData hire_;
 
-	public SummonTab(Garrimex.Atlas atlas)
+	public SummonTab(Garrimex.Atlas atlas) : base(() => new SummonFrame(atlas))
 	{
-		for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = new SummonFrame(atlas); }
-	}
-
-	public override void Destroy()
-	{
-		foreach (var f in frames_) { f.Destroy(); }
-		base.Destroy();
 	}
 
 	public override void Init(Garrimex.AeLayer range_layer)

@@ -5,12 +5,10 @@ using OutFrame;
 /// The weapon list of the bag page: a row a weapon, in the order the sort window sets. A row's
 /// button opens the weapon's detail; the rest of the row picks the weapon to give to a hero.
 /// </summary>
-public class WeaponTab : BaseTab
+public class WeaponTab : FrameTab<WeaponTab.WeaponFrame>
 {
-	private const int DISP_COUNT = 5;
-
 	/// <summary>A weapon's row: name, level, rank and icon; the row's button opens the detail.</summary>
-	private class WeaponFrame : BaseFrame
+	public class WeaponFrame : BaseFrame
 	{
 		public WeaponData Data;
 
@@ -42,13 +40,11 @@ public class WeaponTab : BaseTab
 
 	public static WeaponTab Instance_;
 
-	private readonly WeaponFrame[] frames_ = new WeaponFrame[DISP_COUNT];
 	private List<WeaponData> list_ = new List<WeaponData>();
 	private Popup.WeaponDetailWindow window_;
 
-	public WeaponTab(Garrimex.Atlas atlas)
+	public WeaponTab(Garrimex.Atlas atlas) : base(() => new WeaponFrame(atlas))
 	{
-		for (int i = 0; i < DISP_COUNT; ++i) { frames_[i] = new WeaponFrame(atlas); }
 		Instance_ = this;
 	}
 
@@ -60,7 +56,6 @@ public class WeaponTab : BaseTab
 
 	public override void Destroy()
 	{
-		foreach (var f in frames_) { f.Destroy(); }
 		Instance_ = null;
 		base.Destroy();
 	}
