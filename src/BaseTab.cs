@@ -95,4 +95,25 @@ public abstract class FrameTab<T> : BaseTab where T : OutFrame.BaseFrame
 		foreach (var f in frames_) { f.Destroy(); }
 		base.Destroy();
 	}
+
+	/// <summary>
+	/// Each row that stands in the range is set on the next frame, which draws it there; the
+	/// frames left over are set to null. Then the scroll bar.
+	/// </summary>
+	protected void DispRows<D>(System.Collections.Generic.IEnumerable<D> rows, System.Action<T, D> set) where D : class
+	{
+		int i = 0;
+		float y = SwipeY;
+		foreach (var row in rows)
+		{
+			if (i < DISP_COUNT && IsDispRange(y))
+			{
+				set(frames_[i], row);
+				frames_[i++].Disp(y);
+			}
+			y -= frame_height_;
+		}
+		for (; i < DISP_COUNT; ++i) { set(frames_[i], null); }
+		swipe_.DispScrollBar();
+	}
 }

@@ -48,18 +48,6 @@ public class ItemTab : FrameTab<ItemFrame>
 	public override void Disp()
 	{
 		if (!is_ready_) { return; }
-		int i = 0;
-		float y = SwipeY;
-		foreach (var item in ItemData.GetList())
-		{
-			if (i < DISP_COUNT && IsDispRange(y))
-			{
-				if (frames_[i].DispData != item) { frames_[i].SetData(item); }
-				frames_[i++].Disp(y);
-			}
-			y -= frame_height_;
-		}
-		for (; i < DISP_COUNT; ++i) { frames_[i].SetData(null); }
-		swipe_.DispScrollBar();
+		DispRows(ItemData.GetList(), (f, item) => { if (item == null || f.DispData != item) { f.SetData(item); } });
 	}
 }

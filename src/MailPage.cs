@@ -134,19 +134,7 @@ public class MailPage : BasePage
 		public override void Disp()
 		{
 			if (!is_ready_) { return; }
-			int i = 0;
-			float y = SwipeY;
-			foreach (var mail in MailData.GetList())
-			{
-				if (i < DISP_COUNT && IsDispRange(y))
-				{
-					frames_[i].Data = mail;
-					frames_[i++].Disp(y);
-				}
-				y -= frame_height_;
-			}
-			for (; i < DISP_COUNT; ++i) { frames_[i].Data = null; }
-			swipe_.DispScrollBar();
+			DispRows(MailData.GetList(), (f, mail) => f.Data = mail);
 		}
 	}
 }

@@ -122,12 +122,15 @@ public class QuestPage : BasePage
 		{
 		}
 
-		public void Disp(QuestData data, float pos)
+		public QuestData Data { get; set; }
+
+		public override void Disp(float pos)
 		{
-			ae_[14].String = data.Name;
-			ae_[13].String = data.Text;
-			ae_[8].String = data.IsComplete ? OriginSysText.GetData("DIALOG_QUEST_COMP").Text : data.Count + "/" + data.Effect.Value;
-			Disp(pos);
+			if (Data == null) { return; }
+			ae_[14].String = Data.Name;
+			ae_[13].String = Data.Text;
+			ae_[8].String = Data.IsComplete ? OriginSysText.GetData("DIALOG_QUEST_COMP").Text : Data.Count + "/" + Data.Effect.Value;
+			base.Disp(pos);
 		}
 	}
 
@@ -158,14 +161,7 @@ public class QuestPage : BasePage
 		public override void Disp()
 		{
 			if (!is_ready_) { return; }
-			int i = 0;
-			float y = SwipeY;
-			foreach (var quest in Open())
-			{
-				if (i < DISP_COUNT && IsDispRange(y)) { frames_[i++].Disp(quest, y); }
-				y -= frame_height_;
-			}
-			swipe_.DispScrollBar();
+			DispRows(Open(), (f, quest) => f.Data = quest);
 		}
 	}
 }

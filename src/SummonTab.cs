@@ -120,18 +120,6 @@ public class SummonTab : FrameTab<SummonTab.SummonFrame>
 	public override void Disp()
 	{
 		if (!is_ready_) { return; }
-		int i = 0;
-		float y = SwipeY;
-		foreach (var data in SummonListData.GetList())
-		{
-			if (i < DISP_COUNT && IsDispRange(y))
-			{
-				frames_[i].Data = data;
-				frames_[i++].Disp(y);
-			}
-			y -= frame_height_;
-		}
-		for (; i < DISP_COUNT; ++i) { frames_[i].Data = null; }
-		swipe_.DispScrollBar();
+		DispRows(SummonListData.GetList(), (f, data) => f.Data = data);
 	}
 }

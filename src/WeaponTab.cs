@@ -126,18 +126,6 @@ public class WeaponTab : FrameTab<WeaponTab.WeaponFrame>
 	public override void Disp()
 	{
 		if (!is_ready_) { return; }
-		int i = 0;
-		float y = SwipeY;
-		foreach (var w in list_)
-		{
-			if (i < DISP_COUNT && IsDispRange(y))
-			{
-				frames_[i].Data = w;
-				frames_[i++].Disp(y);
-			}
-			y -= frame_height_;
-		}
-		for (; i < DISP_COUNT; ++i) { frames_[i].Data = null; }
-		swipe_.DispScrollBar();
+		DispRows(list_, (f, w) => f.Data = w);
 	}
 }
