@@ -173,8 +173,9 @@ public class AdfurikunManager : AdsManager
     /*! @brief prepared listener */
     private void  onPrepareSuccess(string appId)
 	{
-		// A prepare notice always drops back to SLEEP, even if it arrives while waiting in IDOL.
-		PlayState = PLAY_STATE.SLEEP;
+		if (PlayState != PLAY_STATE.IDOL) {
+			PlayState = PLAY_STATE.SLEEP;
+		}
 		if (onPrepared != null) {
 			onPrepared();
 		}

@@ -184,12 +184,10 @@ public static class Ads
             // 広告再生チェック．
             case (State.PLAY_CHECK):
                 if (AdsManager.IsReady()) {
-                    // api_play_ad_movie_ is never set back to null in the code shown, so after the
-                    // first run the start request is not sent again and Done of the old request
-                    // moves straight on to START.
                     if (api_play_ad_movie_ == null) {
                         api_play_ad_movie_ = new Web.ApiPlayAdMovie(item_, owl_mode_);
                     } else if (api_play_ad_movie_.Done) {
+                        api_play_ad_movie_ = null;
                         state_ = State.START;
                     }
                 } else {

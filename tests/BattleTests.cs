@@ -56,15 +56,17 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void TheOwlPlaysAnAdAndPaysCoins()
+	public void TwoOwlsEachPlayAnAdAndPayCoins()
 	{
 		using (var game = new Game())
 		{
-			game.StartServer();
-			string output = game.Install(MAIN + QuestTests.COMPLETE + "until spine SPINE_OWL 5000\ntapspine OWL\nuntil \"310\" 3000\n", speed: 100, seed: 2);
-			Assert.Contains("coin -120,132 260x60 \"310\"", output);
-			Assert.Contains("api ad_movie/play_ad_movie retry=0\n", game.ServerLog);
-			Assert.Equal(10, (int)game.User()["sx_coin"]["ads"]);
+			game.StartServer("--enemy-lv", "1");
+			const string OWL = "until spine SPINE_OWL 20000\ntapspine OWL\n";
+			string output = game.Install(MAIN + QuestTests.COMPLETE + OWL + "until \"310\" 3000\nwait 300\n" + OWL + "until \"320\" 3000\n", speed: 100, seed: 4);
+			Assert.Contains("coin -120,132 260x60 \"320\"", output);
+			Assert.DoesNotContain("No ad is available now.", output);
+			Assert.Equal(2, game.ServerLog.Split("api ad_movie/play_ad_movie retry=0\n").Length - 1);
+			Assert.Equal(20, (int)game.User()["sx_coin"]["ads"]);
 		}
 	}
 

@@ -66,16 +66,16 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AnAdGoodPlaysTheAdAndPaysItsGold()
+	public void TwoAdGoodsEachPlayTheAdAndPayTheirGold()
 	{
 		using (var game = new Game())
 		{
 			game.StartServer();
-			string output = game.Install(SHOP + BARGAIN + "tap 340 -77\nwait 400\n", speed: 100);
-			Assert.Contains("api ad_movie/end_ad_movie retry=0", game.ServerLog);
-			// GameCalc.GetShopMoneyADS on floor 1: round(1 / 10 + 10) * 100.
-			Assert.Matches("money 240,132 300x60 \"20[0-9]0\"", output);
-			Assert.True(long.Parse((string)game.User()["money"]) >= 2000);
+			string output = game.Install(SHOP + BARGAIN + "tap 340 -77\nwait 400\ntap 340 -77\nwait 400\n", speed: 100);
+			Assert.Equal(2, game.ServerLog.Split("api ad_movie/end_ad_movie retry=0").Length - 1);
+			// GameCalc.GetShopMoneyADS on floor 1: round(1 / 10 + 10) * 100, twice.
+			Assert.Matches("money 240,132 300x60 \"30[0-9]0\"", output);
+			Assert.True(long.Parse((string)game.User()["money"]) >= 3000);
 		}
 	}
 
