@@ -10,11 +10,6 @@ public static class BgmPlayer
 	private static float volume_, fade_from_, fade_to_, fade_time_, fade_left_;
 	private static Garrimex.Task task_;
 
-	public static AudioSource Source
-	{
-		get { return source_; }
-	}
-
 	public static void Init()
 	{
 		object_ = new GameObject("BgmPlayer");
@@ -73,9 +68,12 @@ public static class BgmPlayer
 		if (time <= 0 && to == 0) { source_.Stop(); }
 	}
 
+	/// <summary>The fade goes on, and the volume follows the options' (Garrimex.Bgm.Volume) each frame.</summary>
 	private static void Update()
 	{
-		if (source_ == null || fade_left_ <= 0) { return; }
+		if (source_ == null) { return; }
+		UpdateVolume();
+		if (fade_left_ <= 0) { return; }
 		fade_left_ -= Time.deltaTime;
 		volume_ = fade_left_ <= 0 ? fade_to_ : fade_to_ + (fade_from_ - fade_to_) * fade_left_ / fade_time_;
 		UpdateVolume();

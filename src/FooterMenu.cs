@@ -274,6 +274,12 @@ public class FooterMenu
 					brave_page_.Init();
 					baggage_page_.Init();
 					shop_page_.Init();
+					if( page_ == baggage_page_ )
+					{
+						baggage_page_.ListClear();
+						baggage_page_.ListAdd();
+						baggage_page_.WeaponSrot();
+					}
 					page_.Start();
 			
 					InfoInit();
@@ -326,8 +332,6 @@ public class FooterMenu
 						}
 						else if( foot_ae_[5].Tap )
 						{
-							// option_ is never assigned in this class, so it must be set elsewhere
-							// before the option button is tapped.
 							option_.Start();
 							step_ = Step.OPTION;
 						}

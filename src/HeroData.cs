@@ -51,7 +51,7 @@ public class HeroData : CharaData
 	public override void SubHp(int damage)
 	{
 		base.SubHp(damage);
-		if (IsDead && EscapeFloor == 0) { EscapeFloor = CommonData.Floor + GameCalc.DeadFloorCalc(this); }
+		if (IsDead && EscapeFloor == 0) { EscapeFloor = CommonData.Floor + GameCalc.DeadFloorCalc(this); CommonData.Escape++; }
 		UnsentData.UpdateHero(this);
 	}
 

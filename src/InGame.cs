@@ -98,6 +98,7 @@ public static class InGame
 				break;
 
 			case Step.BATTLE:
+				SaveData.PlaySec += Time.deltaTime;
 				FollowCamera();
 				Party.ChangeAutoHero();
 				Party.AutoHeroIcon();

@@ -6,6 +6,7 @@ using OutFrame;
 public class ItemTab : FrameTab<ItemFrame>
 {
 	private Popup.ItemSellWindow window_;
+	private ItemData item_;
 
 	public ItemTab(Garrimex.Atlas atlas) : base(() => new ItemFrame(atlas))
 	{
@@ -29,6 +30,7 @@ public class ItemTab : FrameTab<ItemFrame>
 		if (window_ != null)
 		{
 			if (!window_.Done) { return; }
+			if (window_.TotalUp > 0) { new Web.ApiItemSell(item_, window_.TotalUp); }
 			window_ = null;
 			OutGame.Command = false;
 		}
@@ -38,6 +40,7 @@ public class ItemTab : FrameTab<ItemFrame>
 		{
 			if (f.TapSale)
 			{
+				item_ = f.DispData;
 				window_ = new Popup.ItemSellWindow(f.DispData);
 				OutGame.Command = true;
 				break;

@@ -38,6 +38,12 @@ public class ListTab : FrameTab<EquipFrame>
 		is_ready_ = true;
 	}
 
+	/// <summary>Shown again: sorted again, with the heroes hired or dismissed meanwhile.</summary>
+	public override void Start()
+	{
+		if (Initialised) { Sort(); }
+	}
+
 	public override void End()
 	{
 		foreach (var h in list_) { if (h.IconSpine != null) { h.IconSpine.Visible = false; } }
@@ -120,6 +126,7 @@ public class ListTab : FrameTab<EquipFrame>
 				CommonData.Popular += hero_.Popular;
 				if (hero_.PartyIndex >= 0) { Party.Out(hero_); }
 				HeroData.Remove(hero_);
+				new Web.ApiHeroReturn(hero_.Id);
 			}
 			return_ = null;
 		}

@@ -11,6 +11,7 @@ public class Main : Garrimex.BaseScene
 		Pause = false;
 		InGame.Init();
 		OutGame.Init();
+		BgmPlayer.Play(Id.Bgm.BGM_BATTLE, 1f, OriginBgm.GetData((int)Id.Bgm.BGM_BATTLE).Repeat);
 		Garrimex.Fade.In(Config.FADE_SPEED);
 	}
 

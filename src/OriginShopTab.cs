@@ -66,6 +66,7 @@ public class OriginShopTab
                     break;
                 case UnityEngine.SystemLanguage.Korean:
                 case UnityEngine.SystemLanguage.Chinese:
+                case UnityEngine.SystemLanguage.ChineseSimplified:
                     bin_read.GetString ();
                     bin_read.GetString ();
                     one.Text = bin_read.GetString ();

@@ -106,6 +106,7 @@ public class OriginSkill
                     break;
                 case UnityEngine.SystemLanguage.Korean:
                 case UnityEngine.SystemLanguage.Chinese:
+                case UnityEngine.SystemLanguage.ChineseSimplified:
                     bin_read.GetString ();
                     bin_read.GetString ();
                     one.Name = bin_read.GetString ();

@@ -62,7 +62,7 @@ public class OriginSysText
                 bin_read.GetString ();
                 bin_read.GetString ();
             }
-            else if (CommonData.Language == UnityEngine.SystemLanguage.Korean || CommonData.Language == UnityEngine.SystemLanguage.Chinese)
+            else if (CommonData.Language == UnityEngine.SystemLanguage.Korean || CommonData.Language == UnityEngine.SystemLanguage.Chinese || CommonData.Language == UnityEngine.SystemLanguage.ChineseSimplified)
             {
                 bin_read.GetString ();
                 bin_read.GetString ();

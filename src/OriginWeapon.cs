@@ -118,6 +118,7 @@ public class OriginWeapon
                     break;
                 case UnityEngine.SystemLanguage.Korean:
                 case UnityEngine.SystemLanguage.Chinese:
+                case UnityEngine.SystemLanguage.ChineseSimplified:
                     bin_read.GetString ();
                     bin_read.GetString ();
                     one.Name = bin_read.GetString ();

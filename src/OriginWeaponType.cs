@@ -63,6 +63,7 @@ public class OriginWeaponType
                     break;
                 case UnityEngine.SystemLanguage.Korean:
                 case UnityEngine.SystemLanguage.Chinese:
+                case UnityEngine.SystemLanguage.ChineseSimplified:
                     bin_read.GetString ();
                     bin_read.GetString ();
                     one.Name = bin_read.GetString ();

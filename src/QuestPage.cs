@@ -75,8 +75,8 @@ public class QuestPage : BasePage
 	}
 
 	/// <summary>
-	/// A completed quest shows its window; a point-gain quest then adds its points to the
-	/// popularity and shows the new total.
+	/// A completed quest shows its window; a point-gain quest then shows its points with the
+	/// popularity before and after, and adds them.
 	/// </summary>
 	private bool UpdateComplete()
 	{
@@ -88,8 +88,7 @@ public class QuestPage : BasePage
 			FBase.AchievementOfQuest(complete_.Label, complete_.Name);
 			if (complete_.Origin.Type == ID.QUEST_TYPE.QTYP_0100)
 			{
-				CommonData.Popular += complete_.Effect.Value;
-				point_ = new Popup.PointGetWindow();
+				point_ = new Popup.PointGetWindow(complete_.Effect.Value);
 				OutGame.Command = true;
 			}
 			quest_.Start();
@@ -97,6 +96,7 @@ public class QuestPage : BasePage
 		if (point_ != null)
 		{
 			if (!point_.Done) { return true; }
+			CommonData.Popular += complete_.Effect.Value;
 			point_ = null;
 			OutGame.Command = false;
 		}

@@ -30,6 +30,9 @@ public static class SaveData
 	public static int EscapeNum;
 	public static int SkillNum;
 
+	/// <summary>The language saved with the options, or empty while none are saved.</summary>
+	public static string SavedLanguage { get { return PlayerPrefs.GetString(LANGUAGE); } }
+
 	/// <summary>
 	/// 初期化
 	/// </summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays sound effects on Define.SOUND_SE_MAX channels, taking the one that finished longest ago.
+/// Plays sound effects on Define.SOUND_SE_MAX channels, taking them in turn.
 /// </summary>
 public static class SePlayer
 {
@@ -43,11 +43,5 @@ public static class SePlayer
 		src.pitch = pitch;
 		src.loop = loop;
 		src.Play();
-	}
-
-	/// <summary>The effect played last, or null.</summary>
-	public static AudioSource Last
-	{
-		get { return sources_ == null ? null : sources_[(next_ + sources_.Length - 1) % sources_.Length]; }
 	}
 }

@@ -36,6 +36,7 @@ public class SummonTab : FrameTab<SummonTab.SummonFrame>
 	private Web.ApiGetSummonList api_;
 	private Popup.TwoWindow confirm_;
 	private SummonListData hire_;
+	private Web.ApiSummon api_hire_;
 
 	public SummonTab(Garrimex.Atlas atlas) : base(() => new SummonFrame(atlas))
 	{
@@ -68,6 +69,12 @@ public class SummonTab : FrameTab<SummonTab.SummonFrame>
 			api_ = new Web.ApiGetSummonList();
 			return;
 		}
+		if (api_hire_ != null)
+		{
+			if (!api_hire_.Done) { return; }
+			HeroData.AddData(api_hire_.Result.hero);
+			api_hire_ = null;
+		}
 		if (confirm_ != null)
 		{
 			if (!confirm_.Done) { return; }
@@ -94,7 +101,7 @@ public class SummonTab : FrameTab<SummonTab.SummonFrame>
 		return data.UseSmileCoin ? CommonData.SmileCoin >= data.Price : CommonData.Money >= data.Price;
 	}
 
-	/// <summary>The price is paid (free coins before the others) and the hero joins at level 1.</summary>
+	/// <summary>The price is paid (free coins before the others) and the server is asked for the hero, who joins at level 1.</summary>
 	private void Hire(SummonListData data)
 	{
 		if (data.UseSmileCoin)
@@ -110,9 +117,7 @@ public class SummonTab : FrameTab<SummonTab.SummonFrame>
 		{
 			CommonData.Money -= data.Price;
 		}
-		var unit = new Web.Api.ResultUnitData { id = data.Id, label = data.Label, rank = data.Origin.Rank, lv = 1, sort_id = HeroData.GetList().Count };
-		unit.max_hp = unit.hp = GameCalc.HpCalc(data.Origin.HpBase, 1);
-		HeroData.AddData(unit);
+		api_hire_ = new Web.ApiSummon(data.Id);
 		SummonListData.Remove(data);
 		SetItemCount(SummonListData.Count(), DISP_COUNT - 1);
 	}

@@ -371,6 +371,8 @@ public class Title : BaseScene
 	{
 		debug_panel.SetActive(false);
 		debug_langbutton.SetActive(true);
+		Touch.Enable = true;
+		step_ = Step.SELECT;
 	}
 
 	public void OnLangChangeButton(string lang)

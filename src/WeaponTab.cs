@@ -42,6 +42,7 @@ public class WeaponTab : FrameTab<WeaponTab.WeaponFrame>
 
 	private List<WeaponData> list_ = new List<WeaponData>();
 	private Popup.WeaponDetailWindow window_;
+	private WeaponData weapon_;
 
 	public WeaponTab(Garrimex.Atlas atlas) : base(() => new WeaponFrame(atlas))
 	{
@@ -87,7 +88,7 @@ public class WeaponTab : FrameTab<WeaponTab.WeaponFrame>
 		int type = SortData.GetValue(SortData.LABEL.ITEM, SortData.ITEM.TYPE);
 		bool down = SortData.GetValue(SortData.LABEL.ITEM, SortData.ITEM.ORDER) == 1;
 		bool party = SortData.GetValue(SortData.LABEL.ITEM, SortData.ITEM.ALL) == 1;
-		if (party) { list_ = list_.FindAll(w => w.Hero != null && w.Hero.PartyIndex >= 0); }
+		list_ = WeaponData.GetList().FindAll(w => !party || (w.Hero != null && w.Hero.PartyIndex >= 0));
 		System.Func<WeaponData, int> key = w => type == 1 ? w.Origin.Rare : type == 2 ? w.Power : type == 3 ? (w.Hero != null ? w.Hero.HpMax : 0) : w.Lv;
 		list_.Sort((a, b) => down ? key(b).CompareTo(key(a)) : key(a).CompareTo(key(b)));
 		if (is_ready_) { SetItemCount(list_.Count, DISP_COUNT - 1); }
@@ -99,6 +100,7 @@ public class WeaponTab : FrameTab<WeaponTab.WeaponFrame>
 		if (window_ != null)
 		{
 			if (!window_.Done) { return; }
+			if (window_.TotalUp > 0) { new Web.ApiWeaponLvUp(weapon_, window_.TotalUp); }
 			window_ = null;
 			OutGame.Command = false;
 			list_ = list_.FindAll(w => WeaponData.GetList().Contains(w));
@@ -110,6 +112,7 @@ public class WeaponTab : FrameTab<WeaponTab.WeaponFrame>
 		{
 			if (f.Tap)
 			{
+				weapon_ = f.Data;
 				window_ = new Popup.WeaponDetailWindow(f.Data);
 				OutGame.Command = true;
 				break;

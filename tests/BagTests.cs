@@ -29,7 +29,7 @@ public class BagTests
 			Assert.Equal((0, 6), ((int)Unit(game, "HR_FINN")["weapon_id"], (int)Unit(game, "HR_GALE")["weapon_id"]));
 			Assert.Contains("api weapon/equip retry=0", game.ServerLog);
 			// The item list: "count / max".
-			Assert.Contains("7 text7 0,0 0x0 \"50\"\n  9 text9 0,0 0x0 \"2\"", output);
+			Assert.Matches("7 text7 0,0 0x0 \"50\"\n  8 .*\n  9 text9 0,0 0x0 \"2\"", output);
 		}
 	}
 
@@ -48,6 +48,28 @@ public class BagTests
 			string last = output.Substring(output.LastIndexOf("scene Main"));
 			Assert.Contains("ae WEAPON_DIALOG", last);
 			Assert.DoesNotContain("ae LEVELUP_DIALOG", last);
+		}
+	}
+
+	[Fact]
+	public void AWeaponLevelUpAndAnItemSaleReachTheServerAndSurviveANewStart()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer();
+			// The sword +1 (33 gold, a hammer), then one hammer sold (20 gold): one hammer is left.
+			game.Install(BAG + ROW0 + LOWER + MIDDLE + LEFT + "tap -210 70\nwait 20\n" + ROW0 + RIGHT + LOWER + LEFT, speed: 100);
+			var user = game.User();
+			Assert.Equal(2, (int)user["weapon"][0]["lv"]);
+			Assert.Equal(1, (int)user["item"].AsArray().First(i => (string)i["label"] == "IT_HAMMER")["count"]);
+			Assert.Contains("api weapon/lv_up retry=0", game.ServerLog);
+			Assert.Contains("api item/sell retry=0", game.ServerLog);
+
+			// A new start reopens the bag: the hammers show one, the sword (last by level) its level 2.
+			System.Threading.Thread.Sleep(1100);
+			string output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\ndrag -300 -500 500\nwait 30\ntap -210 70\nwait 20\n", speed: 100);
+			Assert.Matches("11 text11 \\S+ 0x0 \"2\"\n(  .*\n)*  14 text14 \\S+ 0x0 \"Sword\"", output);
+			Assert.Matches("9 text9 \\S+ 0x0 \"1\"\n(  .*\n)*  14 text14 \\S+ 0x0 \"Hammer\"", output);
 		}
 	}
 
@@ -75,11 +97,14 @@ public class BagTests
 		{
 			game.StartServer();
 			// Rank 1 (star 1) on, then closed; floor 2's first enemy drops a rank-1 sword.
-			game.Install(BAG + "tap 210 70\nuntil Auto-sell dropped\nwait 15\ntap 300 -390\nwait 5\n" + LEFT, speed: 100);
+			string output = game.Install(BAG + "tap 210 70\nuntil Auto-sell dropped\nwait 15\ntap 300 -390\nwait 5\n" + LEFT, speed: 100);
 			Assert.Contains("\"AutoSell0\":1", System.IO.File.ReadAllText(game.AppFile("PlayerPrefs.json")));
-			// A second away at least, so that the login's away bonus window shows.
+			Assert.Contains("43 text43 0,0 0x0 \"On\"\n  44 text44 0,0 0x0 \"On\"\n  45 text45 0,0 0x0 \"Off\"\n  46 text46 0,0 0x0 hidden \"Off\"", output);
+			// A second away at least, so that the login's away bonus window shows; the game reopens on the bag page, its list filled.
 			System.Threading.Thread.Sleep(1100);
-			game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 4000\n", speed: 100);
+			output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 4000\n", speed: 100);
+			Assert.Contains("9 text9 0,0 0x0 \"7\"", output);
+			Assert.DoesNotContain("9 text9 0,0 0x0 \"0\"", output);
 			var user = game.User();
 			Assert.True(System.Math.Max((int)user["floor"], (int)(user["back"] ?? 0)) >= 3, user.ToJsonString());
 			Assert.Equal(7, user["weapon"].AsArray().Count);
@@ -87,14 +112,17 @@ public class BagTests
 	}
 
 	[Fact]
-	public void TheWeaponSortReordersTheList()
+	public void TheWeaponSortReordersTheListAndFiltersThePartysAndBackToAll()
 	{
 		using (var game = new Game())
 		{
 			game.StartServer();
-			// By attack, lowest first: the rods (8) lead.
-			string output = game.Install(BAG + "tap 420 70\nuntil Sort weapons\nwait 15\n" + LEFT + MIDDLE, speed: 100);
+			// By attack, lowest first: the rods (8) lead. Then the party's weapons only (Gale's left out), then all again.
+			const string SORT = "tap 420 70\nuntil Sort weapons\nwait 15\n", PARTY = "tap 300 -390\nwait 20\n";
+			string output = game.Install(BAG + SORT + LEFT + MIDDLE + SORT + PARTY + MIDDLE + SORT + PARTY + MIDDLE, speed: 100);
+			Assert.Matches("9 text9 0,0 0x0 \"6\"(.|\n)*9 text9 0,0 0x0 \"7\"", output);
 			string last = output.Substring(output.LastIndexOf("scene Main"));
+			Assert.Contains("9 text9 0,0 0x0 \"7\"", last);
 			Assert.Matches("0 frame -480,-162.5 960x170\n(  .*\n)*  14 text14 \\S+ 0x0 \"Rod\"", last);
 			Assert.Matches("0 frame -480,-650 960x170\n(  .*\n)*  14 text14 \\S+ 0x0 \"Sword\"", last);
 		}

@@ -11,6 +11,8 @@ public class HeroTests
 	const string ROW0 = "tap 340 -77\nuntil \"Back\"\nwait 15\n", ROW1 = "tap 340 -240\n";
 	const string CLOSE = "tap -300 -510\nwait 5\n", LV1 = "tap 0 -390\n", LV10 = "tap -300 -390\n", LV100 = "tap 300 -510\n", EVO = "tap 0 -510\n";
 	const string OK = "until Raise the level\nwait 10\ntap 0 -510\nwait 5\n";
+	/// <summary>The sort window: by rarity, highest first.</summary>
+	const string SORT_RARITY = "tap 420 70\nuntil Sort heroes\nwait 15\ntap 0 -390\nwait 2\ntap -300 -270\nwait 2\ntap 0 -510\nwait 20\n";
 
 	static JsonNode Unit(Game game, string label)
 	{
@@ -35,7 +37,7 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void DismissalsAddPopularityAndThenAnEvolutionWithItsItemRaisesTheRank()
+	public void DismissalsAndAnEvolutionReachTheServerAndSurviveANewStart()
 	{
 		using (var game = new Game())
 		{
@@ -47,9 +49,42 @@ public class HeroTests
 			// Bran (rank 0) gives (0 + 1) * 10, Cora (rank 1) gives (1 + 1) * 10.
 			Assert.Contains("popular -480,132 260x60 \"30\"", output);
 			Assert.Matches("30 text30 \\S+ 0x0 \"Aldo\\+\"", output);
+			// The evolution's status window: the hit points' up arrow shows, its down arrow not.
+			Assert.Matches("55 mark55 \\S+ \\S+ hidden\n  56 mark56 \\S+ \\S+\n", output);
 			var aldo = game.User()["unit"].AsArray().First(u => (int)u["id"] == 1);
 			Assert.Equal(("HR_ALDO_EX", 1), ((string)aldo["label"], (int)aldo["rank"]));
+			// The evolved hero's hit points rise with its maximum (the new hero's hp base, 130).
+			Assert.Equal(GameCalc.HpCalc(130, 1), (int)aldo["max_hp"]);
 			Assert.Contains("api hero/rank_up retry=0", game.ServerLog);
+			Assert.Equal(("30", 5), ((string)game.User()["popular"], game.User()["unit"].AsArray().Count));
+
+			// After a new start the two stay gone and the popularity stays.
+			System.Threading.Thread.Sleep(1100);
+			output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\n", speed: 100);
+			Assert.Contains("popular -480,132 260x60 \"30\"", output);
+			Assert.DoesNotContain("\"Bran\"", output);
+		}
+	}
+
+	[Fact]
+	public void AHiredHeroJoinsWithTheServersIdLevelsUpAndStaysAfterANewStart()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer();
+			// Hugo (400 gold) hired from the summon list; by rarity, highest first, he leads the list and goes up a level.
+			const string HIRE = "tap -210 70\nuntil \"Hugo\"\nwait 15\ntap 340 -77\nuntil \"Hugo 400\"\nwait 15\ntap 230 -190\nwait 20\ntap -420 70\nwait 20\n";
+			string output = game.Install(HEROES + HIRE + SORT_RARITY + ROW0 + LV1 + OK + CLOSE + "wait 30\n", speed: 100);
+			Assert.DoesNotContain("server error", output);
+			var hugo = Unit(game, "HR_HUGO");
+			Assert.Equal((8, 2), ((int)hugo["id"], (int)hugo["lv"]));
+			Assert.Contains("api summon/summon retry=0", game.ServerLog);
+			Assert.Contains("api hero/lv_up retry=0", game.ServerLog);
+
+			System.Threading.Thread.Sleep(1100);
+			output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\ntap -90 -890\nwait 20\n", speed: 100);
+			Assert.Matches("30 text30 \\S+ 0x0 \"Hugo\"", output);
+			Assert.DoesNotContain("\"Hugo 400\"", output);
 		}
 	}
 
@@ -60,8 +95,9 @@ public class HeroTests
 		{
 			game.StartServer();
 			// By rarity, highest first: Gale (rank 2) leads.
-			string output = game.Install(HEROES + "tap 420 70\nuntil Sort heroes\nwait 15\ntap 0 -390\nwait 2\ntap -300 -270\nwait 2\ntap 0 -510\nwait 20\n", speed: 100);
+			string output = game.Install(HEROES + SORT_RARITY, speed: 100);
 			Assert.Matches("ae EQUIP_LIST\n(  .*\n)*  30 text30 \\S+ 0x0 \"Gale\"", output.Substring(output.LastIndexOf("scene Main")));
+			System.Threading.Thread.Sleep(1100);
 			output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\ntap -90 -890\nwait 20\n", speed: 100);
 			Assert.Contains("\"BRAVE-TYPE\":1", System.IO.File.ReadAllText(game.AppFile("PlayerPrefs.json")));
 			int list = output.IndexOf("ae EQUIP_LIST", output.LastIndexOf("scene Main"));

@@ -17,6 +17,7 @@ public class QuestTests
 			// Skeleton hunt asks for 3 skeletons and pays 3 popularity: 0 -> 3.
 			Assert.Contains("text16 0,0 0x0 \"3(+3)\"", output);
 			Assert.Contains("text23 0,0 0x0 \"Skeleton hunt\"", output);
+			Assert.Contains("13 text13 0,0 0x0 \"3\"\n  14 text14 0,0 0x0 \"0\"\n  16 text16 0,0 0x0 \"3Popularity\"", output);
 			Assert.Contains("popular -480,132 260x60 \"3\"", output);
 			Assert.Contains("text14 0,-325 0x0 \"Goblin hunt\"", output);
 			Assert.Equal("3", (string)game.User()["popular"]);

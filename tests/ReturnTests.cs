@@ -17,6 +17,9 @@ public class ReturnTests
 			int bonus = int.Parse(Regex.Match(output.Substring(0, dialog), "text22 0,0 0x0 \"\\+(\\d+)\"", RegexOptions.RightToLeft).Groups[1].Value);
 			long before = long.Parse(Regex.Match(output.Substring(0, dialog), "money 240,132 300x60 \"(\\d+)\"", RegexOptions.RightToLeft).Groups[1].Value);
 			Assert.True(bonus > 0);
+			// The time played and the heroes that escaped count towards the bonus.
+			Assert.Matches("29 text29 0,0 0x0 \"[1-9]\\d*Defeated\"\n(  .*\n)*  32 text32 0,0 0x0 \"\\d\\d:\\d\\d\"", output.Substring(0, dialog));
+			Assert.DoesNotContain("32 text32 0,0 0x0 \"00:00\"", output);
 			Assert.Contains("money 240,132 300x60 \"" + (before + bonus) + "\"", output.Substring(dialog));
 			Assert.True((int)game.User()["floor"] <= 2, game.User().ToJsonString());
 		}

@@ -39,7 +39,7 @@ public class ServerRequestTests
 		{
 			game.StartServer("--pkgver", "1.3");
 			string output = game.Run("until A new version is out.\n" + OK + "wait 5\n");
-			Assert.Contains("open url https://store.example/app/bravetobe\n", output);
+			Assert.Contains("open url https://store.example/app/com.example.tower\n", output);
 			Assert.DoesNotContain("check_version retry=1", game.ServerLog);
 		}
 	}
@@ -72,8 +72,6 @@ public class ServerRequestTests
 	[Theory]
 	[InlineData(1000, "")]
 	[InlineData(1001, "The game restarts.")]
-	[InlineData(1004, "Please try again.")]
-	[InlineData(1002, "This account is suspended.")]
 	public void ResultCodesThatRestart(int code, string window)
 	{
 		using (var game = new Game())

@@ -31,20 +31,20 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void AMoneyGoodTakesItsCostAndAGoodBeyondTheMoneyShowsTheCover()
+	public void ACoinGoodTakesItsCostAndAGoodBeyondThePaidCoinsShowsTheCover()
 	{
 		using (var game = new Game())
 		{
 			game.StartServer();
-			// The continue bonus (500 gold); then the gold summon (1000) is covered and its tap opens nothing.
-			string output = game.Install(SHOP + BARGAIN + "tap 340 -565\nuntil Use coins?\nwait 15\n" + YES + "tap 340 -240\nwait 30\n", speed: 100);
+			// The paid coin trade (10 paid coins, none held) is covered and its tap opens nothing; then the continue bonus (50 coins).
+			string output = game.Install(SHOP + "tap 340 -403\nwait 30\n" + BARGAIN + "tap 340 -403\nuntil Use coins?\nwait 15\n" + YES, speed: 100);
+			Assert.Matches("\"Paid coin trade\"\n(  .*\n)*  13 cover -480,-487.5 960x170\n", output);
+			Assert.Matches("22 text22 0,0 0x0 \"250\"\n(  .*\n)*  25 text25 0,0 0x0 \"300\"\n(  .*\n)*  27 text27 0,0 0x0 \"Continue bonus\"", output);
+			Assert.True(output.IndexOf("ae SXCOIN_DIALOG") > output.IndexOf("\"Continue bonus\""));
 			string last = output.Substring(output.LastIndexOf("scene Main"));
-			Assert.Matches("\"Gold summon\"\n(  .*\n)*  13 cover -480,-325 960x170\n", last);
 			Assert.Contains("Now 10%", last);
-			Assert.DoesNotContain("ae GACHA_DIALOG", output);
-			var user = game.User();
-			Assert.True(long.Parse((string)user["money"]) < 1000, user.ToJsonString());
-			Assert.Matches("money 240,132 300x60 \"5\\d0\"", last);
+			Assert.Contains("coin -120,132 260x60 \"250\"", last);
+			Assert.Equal(250, (int)game.User()["sx_coin"]["free"]);
 		}
 	}
 
@@ -54,8 +54,8 @@ public class ShopTests
 		using (var game = new Game())
 		{
 			game.StartServer();
-			// Gold rush (20 coins, 200% for 60 seconds), the fifth bargain row once scrolled.
-			string output = game.Install(SHOP + BARGAIN + "drag -300 -500 300\nwait 30\ntap 340 -565\nuntil Use coins?\nwait 15\n" + YES + "wait 6000\n", speed: 100);
+			// Gold rush (20 coins, 200% for 60 seconds), the fourth bargain row.
+			string output = game.Install(SHOP + BARGAIN + "tap 340 -565\nuntil Use coins?\nwait 15\n" + YES + "wait 6000\n", speed: 100);
 			Assert.Contains("17 text17 0,-650 0x0 \"1\"\n  18 text18 0,-650 0x0 \"0\"", output);
 			Assert.Contains("17 text17 0,-650 0x0 \"0\"\n  18 text18 0,-650 0x0 \"59\"", output);
 			// Each first-floor kill pays 10, 20 while the boost runs.
@@ -87,6 +87,7 @@ public class ShopTests
 			game.StartServer();
 			string output = game.Install(SHOP + COINS + "tap -420 -710\nwait 20\nclose\nwait 10\ntap -210 -710\nwait 20\nclose\nwait 10\n"
 				+ "tap 340 -110\nuntil Buy these coins?\nwait 15\n" + YES + "until The purchase failed.\n", speed: 100);
+			Assert.Contains("\"Back to title\"", output);
 			Assert.Contains("webview http://127.0.0.1:" + game.Port + "/web/tokusho?lang=English", output);
 			Assert.Contains("webview http://127.0.0.1:" + game.Port + "/web/payment?lang=English", output);
 			Assert.Equal(0, (int)game.User()["sx_coin"]["pay"]);

@@ -9,7 +9,8 @@ public class StartTests
 		{
 			string output = game.Run("until ae DOWNLOAD 5\nwait 20\n");
 			Assert.Contains("scene _Start_\n[MAIN] ae DOWNLOAD\n", output);
-			Assert.DoesNotContain("DrawFade", output.Substring(output.LastIndexOf("--- frame")));
+			Assert.Contains("] fade\n", output);
+			Assert.DoesNotContain("] fade\n", output.Substring(output.LastIndexOf("--- frame")));
 		}
 	}
 }

@@ -63,28 +63,40 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void TheLanguageMenuRestartsInJapaneseAndBackInEnglish()
+	public void TheLanguageMenuRestartsInJapaneseAndTheNextLoginKeepsItOnTheServer()
 	{
 		using (var game = new Game())
 		{
 			game.StartServer();
-			string output = game.Install("until tap_start\nwait 15\ntap 350 -600\nwait 2\ntap 210 500\nuntil Select a language\n" + YES + "until タップしてスタート\n");
+			game.Install(START + "until scene Main\n");
+			System.Threading.Thread.Sleep(1100);
+			string output = game.Run("until tap_start\nwait 15\ntap 350 -600\nwait 2\ntap 210 500\nuntil Select a language\n" + YES + "until タップしてスタート\n"
+				+ START + "until While you were away\n" + OK + "until scene Main\n");
 			Assert.Contains("scene Restart", output);
 			Assert.Contains("\"Language\":\"Japanese\"", Prefs(game));
+			Assert.Equal("Japanese", (string)game.User()["lang"]);
+		}
+	}
 
-			output = game.Run("until タップしてスタート\nwait 15\ntap 350 -600\nwait 2\ntap -210 500\nuntil Select a language\n" + YES + "until Tap to start\n");
+	[Fact]
+	public void TheDebugLanguagePanelRestartsInSimplifiedChinese()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer();
+			string output = game.Install("until tap_start\nwait 15\nui OnLangChange\nui OnLangChangeButton cs\nuntil 点击开始\n");
 			Assert.Contains("scene Restart", output);
 		}
 	}
 
 	[Fact]
-	public void TheDebugLanguagePanelRestartsInItsLanguage()
+	public void TheDebugLanguagePanelCancelledLeavesTheTitleTakingTaps()
 	{
 		using (var game = new Game())
 		{
 			game.StartServer();
-			string output = game.Install("until tap_start\nwait 15\nui OnLangChange\nui OnLangChangeButton ja\nuntil タップしてスタート\n");
-			Assert.Contains("scene Restart", output);
+			string output = game.Install("until tap_start\nwait 15\nui OnLangChange\nui OnCancelLangChange\ntap 0 -140\nuntil scene Main\n");
+			Assert.Contains("scene Main", output);
 		}
 	}
 

@@ -205,12 +205,6 @@ namespace Garrimex
 			else if (Loop) { frame_ = loop_first_; }
 		}
 
-		/// <summary>The frame shown next.</summary>
-		public int Frame
-		{
-			get { return frame_; }
-		}
-
 		public override void Draw()
 		{
 		}

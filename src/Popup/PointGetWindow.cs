@@ -30,11 +30,11 @@ namespace Popup
 			NONE = -1
 		}
 
-		public PointGetWindow()
+		public PointGetWindow(long get)
 			: base(Id.Atlas.DIALOG, Id.Ae.POINT)
 		{
 			state_ = State.CREATE;
-			get_ = 0;
+			get_ = get;
 		}
 
 		public override void Update()
@@ -58,8 +58,6 @@ namespace Popup
 							ae_[16].String = get_ + OriginSysText.GetData("DIALOG_ADV_POINT").Text;
 
 							ae_[14].Number = (long)CommonData.Popular;
-							// get_ is always zero as constructed, so both numbers show the same
-							// total unless something else sets it.
 							ae_[13].Number = (long)CommonData.Popular + get_;
 
 							ae_.Loop = false;

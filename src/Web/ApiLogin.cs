@@ -42,6 +42,9 @@ namespace Web
         {
             public string user_id;
             public int is_new_user;
+            public int bgm;
+            public int se;
+            public string lang;
         }
 
         public ResultData Result { get; private set; }
@@ -51,6 +54,10 @@ namespace Web
             var data = new SendData();
             data.user_id = user_id;
             data.is_new_user = is_new_user ? 1 : 0;
+            // The options saved on this device, if any, so that the server keeps what the player chose.
+            data.lang = SaveData.SavedLanguage;
+            data.bgm = Garrimex.Bgm.Volume > 0 ? 1 : 0;
+            data.se = Garrimex.Se.Volume > 0 ? 1 : 0;
             Model = model;
             Method = method;
             Body = JsonUtility.ToJson(data);

@@ -1,5 +1,6 @@
 // The game server stand-in's game side: master data read from res/'s plain tables, and the
-// accounts: create, login, check_hack, mail and pay-shop lists, floors and unsent data.
+// accounts: create, login, check_hack, mail and pay-shop lists, floors and unsent data. Costs,
+// prices and popularity come from the game's own GameCalc on its own master data.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +28,38 @@ public static partial class Server
 	}
 
 	static string[] Row(string table, string label) { return Table(table).FirstOrDefault(r => r[0] == label); }
+
+	/// <summary>The game's own master data in this process: res/'s tables installed for its loaders as the client installs them.</summary>
+	static void LoadGameData()
+	{
+		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(data_, "game"));
+		Directory.CreateDirectory(AssetManager.DataPath + "res/" + PkgType.BYTES);
+		foreach (Id.Bytes id in Enum.GetValues(typeof(Id.Bytes)))
+		{
+			Garrimex.File.Write(AssetManager.DataPath + "res/" + PkgType.BYTES + "/" + (int)id, ResConv.Load(Path.Combine(res_, "Bytes", id.ToString())));
+		}
+		OriginData.Init();
+		WeaponData.Init();
+	}
+
+	/// <summary>The user's figures where GameCalc reads them: the floor, the goods' bonus rates and the cost boost running.</summary>
+	static void Figures(JsonObject u)
+	{
+		CommonData.Floor = Math.Max(1, Int(u["floor"]));
+		ShopData.Init();
+		ShopData.AddData(ShopList(u).Select(s => UnityEngine.JsonUtility.FromJson<Web.Api.ResultShopData>(s.ToJsonString())).ToArray());
+		var boost = Effects(u).FirstOrDefault(e => Int(e["mode"]) == (int)ID.SHOP_MODE.SPM_POW_UP_COST);
+		CommonData.PowUpCostRate = boost == null ? 1 : Int(boost["rate"]) * 0.01f;
+	}
+
+	/// <summary>A unit as the game's HeroData, for GameCalc.</summary>
+	static HeroData Hero(JsonObject unit)
+	{
+		HeroData.AddData(UnityEngine.JsonUtility.FromJson<Web.Api.ResultUnitData>(unit.ToJsonString()));
+		return HeroData.GetData(Int(unit["id"]));
+	}
+
+	static void AddMoney(JsonObject u, long money) { u["money"] = (long.Parse((string)u["money"]) + money).ToString(); }
 	static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 	static int Int(JsonNode n) { return n == null ? 0 : (int)n; }
 	static long Long(JsonNode n) { return n == null ? 0 : (long)n; }
@@ -224,12 +257,14 @@ public static partial class Server
 		api_["user/check_hack"] = (b, u) => new JsonObject { ["check"] = hack_ == null ? 0 : int.Parse(hack_) };
 		api_["user/login"] = (b, u) =>
 		{
+			// The options the device has saved, when it sent any, are the account's from now on.
+			if (!string.IsNullOrEmpty((string)b["lang"])) { u["bgm"] = Int(b["bgm"]); u["se"] = Int(b["se"]); u["lang"] = (string)b["lang"]; }
 			long last = Long(u["last_login"]);
 			long bonus = last == 0 ? 0 : Math.Max(0, Now - last) * Int(u["floor"]);
 			u["money"] = (long.Parse((string)u["money"]) + bonus).ToString();
 			u["last_login"] = Now;
 			var r = (JsonObject)u.DeepClone();
-			foreach (var key in new[] { "hash", "smile_id", "mail", "back", "last_login" }) { r.Remove(key); }
+			foreach (var key in new[] { "hash", "smile_id", "mail", "back", "last_login", "summon_list" }) { r.Remove(key); }
 			foreach (var key in u.Select(kv => kv.Key).Where(k => k.StartsWith("next_")).ToList()) { r.Remove(key); }
 			r["logout_time_bonus"] = bonus.ToString();
 			r["shop"] = new JsonObject { ["list"] = ShopList(u) };
@@ -302,15 +337,13 @@ public static partial class Server
 		};
 		api_["hero/lv_up"] = (b, u) =>
 		{
-			// The same cost rule as GameCalc.HeroLvUpCost, with the boost rate of 1.
+			// GameCalc.HeroLvUpCost, the cost boost included; the hit points rise with their maximum.
 			var unit = Unit(u, Int(b["id"]));
-			float a = Int(unit["lv"]), c = a + Int(b["up_lv"]);
-			long cost = GameCalc.RoundLong(((c * (c + 1) * (2 * c + 1) - a * (a + 1) * (2 * a + 1)) * 0.055555556f) + (9 * (c - a)));
+			Figures(u);
+			long cost = GameCalc.HeroLvUpCost(Hero(unit), Int(b["up_lv"]));
 			u["money"] = Math.Max(0, long.Parse((string)u["money"]) - cost).ToString();
-			int old = Int(unit["max_hp"]);
-			unit["lv"] = (int)c;
-			unit["max_hp"] = GameCalc.HpCalc(int.Parse(Row("DATHEROLIST", (string)unit["label"])[18]), (int)c);
-			unit["hp"] = Int(unit["hp"]) + Int(unit["max_hp"]) - old;
+			unit["lv"] = Int(unit["lv"]) + Int(b["up_lv"]);
+			MaxHp(unit);
 			return new JsonObject { ["hero"] = unit.DeepClone() };
 		};
 		api_["hero/rank_up"] = (b, u) =>
@@ -321,7 +354,51 @@ public static partial class Server
 			unit["rank"] = Int(unit["rank"]) + 1;
 			if (row[14] != "NONE") { unit["label"] = row[14]; }
 			if (row[15] != "NONE") { AddItem(u, row[15], -int.Parse(row[16])); }
+			MaxHp(unit);
 			return new JsonObject { ["hero"] = unit.DeepClone() };
+		};
+		api_["hero/return"] = (b, u) =>
+		{
+			// A dismissed hero leaves for GameCalc.GetHeroPopular, the popularity good's rate included; its weapon stays unheld.
+			var unit = Unit(u, Int(b["id"]));
+			Figures(u);
+			u["popular"] = (long.Parse((string)u["popular"]) + GameCalc.GetHeroPopular(Hero(unit))).ToString();
+			foreach (var w in ((JsonArray)u["weapon"]).Where(w => Int(w["equip_hero_id"]) == Int(unit["id"]))) { w["equip_hero_id"] = -1; }
+			((JsonArray)u["unit"]).Remove(unit);
+			return new JsonObject { ["popular"] = (string)u["popular"] };
+		};
+		api_["summon/summon"] = (b, u) =>
+		{
+			// A hero of the list last given, for its price (coins free first, or money); it joins with an id of the server's.
+			var offer = ((JsonArray)u["summon_list"]).First(s => Int(s["id"]) == Int(b["id"]));
+			var origin = OriginHero.GetData((string)offer["label"]);
+			if (Int(offer["sx_coin"]) == 1) { TakeCoins(u, origin.Charge); }
+			else { AddMoney(u, -origin.Cost); }
+			((JsonArray)u["summon_list"]).Remove(offer);
+			var hero = NewUnit(u, origin.Label, ((JsonArray)u["unit"]).Count);
+			((JsonArray)u["unit"]).Add(hero);
+			return new JsonObject { ["hero"] = hero.DeepClone() };
+		};
+		api_["weapon/lv_up"] = (b, u) =>
+		{
+			// GameCalc.WeaponLvUpCost, the cost boost included, and one of the weapon's level-up item an up.
+			var weapons = (JsonArray)u["weapon"];
+			int id = Int(b["id"]), up = Int(b["up_lv"]);
+			var weapon = weapons.FirstOrDefault(w => Int(w["server_id"]) == id) ?? weapons.First(w => Int(w["local_id"]) == id);
+			var origin = OriginWeapon.GetData((string)weapon["label"]);
+			Figures(u);
+			AddMoney(u, -GameCalc.WeaponLvUpCost(WeaponData.CreateEnemyWeapon(origin, Int(weapon["lv"])), up));
+			AddItem(u, origin.LvUpItem.Label, -up);
+			weapon["lv"] = Int(weapon["lv"]) + up;
+			return new JsonObject { ["weapon"] = weapon.DeepClone() };
+		};
+		api_["item/sell"] = (b, u) =>
+		{
+			// The item's sell price a piece; an item sold out stays with none, as the client keeps it.
+			string label = (string)b["label"];
+			AddMoney(u, (long)OriginItem.GetData(label).SellPrice * Int(b["count"]));
+			AddItem(u, label, -Int(b["count"]));
+			return new JsonObject { ["item"] = ((JsonArray)u["item"]).First(i => (string)i["label"] == label).DeepClone() };
 		};
 		api_["ticker/get_ticker"] = (b, u) => new JsonObject { ["success"] = 1, ["text"] = "News from the tower: floor " + Int(u["floor"]) + " and climbing!", ["time"] = 5 };
 		api_["floor/defeat"] = (b, u) =>
@@ -372,12 +449,32 @@ public static partial class Server
 		{
 			list.Add(new JsonObject { ["id"] = 1000 * round + list.Count + 1, ["label"] = hero[0], ["sx_coin"] = list.Count % 2, ["summoned"] = 0 });
 		}
+		u["summon_list"] = list.DeepClone();
 		return new JsonObject { ["list"] = list, ["update"] = summon_update_ };
 	}
 
 	static JsonObject Unit(JsonObject u, int id)
 	{
 		return (JsonObject)((JsonArray)u["unit"]).First(x => Int(x["id"]) == id);
+	}
+
+	/// <summary>The maximum hit points of the unit's hero and level; the hit points rise or fall with it.</summary>
+	static void MaxHp(JsonNode unit)
+	{
+		int old = Int(unit["max_hp"]);
+		unit["max_hp"] = GameCalc.HpCalc(int.Parse(Row("DATHEROLIST", (string)unit["label"])[18]), Int(unit["lv"]));
+		unit["hp"] = Int(unit["hp"]) + Int(unit["max_hp"]) - old;
+	}
+
+	/// <summary>Coins spent free first, then those of ads, then paid ones.</summary>
+	static void TakeCoins(JsonObject u, int cost)
+	{
+		foreach (var kind in new[] { "free", "ads", "pay" })
+		{
+			int take = Math.Min(cost, Int(u["sx_coin"][kind]));
+			u["sx_coin"][kind] = Int(u["sx_coin"][kind]) - take;
+			cost -= take;
+		}
 	}
 
 	static JsonArray ShopList(JsonObject u)
@@ -425,12 +522,7 @@ public static partial class Server
 				break;
 			case 1:
 				if (Int(coins["free"]) + Int(coins["ads"]) + Int(coins["pay"]) < cost) { throw new InvalidOperationException("too few coins"); }
-				foreach (var kind in new[] { "free", "ads", "pay" })
-				{
-					int take = Math.Min(cost, Int(coins[kind]));
-					coins[kind] = Int(coins[kind]) - take;
-					cost -= take;
-				}
+				TakeCoins(u, cost);
 				break;
 			case 2:
 				if (Int(coins["pay"]) < cost) { throw new InvalidOperationException("too few paid coins"); }
@@ -464,12 +556,9 @@ public static partial class Server
 				return new JsonObject { ["weapon"] = weapon.DeepClone() };
 			case 4:
 			case 5:
-				// GameCalc.GetShopMoneyADS and GameCalc.GetShopMoney, by the same initial values.
-				var initial = Table("DATINITIALDATALIST").ToDictionary(r => r[0], r => r[2]);
-				long money = mode == 4
-					? Math.Min(100000000, GameCalc.RoundLong(floor * floor / long.Parse(initial["ShopADSFactorSub"]) + long.Parse(initial["ShopADSFactorAdd"])) * 100)
-					: long.Parse(initial["PayMoneyCalcBase"]) * floor;
-				u["money"] = (long.Parse((string)u["money"]) + money).ToString();
+				Figures(u);
+				long money = mode == 4 ? GameCalc.GetShopMoneyADS() : GameCalc.GetShopMoney();
+				AddMoney(u, money);
 				return new JsonObject { ["money"] = money.ToString() };
 			default:
 				var effect = new JsonObject { ["mode"] = mode, ["rate"] = int.Parse(good[8]), ["time"] = int.Parse(good[9]), ["end"] = Now + int.Parse(good[9]) };

@@ -49,6 +49,7 @@ public static partial class Server
 		res_ = res_ ?? FindRes();
 		Register();
 		RegisterGame();
+		LoadGameData();
 		var listener = new HttpListener();
 		listener.Prefixes.Add("http://127.0.0.1:" + port_ + "/");
 		listener.Start();
