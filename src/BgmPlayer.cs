@@ -72,11 +72,12 @@ public static class BgmPlayer
 	private static void Update()
 	{
 		if (source_ == null) { return; }
+		if (fade_left_ > 0)
+		{
+			fade_left_ -= Time.deltaTime;
+			volume_ = fade_left_ <= 0 ? fade_to_ : fade_to_ + (fade_from_ - fade_to_) * fade_left_ / fade_time_;
+			if (fade_left_ <= 0 && fade_to_ == 0) { source_.Stop(); }
+		}
 		UpdateVolume();
-		if (fade_left_ <= 0) { return; }
-		fade_left_ -= Time.deltaTime;
-		volume_ = fade_left_ <= 0 ? fade_to_ : fade_to_ + (fade_from_ - fade_to_) * fade_left_ / fade_time_;
-		UpdateVolume();
-		if (fade_left_ <= 0 && fade_to_ == 0) { source_.Stop(); }
 	}
 }
