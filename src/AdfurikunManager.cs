@@ -173,7 +173,8 @@ public class AdfurikunManager : AdsManager
     /*! @brief prepared listener */
     private void  onPrepareSuccess(string appId)
 	{
-		if (PlayState != PLAY_STATE.IDOL) {
+		// A manager waiting (IDOL), ready or playing keeps its state.
+		if (PlayState < PLAY_STATE.IDOL) {
 			PlayState = PLAY_STATE.SLEEP;
 		}
 		if (onPrepared != null) {

@@ -297,6 +297,8 @@ public class BaggagePage : BasePage
 
 	public override void ChangeLanguage()
 	{
+		// In equip mode the tab labels stay blank.
+		if( is_equip_mode_ ){ return; }
 		tab_menu_ae_[3].String = OriginSysText.GetData( "OG_HERO_WEAPON" ).Text;
 		tab_menu_ae_[6].String = OriginSysText.GetData( "OG_HERO_ITEM" ).Text;
 	}

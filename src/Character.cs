@@ -428,7 +428,7 @@ public class Character : SpineObject
 
     protected virtual void MotionFan(bool roop)
     {
-        spine_.SetMotion(ID.MOTION.FAN, false);
+        spine_.SetMotion(ID.MOTION.FAN, roop);
     }
 
 

@@ -86,8 +86,7 @@ public static class DamageManager
 	{
 		while (entry_.Next != entry_)
 		{
-			// Destroy is called on the sentinel each pass, not on the unlinked node.
-			entry_.Destroy();
+			entry_.Next.Destroy();
 			UnLink(entry_.Next);
 		}
 		entry_.Prev = entry_.Next = null;
@@ -95,7 +94,7 @@ public static class DamageManager
 
 		while (pool_.Next != pool_)
 		{
-			pool_.Destroy();
+			pool_.Next.Destroy();
 			UnLink(pool_.Next);
 		}
 		pool_.Prev = pool_.Next = null;

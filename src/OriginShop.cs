@@ -164,7 +164,7 @@ public class OriginShop
 			data.ItemMode2       = (ID.SHOP_MODE)reader.GetInt();
 			data.Opt2AStr = reader.GetString();
 			if(	data.ItemMode2 != ID.SHOP_MODE.SPM_HERO_B && data.ItemMode2 != ID.SHOP_MODE.SPM_WEAPON_B &&
-				data.ItemMode2 != ID.SHOP_MODE.SPM_COIN_B && data.ItemMode1 != ID.SHOP_MODE.SPM_COIN_A )
+				data.ItemMode2 != ID.SHOP_MODE.SPM_COIN_B && data.ItemMode2 != ID.SHOP_MODE.SPM_COIN_A )
 				data.Opt2AInt = int.Parse(data.Opt2AStr);
 			data.Opt2BStr = reader.GetString();
 			data.Opt2BInt = int.Parse(data.Opt2BStr);

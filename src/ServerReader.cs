@@ -54,12 +54,14 @@ public static class ServerReader
 			if (!req.uwr_.isDone) { continue; }
 			if (req.uwr_.isError || req.uwr_.responseCode != 200)
 			{
+				req.uwr_.Dispose();
 				req.uwr_ = null;
 				req.failed_ = true;
 				ServerError.Set();
 				continue;
 			}
 			req.Bytes = req.uwr_.downloadHandler.data;
+			req.uwr_.Dispose();
 			req.Done = true;
 			list_.Remove(req);
 		}

@@ -221,7 +221,8 @@ public class ShopPage : BasePage {
   /// </summary>
   protected override void Disp() {
     Garrimex.Graphic.SetLayer(Garrimex.Layer.BACK);
-    if (sxcoin_bg_ae_.Ready) {
+    // The coin list's background is drawn only on the coin tab.
+    if (mode_ == ShopMode.SXCOIN && sxcoin_bg_ae_.Ready) {
       sxcoin_bg_ae_.Disp();
     }
 

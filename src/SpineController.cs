@@ -329,11 +329,10 @@ public class SpineController
 	{
 		if (destroy_)
 		{
-			// Destroy was called while loading, so nothing is created. Ready becomes true anyway
-			// so that later calls take their loaded paths.
+			// Destroy was called while loading, so nothing is created and Ready stays false: later
+			// calls only store their values.
 			destroy_ = false;
 			prefab_ = null;
-			Ready = true;
 			return;
 		}
 

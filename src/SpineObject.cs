@@ -68,6 +68,7 @@ public class SpineObject
 
 
 	protected SpineController spine_;
+	private Garrimex.Task load_task_;
 	private float size_;
 	private float size_half_;
 	protected float center_y_;
@@ -131,13 +132,19 @@ public class SpineObject
 			Loading = true;
 
 			//読み込み開始
-			Garrimex.Task.Create(LoadSpine, Garrimex.Priority.USER_READY);
+			load_task_ = Garrimex.Task.Create(LoadSpine, Garrimex.Priority.USER_READY);
 		}
 	}
 
 	//破壊
 	public void DeleteSpine()
 	{
+		// A spine still loading takes its polling task with it.
+		if (Loading)
+		{
+			load_task_.Clear();
+			Loading = false;
+		}
 		if (spine_ != null)
 		{
 			spine_.Destroy();

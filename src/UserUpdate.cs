@@ -22,7 +22,7 @@ public class UserUpdate : MonoBehaviour
     {
         if (instance_ != null)
         {
-            DestroyObject(instance_);
+            DestroyObject(instance_.gameObject);
             instance_ = null;
         }
     }

@@ -32,7 +32,7 @@ public class AdsManager : MonoBehaviour
 	{
 		// Uses Unity's object test, which is also false once the object has been destroyed.
 		if (instance_) {
-			DestroyObject (instance_);
+			DestroyObject (instance_.gameObject);
 			instance_ = null;
 		}
 	}

@@ -315,9 +315,9 @@ public class Ai{
 			//重ならないように移動させる.
 			float d=Garrimex.Math.Sqrt(length);
 			// Moves the owner to the midpoint between its current distance and full contact; for
-			// example d=20 and hit_size=40 gives t=1.5 and a distance of 30. d of zero would
-			// divide by zero.
-			float t=(d+hit_size)*0.5f/d;
+			// example d=20 and hit_size=40 gives t=1.5 and a distance of 30. At d of zero only the
+			// step up or down below moves it.
+			float t=d>0 ? (d+hit_size)*0.5f/d : 1.0f;
 			//少し上下する.
 			dir.y+=owner_.WorldPos.y>obj.WorldPos.y ? Time.deltaTime*speed_ : -Time.deltaTime*speed_;
 			//補正.

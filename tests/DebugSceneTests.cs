@@ -26,9 +26,10 @@ public class DebugSceneTests
 				Assert.Contains("sound BGM_BATTLE volume 0.30", runner.Screen);
 				Assert.Contains("sound YOUTOBE_SE_01 volume 0.50", runner.Screen);
 
-				// Aldo with his second sword: idle, then the attack.
-				Run(runner, screen, "ui HeroPlayer.OnClickEquipNext\nui HeroPlayer.OnClickPlay\nuntil IDLE holds WPI_SWORD_02\nui HeroPlayer.OnClickAttack\n");
+				// Aldo with his second sword: idle, then the attack; the next hero browsed while he loads leaves him his sword.
+				Run(runner, screen, "ui HeroPlayer.OnClickEquipNext\nui HeroPlayer.OnClickPlay\n");
 				Assert.Contains("text HeroPlayer.Title \"HERO [Aldo] + EQUIP [Great sword]\"", runner.Screen);
+				Run(runner, screen, "ui HeroPlayer.OnClickNext\nuntil IDLE holds WPI_SWORD_02\nui HeroPlayer.OnClickAttack\n");
 				Assert.Contains("spine SPINE_HERO -280,300 ATTACK_01 holds WPI_SWORD_02", runner.Screen);
 
 				// The slash effect on him: the skill motion, its effect, and the hit window of SK_SLASH (0.2 s to 0.7 s).

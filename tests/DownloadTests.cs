@@ -56,4 +56,18 @@ public class DownloadTests
 		Assert.Equal(3, OriginSkillEffect.Count);
 		if (Directory.Exists(data)) { Directory.Delete(data, true); }
 	}
+
+	[Fact]
+	public void AFileThatCannotBeWrittenSaysSoAndIsLeftClosed()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-file-" + Guid.NewGuid().ToString("N"));
+		Assert.ThrowsAny<IOException>(() => Garrimex.File.Write(Path.Combine(dir, "missing", "manifest"), new byte[] { 1 }));
+		// A write that fails leaves the file free for the next one.
+		Directory.CreateDirectory(dir);
+		string file = Path.Combine(dir, "manifest");
+		Assert.Throws<NullReferenceException>(() => Garrimex.File.Write(file, null));
+		Garrimex.File.Write(file, new byte[] { 1, 2 });
+		Assert.Equal(new byte[] { 1, 2 }, Garrimex.File.Read(file));
+		Directory.Delete(dir, true);
+	}
 }

@@ -89,6 +89,29 @@ public class HeroTests
 	}
 
 	[Fact]
+	public void NearTheLevelCapNoButtonGoesPastItAndAHeroWithoutItsEvolutionStoneShowsNone()
+	{
+		using (var game = new Game())
+		{
+			game.StartServer();
+			game.Install(HEROES, speed: 100);
+			// Aldo at Lv 95, money for 1000 levels (the buttons count 10, 100 and 1000), his stone gone; by level, highest first, he leads.
+			var user = game.User();
+			user["money"] = "100000000000";
+			user["unit"].AsArray().First(u => (string)u["label"] == "HR_ALDO")["lv"] = 95;
+			user["item"].AsArray().Remove(user["item"].AsArray().First(i => (string)i["label"] == "IT_EVO_STONE"));
+			System.IO.File.WriteAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(game.DataPath, "server"), "*.json")[0], user.ToJsonString());
+			System.Threading.Thread.Sleep(1100);
+			string output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\ntap -90 -890\nwait 20\n"
+				+ "tap 420 70\nuntil Sort heroes\nwait 15\ntap -300 -270\nwait 2\ntap 0 -510\nwait 20\n" + ROW0 + LV1 + "wait 20\n" + LV10 + "wait 20\n" + LV100 + "wait 20\n" + CLOSE + "wait 30\n", speed: 100);
+			Assert.Contains("115 text115 0,0 0x0 \"Aldo\"", output);
+			Assert.Contains("66 text66 0,0 0x0 \"0\"", output);
+			Assert.DoesNotContain("ae LEVELUP_DIALOG", output);
+			Assert.Equal(95, (int)Unit(game, "HR_ALDO")["lv"]);
+		}
+	}
+
+	[Fact]
 	public void TheSortReordersTheListAndSurvivesARestart()
 	{
 		using (var game = new Game())

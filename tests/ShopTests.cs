@@ -90,6 +90,9 @@ public class ShopTests
 			Assert.Contains("\"Back to title\"", output);
 			Assert.Contains("webview http://127.0.0.1:" + game.Port + "/web/tokusho?lang=English", output);
 			Assert.Contains("webview http://127.0.0.1:" + game.Port + "/web/payment?lang=English", output);
+			// The coin list's background shows with the coin tab's buttons alone.
+			int bg = output.IndexOf("ae SXCOINBUY_LIST_BG");
+			Assert.Contains("ae SXCOINBUY_LIST_BUTTON", output.Substring(bg, output.IndexOf("--- frame", bg) - bg));
 			Assert.Equal(0, (int)game.User()["sx_coin"]["pay"]);
 		}
 	}

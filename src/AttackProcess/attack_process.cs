@@ -148,10 +148,15 @@ namespace AttackProcess
 		public Magic(Character owner) : base(owner,prefabs_[owner.Chara.OriginBase.Element]){}
 		//開始.
 		public override void Start(){
-			//基本.
-			base.Start();
 			//相手.
 			Character target=owner_.Ai.Target;
+			// With no target the magic ends at once without a motion, as the heal does.
+			if(null==target){
+				Done=true;
+				return;
+			}
+			//基本.
+			base.Start();
             // The direction is reversed when the target's ToString returns "CharacterHero", so the
             // effect aims the right way for each side.
             Vector3 hit_dir = (target.ToString() == "CharacterHero")

@@ -59,15 +59,13 @@ namespace Garrimex
         // ファイルへの書き出し
         public static void Write( String filename, byte[] data )
         {
-            FileStream stm;
+            // FileMode.Create truncates an existing file. A failure to open or to write reaches the
+            // caller, and the file is closed either way.
+            FileStream stm = new FileStream( filename, FileMode.Create, FileAccess.Write, FileShare.None );
             try {
-                // FileMode.Create truncates an existing file. A failure to open is swallowed and
-                // nothing is written.
-                stm = new FileStream( filename, FileMode.Create, FileAccess.Write, FileShare.None );
+                stm.Write( data, 0, data.Length );
             }
-            catch( Exception ) { return; }
-            stm.Write( data, 0, data.Length );
-            stm.Close();
+            finally { stm.Close(); }
         }
         //----------------------------------------
         // 指定されたディレクトリを作成
@@ -167,7 +165,9 @@ namespace Garrimex
             // 書き込み完了
             void CallBack( IAsyncResult ar )
             {
-                Writing = false;
+                // EndWrite completes the write and throws its error, if any.
+                try { stm_.EndWrite( ar ); }
+                finally { Writing = false; }
             }
         }
         //////////////////////////////////////////////////////////////////////
@@ -204,7 +204,7 @@ namespace Garrimex
             public void ReadAsync( byte[] data, int size )
             {
                 // Reading turns false from the completion callback. Do not read data until it
-                // does.
+                // does; ReadSize then tells how many bytes came.
                 Reading = true;
                 stm_.BeginRead( data, 0, size, func_, null );
             }
@@ -215,6 +215,8 @@ namespace Garrimex
             }
             // 読み込み中チェック
             public bool Reading{ get; private set; }
+            // 非同期で読み込んだサイズ
+            public int ReadSize{ get; private set; }
             // シーク
             public void Seek( long offset )
             {
@@ -228,7 +230,10 @@ namespace Garrimex
             // 読み込み完了
             void CallBack( IAsyncResult ar )
             {
-                Reading = false;
+                // EndRead completes the read, gives the bytes read (fewer at the end of the file)
+                // and throws its error, if any.
+                try { ReadSize = stm_.EndRead( ar ); }
+                finally { Reading = false; }
             }
         }
     }

@@ -27,6 +27,7 @@ namespace OutFrame
 		public override void Destroy()
 		{
 			data_ = null;
+			if( icon_atlas_ != null ){ icon_atlas_.Delete();	icon_atlas_ = null; }
 			Clear();
 		}
 
@@ -52,8 +53,9 @@ namespace OutFrame
 			if( data_ != null ){
 				
 				Id.Atlas id = data.Icon;
-				// Each SetData starts a new asynchronous atlas load. The icon is applied only once
-				// that load reports ready.
+				// Each SetData deletes the last icon atlas and starts a new asynchronous load. The
+				// icon is applied only once that load reports ready.
+				if( icon_atlas_ != null ){ icon_atlas_.Delete(); }
 				icon_atlas_ = Loader.Atlas.LoadAsync(id);
 				
 				if( data.Num > 0 ){

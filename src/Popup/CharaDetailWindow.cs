@@ -200,7 +200,7 @@ namespace Popup
                     }
                     // レベル1強化ボタン
                     else if (ae_[35].Tap && IsEnoughMoney(BUTTON.LV1) &&
-                             IsEnoughLv(1) && !data_.IsDead)
+                             IsEnoughLv(btn_1_) && !data_.IsDead)
                     {
                         // The window receives the scaled count, for example btn_1_ = 10 when the
                         // money covers 1000 levels but not 10000.
@@ -210,7 +210,7 @@ namespace Popup
                     }
                     // レベル10強化ボタン
                     else if (ae_[34].Tap && IsEnoughMoney(BUTTON.LV10) &&
-                             IsEnoughLv(10) && !data_.IsDead)
+                             IsEnoughLv(btn_10_) && !data_.IsDead)
                     {
                         win_ = new LevelUpWindow(data_, btn_10_);
                         MaxLvSegment();
@@ -218,7 +218,7 @@ namespace Popup
                     }
                     // レベル100強化ボタン
                     else if (ae_[33].Tap && IsEnoughMoney(BUTTON.LV100) &&
-                             IsEnoughLv(100) && !data_.IsDead)
+                             IsEnoughLv(btn_100_) && !data_.IsDead)
                     {
                         win_ = new LevelUpWindow(data_, btn_100_);
                         MaxLvSegment();
@@ -392,7 +392,8 @@ namespace Popup
                     ae_[69].Number = data_.Origin.Rank + 2;
                     ae_[68].Number = data_.Origin.RevPoint;
                     ae_[67].String = OriginItem.GetData(data_.Origin.RevItem).Name;
-                    ae_[66].Number = ItemData.GetData(data_.Origin.RevItem).Num;
+                    // None held shows 0.
+                    ae_[66].Number = (ItemData.GetData(data_.Origin.RevItem) != null) ? ItemData.GetData(data_.Origin.RevItem).Num : 0;
                     ae_[65].Number = data_.Origin.RevItemNum;
                 }
                 //熊、兵士用　進化先が見つからないエラーのもの

@@ -11,8 +11,8 @@ namespace Popup
 			data_   = data;
 			state_  = State.CREATE;
 			TotalUp = 0;
-			// The icon loads asynchronously; CREATE assigns it only if the load has already
-			// finished, and no later state retries.
+			// The icon loads asynchronously; CREATE assigns it if the load has already finished,
+			// else MAIN does once it has.
 			icon_   = Loader.Atlas.LoadAsync( data.Icon );
 			// These layers are wrapped so that large sale amounts are drawn in abbreviated form.
 			ae_[id.CUR_SUM_SELL]  = new AeLayerNumberAbbr( ae_[id.CUR_SUM_SELL] );
@@ -127,6 +127,7 @@ namespace Popup
 				state_ = State.MAIN;
 				break;
 			case State.MAIN:
+				if( icon_.Ready ) { ae_[id.ICON].Texture = icon_[ 0 ]; }
 				if( ae_[id.BACK_BTN].Tap ) {
 					// 元に戻る
 					ae_.Stop();
@@ -176,6 +177,7 @@ namespace Popup
 					ae_[id.SELL_ALL_NUM.My( 1 )].Visible = false;
 					ae_[id.SELL_ALL_NUM.My( 2 )].Visible = false;
 				}else{
+					ae_[id.SELL_ALL_NUM].Number = 0;
 					ae_[id.SELL_ALL_NUM.My( 3 )].Number = 0;
 					ae_[id.SELL_ALL_TEXT].Visible = true;
 					ae_[id.SELL_ALL_NUM.My( 1 )].Visible = true;

@@ -180,9 +180,8 @@ namespace Popup
 				}
 				break;
 			case State.PLAY:
-				// Loop is true here, unlike the other dialogs, so the animation keeps playing
-				// while the dialog is open.
-				ae_.Loop = true;
+				// The opening animation plays once, as in the other dialogs.
+				ae_.Loop = false;
 				ae_.Play();
 				state_ = State.MAIN;
 				break;

@@ -58,6 +58,7 @@ namespace SoundDebug {
 			/// visible until then.
 			/// </summary>
 			private SpineObject		NextHero;
+			private OriginWeapon	NextEquip;
 			private Skill.Player	SkillPlayer				= null;
 			private Collider2d		CollBody				= null;
 			private Collider2d		CollAttack				= null;
@@ -142,7 +143,7 @@ namespace SoundDebug {
 						NextHero = null;
 						Hero.Spine.Visible = true;
 						Hero.Spine.SetMotion( ID.MOTION.IDLE, true );
-						Hero.Spine.SetAttachment( EquipList[EquipNo].Image, EquipList[EquipNo].Image );
+						Hero.Spine.SetAttachment( NextEquip.Image, NextEquip.Image );
 						PlayButton.text = "PLAY";
 						State = STATE.IDLE;
 					}
@@ -195,6 +196,7 @@ namespace SoundDebug {
 					if( SkillHitDisp ) {
 					}
 					if( !SkillPlayer.Playing ) {
+						SkillPlayer.Delete();
 						SkillPlayer = null;
 						Hero.Spine.SetMotion( ID.MOTION.IDLE, true );
 						PlayButton.text = "PLAY";
@@ -209,6 +211,8 @@ namespace SoundDebug {
 		private void UpdateHero() {
 			HeroNo = SetHeroNo;
 			EquipNo = SetEquipNo;
+			// Kept for the hero being loaded: browsing rebuilds EquipList meanwhile.
+			NextEquip = EquipList[EquipNo];
 			OriginHero data = OriginHero.GetData( HeroNo );
 			NextHero = new SpineObject( 100.0f );
 			// The weapon type picks which hero prefab to build; a type matching neither slot logs
@@ -298,6 +302,10 @@ namespace SoundDebug {
 			// playing.
 			if( State < STATE.IDLE ) {
 				return;
+			}
+			if( SkillPlayer != null ) {
+				SkillPlayer.Delete();
+				SkillPlayer = null;
 			}
 			PlayButton.text = "WAIT";
 			Hero.Spine.SetMotion( ID.MOTION.ATTACK_01, false );

@@ -312,6 +312,7 @@ namespace Web
                     // A network failure shows a one-button window and then retries without limit.
                     if (uwr_.isError)
                     {
+                        uwr_.Dispose();
                         uwr_ = null;
                         Icon.Active = false;
                         win1_ = new Popup.OneWindow(UserText.WEB_NORMAL_ERROR_TEXT, UserText.WEB_NORMAL_ERROR_BTN);
@@ -323,6 +324,7 @@ namespace Web
                         var json2 = uwr_.downloadHandler.text;
                         if (json2 == null)
                         {
+                            uwr_.Dispose();
                             uwr_ = null;
                             Icon.Active = false;
                             win1_ = new Popup.OneWindow(UserText.WEB_NORMAL_ERROR_TEXT, UserText.WEB_NORMAL_ERROR_BTN);
@@ -331,6 +333,7 @@ namespace Web
                             return;
                         }
                         var result = JsonUtility.FromJson<CommonResultData>(json2);
+                        uwr_.Dispose();
                         uwr_ = null;
                         Icon.Active = false;
                         switch ((ResultCode)result.result)

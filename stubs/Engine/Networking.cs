@@ -22,7 +22,7 @@ namespace UnityEngine.Networking
         public byte[] data { get; internal set; }
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         private static readonly HttpClient client_ = new HttpClient { Timeout = System.TimeSpan.FromSeconds(20) };
         // UNITY_NETWORK_SYNC=1 answers each request before the frame goes on, so a run with a fixed
@@ -55,5 +55,8 @@ namespace UnityEngine.Networking
             if (sync_) { task_.Wait(); }
             return new AsyncOperation();
         }
+
+        /// <summary>The connection is the shared client's: there is nothing of the request's own to release.</summary>
+        public void Dispose() { }
     }
 }
