@@ -393,7 +393,8 @@ namespace Popup
                     ae_[68].Number = data_.Origin.RevPoint;
                     ae_[67].String = OriginItem.GetData(data_.Origin.RevItem).Name;
                     // None held shows 0.
-                    ae_[66].Number = (ItemData.GetData(data_.Origin.RevItem) != null) ? ItemData.GetData(data_.Origin.RevItem).Num : 0;
+                    ItemData rev_item = ItemData.GetData(data_.Origin.RevItem);
+                    ae_[66].Number = (rev_item != null) ? rev_item.Num : 0;
                     ae_[65].Number = data_.Origin.RevItemNum;
                 }
                 //熊、兵士用　進化先が見つからないエラーのもの
