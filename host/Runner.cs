@@ -188,13 +188,13 @@ public class Runner
 			case "drag":
 				// Pressed at X Y, moved by DY over ten frames, then released.
 				var d = p[1].Split(' ');
-				float dx0 = float.Parse(d[0], CultureInfo.InvariantCulture), dy0 = float.Parse(d[1], CultureInfo.InvariantCulture), ddy = float.Parse(d[2], CultureInfo.InvariantCulture);
+				float x0 = float.Parse(d[0], CultureInfo.InvariantCulture), y0 = float.Parse(d[1], CultureInfo.InvariantCulture), dy = float.Parse(d[2], CultureInfo.InvariantCulture);
 				for (int i = 0; i <= 10; i++)
 				{
-					Input.SetMouse((dx0 + Define.DISP_W * 0.5f) * UnityEngine.Screen.width / Define.DISP_W, (dy0 + ddy * i / 10 + Define.DISP_H * 0.5f) * UnityEngine.Screen.height / Define.DISP_H, true);
+					Input.SetMouse((x0 + Define.DISP_W * 0.5f) * UnityEngine.Screen.width / Define.DISP_W, (y0 + dy * i / 10 + Define.DISP_H * 0.5f) * UnityEngine.Screen.height / Define.DISP_H, true);
 					if (!Frame()) { return false; }
 				}
-				Input.SetMouse((dx0 + Define.DISP_W * 0.5f) * UnityEngine.Screen.width / Define.DISP_W, (dy0 + ddy + Define.DISP_H * 0.5f) * UnityEngine.Screen.height / Define.DISP_H, false);
+				Input.SetMouse((x0 + Define.DISP_W * 0.5f) * UnityEngine.Screen.width / Define.DISP_W, (y0 + dy + Define.DISP_H * 0.5f) * UnityEngine.Screen.height / Define.DISP_H, false);
 				return Frame();
 			case "wait":
 				for (int i = int.Parse(p[1]); i > 0; i--) { if (!Frame()) { return false; } }

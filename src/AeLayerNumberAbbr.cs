@@ -1,5 +1,3 @@
-using LitJson;
-using System;
 using Garrimex;
 
 // 数値省略表示クラス

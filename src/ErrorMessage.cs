@@ -34,8 +34,4 @@ public class ErrorMessage {
 
 	private static	Task			task_ = null;
 	private static	Popup.OneWindow	win_;
-	//******************************************************
-	/** ボタン処理 */
-	//******************************************************
-	private static	Task.Func		bp;
 }

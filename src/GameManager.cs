@@ -71,12 +71,12 @@ public static class GameCalc
 		}
 		else
 		{
-			long max2 = 9;
+			long nine = 9;
 			long sum = 0;
 			for(int i = 0; i < digit; i++)
 			{
-				sum += max2;
-				max2 *= 10;
+				sum += nine;
+				nine *= 10;
 
 			}
 
@@ -84,14 +84,14 @@ public static class GameCalc
 		}
 	}
 
-    public static int DamageCalc(HeroData attacker, EnemyData defenser, bool skill = false)
+    public static int DamageCalc(HeroData attacker, EnemyData defender, bool skill = false)
     {
-        return DamageCalc(attacker, defenser, skill, defenser.Origin.IsBoss, 0);
+        return DamageCalc(attacker, defender, skill, defender.Origin.IsBoss, 0);
     }
 
-	public static int DamageCalc(EnemyData attacker, HeroData defenser, bool skill = false)
+	public static int DamageCalc(EnemyData attacker, HeroData defender, bool skill = false)
 	{
-		return DamageCalc(attacker, defenser, skill, false, attacker.Origin.OriginType.UniqueAtk);
+		return DamageCalc(attacker, defender, skill, false, attacker.Origin.OriginType.UniqueAtk);
 	}
 
     /// <summary>
@@ -100,33 +100,33 @@ public static class GameCalc
     /// with the same element and the same weapon type gives 0.15. If the attacker's element is also
     /// the weak one, the result is 0.65.
     /// </summary>
-    private static int DamageCalc(CharaData attacker, CharaData defenser, bool skill, bool boss, int unique = 0)
+    private static int DamageCalc(CharaData attacker, CharaData defender, bool skill, bool boss, int unique = 0)
     {
         float skill_rate = skill ? attacker.OriginBase.OriginSkill.Power * 0.01f : 1;
         float element_weak_rate = 1;
         if (boss)
         {
-            if (attacker.OriginBase.Element == defenser.OriginBase.Element)
+            if (attacker.OriginBase.Element == defender.OriginBase.Element)
             {
                 element_weak_rate -= 0.5f;
             }
-            if (attacker.Weapon != null && defenser.Weapon != null && attacker.Weapon.Origin.Type == defenser.Weapon.Origin.Type)
+            if (attacker.Weapon != null && defender.Weapon != null && attacker.Weapon.Origin.Type == defender.Weapon.Origin.Type)
             {
                 element_weak_rate -= 0.35f;
             }
         }
         else
         {
-            if (attacker.OriginBase.Element == defenser.OriginBase.Element)
+            if (attacker.OriginBase.Element == defender.OriginBase.Element)
             {
                 element_weak_rate -= 0.2f;
             }
-            if (attacker.Weapon != null && defenser.Weapon != null && attacker.Weapon.Origin.Type == defenser.Weapon.Origin.Type)
+            if (attacker.Weapon != null && defender.Weapon != null && attacker.Weapon.Origin.Type == defender.Weapon.Origin.Type)
             {
                 element_weak_rate -= 0.15f;
             }
         }
-        if (attacker.OriginBase.Element == defenser.OriginBase.Weak)
+        if (attacker.OriginBase.Element == defender.OriginBase.Weak)
         {
             element_weak_rate += 0.5f;
         }
@@ -217,9 +217,7 @@ public static class GameCalc
 
     public static int HpCalc(CharaData chara)
 	{
-		int hp_base = chara.OriginBase.HpBase;
-		int Lv = chara.Lv;
-		return HpCalc(hp_base, Lv);
+		return HpCalc(chara.OriginBase.HpBase, chara.Lv);
     }
 
     public static int HpCalc(int hp_base, int lv)

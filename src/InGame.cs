@@ -35,7 +35,7 @@ public static class InGame
 	}
 
 	/// <summary>The battle shows no text of its own to change.</summary>
-	public static void ChangeLangage()
+	public static void ChangeLanguage()
 	{
 	}
 

@@ -24,8 +24,8 @@ public static class LanguageManager
         if (ready_)
         {
             MainText.ChangeLanguage();
-            InGame.ChangeLangage();
-            OutGame.ChangeLangage();
+            InGame.ChangeLanguage();
+            OutGame.ChangeLanguage();
         }
     }
 }

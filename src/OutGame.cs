@@ -37,7 +37,7 @@ public static class OutGame
 	}
 
 	/// <summary>The pages' texts follow the language.</summary>
-	public static void ChangeLangage()
+	public static void ChangeLanguage()
 	{
 		if (footer_ != null) { footer_.ChangeLanguage(); }
 	}

@@ -146,8 +146,7 @@ internal class StartUp
 					if (Web.System.Ready)
 					{
 						// An empty id is sent when no user has been stored yet.
-						string s = PlayerPrefs.GetString("UserId");
-                        api_check_version_ = new Web.ApiCheckVersion(s);
+						api_check_version_ = new Web.ApiCheckVersion(PlayerPrefs.GetString("UserId"));
 						state_ = State.CHECK_VERSION_WAIT;
 					}
 					break;
@@ -161,7 +160,7 @@ internal class StartUp
 							win_ = new Popup.OkWindow(UserText.START_UP_MAINTENANCE);
 							state_ = State.MAINTENANCE;
 						}
-						else if (api_check_version_.Result.pkgver != "1.2")
+						else if (api_check_version_.Result.pkgver != Garrimex.Define.VERSION)
 						{
 							// Package Update
 							win_ = new Popup.OkWindow(UserText.START_UP_PACKAGE);

@@ -14,7 +14,7 @@ public class Swipe
     private float min_pos_;         // 最低位置
     private Garrimex.AeLayer layer_;      // スワイプ範囲
     private bool swiping_;          // スワイプ中
-    private float pos_;             // スワイプ開始時の位置。
+    private float start_pos_;             // スワイプ開始時の位置。
     private float add_;             // 動き量
     private bool slide_;            // 滑空中
 
@@ -113,7 +113,7 @@ public class Swipe
                 swiping_ = true;
                 // Drag offsets are measured from this base, so the list follows the finger without
                 // jumping.
-                pos_ = Pos;
+                start_pos_ = Pos;
                 add_ = 0.0f;
             }
             // 自動スワイプ
@@ -157,7 +157,7 @@ public class Swipe
         // スワイプ中
         else if (Garrimex.Touch.Push(0))
         {
-            Pos = pos_ + (Garrimex.Touch.Y(0) - Garrimex.Touch.StartY(0));
+            Pos = start_pos_ + (Garrimex.Touch.Y(0) - Garrimex.Touch.StartY(0));
             // Smoothed finger speed, 80% old and 20% new, so a single jittery frame does not
             // decide the fling.
             add_ = add_ * 0.8f + Garrimex.Touch.DeltaY(0) * 0.2f;

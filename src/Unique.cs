@@ -6,7 +6,7 @@ public class Unique : CharacterEnemy
 {
     
 
-    public Unique() : base (150.0f)
+    public Unique() : base (Config.UNIQUE_CHARA_SIZE)
     {
     }
 

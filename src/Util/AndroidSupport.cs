@@ -95,7 +95,6 @@ namespace Util
             }
         }
 
-        static System.Action<bool> dx;
         public static void BackKeyUpdate()
         {
             // Each Escape press opens the quit dialog again.

@@ -76,7 +76,7 @@ namespace Util
 
             // 残りを消去
             Garrimex.Graphic.Clear();
-            // After the derived resources are freed, anything left in Sx.Graphic and Sx.Memory is
+            // After the derived resources are freed, anything left in Garrimex.Graphic and Garrimex.Memory is
             // cleared.
             Garrimex.Memory.Clear();
         }
