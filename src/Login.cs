@@ -34,7 +34,7 @@ public class Login
     private State state_ = State.NONE;
 	private string user_id_;
 	private bool is_new_user_;
-	private OneWindow win1_;
+	private OneWindow win_;
     private Web.ApiCheckHack api_check_hack_;
     private Web.ApiLogin api_login_;
     private Web.ApiLogin.ResultData login_result_;
@@ -54,7 +54,7 @@ public class Login
 	{
 		Done = false;
 		LogoutTimeBonus = 0;
-		win1_ = null;
+		win_ = null;
 	}
 
     // ログイン開始
@@ -82,14 +82,14 @@ public class Login
                 }
                 else if ( api_check_hack_.Done )
                 {
-                    if ( api_check_hack_.Result.check == 8000 )
+                    if ( api_check_hack_.Result.check == (int)Web.ResultCode.USER_WARNNING )
                     {
-                        win1_ = new OkWindow( UserText.WEB_USER_WARNNING_TEXT );
+                        win_ = new OkWindow( UserText.WEB_USER_WARNNING_TEXT );
                         state_ = State.DIALOG_WARNING;
                     }
-                    else if ( api_check_hack_.Result.check == 1002 )
+                    else if ( api_check_hack_.Result.check == (int)Web.ResultCode.USER_BAN )
                     {
-                        win1_ = new OkWindow( UserText.WEB_USER_BAN_TEXT );
+                        win_ = new OkWindow( UserText.WEB_USER_BAN_TEXT );
                         state_ = State.DIALOG_BAN;
                     }
                     else
@@ -103,20 +103,20 @@ public class Login
                 break;
 
             case State.DIALOG_WARNING:
-                if ( win1_.Done )
+                if ( win_.Done )
                 {
                     state_ = State.LOGIN;
-					win1_ = null;
+					win_ = null;
                 }
                 break;
 
             case State.DIALOG_BAN:
-                if ( win1_.Done )
+                if ( win_.Done )
                 {
                     // NONE stops this machine before the scene reload so it never proceeds to
                     // login.
                     state_ = State.NONE;
-					win1_ = null;
+					win_ = null;
 					GameManager.LoadScene("Restart");
                 }
                 break;
@@ -173,7 +173,7 @@ public class Login
 					var list = HeroData.GetList();
 					// Fills all six party slots; slots past the hero count get 0, e.g. three
 					// heroes give ids, ids, ids, 0, 0, 0.
-					for(int i=0; i<6; ++i)
+					for(int i=0; i<Config.PLAYER_MAX; ++i)
 					{
 						if(i < list.Count)
 							SaveData.PartyId[i] = list[i].Id; 

@@ -81,7 +81,7 @@ public class OriginChara
             Color ret = new Color();
 
 			String str_argb = "#"+str+"FF";
-			Boolean result = ColorUtility.TryParseHtmlString( str_argb, out ret );
+			ColorUtility.TryParseHtmlString( str_argb, out ret );
 
 
             return ret;

@@ -56,22 +56,22 @@ public class OriginEnemy : OriginChara
     {
                 // The prefab table is read first and indexed by enemy type, then weapon type;
                 // OriginEnemyType and OriginWeaponType must already be loaded.
-                Garrimex.BinaryReader reader2 = Loader.Bytes.Load(Id.Bytes.DATMONSTERSPINE);
+                Garrimex.BinaryReader spine_reader = Loader.Bytes.Load(Id.Bytes.DATMONSTERSPINE);
 
         // ヘッダ情報.
-        reader2.Pos = OriginData.BYTES_HEADER;
-        int num2 = reader2.GetInt();
+        spine_reader.Pos = OriginData.BYTES_HEADER;
+        int spine_max = spine_reader.GetInt();
 
                 Id.Prefab[][] enemyPrefabs = new Id.Prefab[OriginEnemyType.Count][];
                 for( int i = 0; i < OriginEnemyType.Count; i++ )
                 {
 			enemyPrefabs[i] = new Id.Prefab[OriginWeaponType.Count];
                 }
-                for (int i = 0; i < num2; ++i)
+                for (int i = 0; i < spine_max; ++i)
                 {
-                    Id.Prefab prefabId = (Id.Prefab)reader2.GetInt();
-                    Int32 enemyType = reader2.GetInt();
-					Int32 weaponType = reader2.GetInt();
+                    Id.Prefab prefabId = (Id.Prefab)spine_reader.GetInt();
+                    Int32 enemyType = spine_reader.GetInt();
+					Int32 weaponType = spine_reader.GetInt();
 
 			// An index outside either type count throws here; pairs that never appear keep the
 			// default prefab value.

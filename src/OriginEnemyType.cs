@@ -67,7 +67,7 @@ public class OriginEnemyType
 		Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.CHRENEMYCLASSLIST);
 		
 		// データ1行目は汎用データ
-		reader.Pos = 8;
+		reader.Pos = OriginData.BYTES_HEADER;
 
 		// 総行数取得
 		int max = reader.GetInt();

@@ -90,31 +90,31 @@ public class OriginHero : OriginChara
 	public static void Init()
 	{
 		// ボーンデータ取得
-		Garrimex.BinaryReader reader_bone_ = Loader.Bytes.Load(Id.Bytes.DATHEROSPINE);
+		Garrimex.BinaryReader bone_reader = Loader.Bytes.Load(Id.Bytes.DATHEROSPINE);
 		
 		// データ1行目は汎用データ
-		reader_bone_.Pos = 8;
+		bone_reader.Pos = OriginData.BYTES_HEADER;
 		
 		// 総行数取得
-		int max_bone_ = reader_bone_.GetInt();
+		int bone_max = bone_reader.GetInt();
 		
 		// One row per class, one column per weapon type; cells with no bone entry keep the enum's
 		// default value.
-		Id.Prefab[][] pf = new Id.Prefab[OriginHeroClass.Count][];
+		Id.Prefab[][] prefabs = new Id.Prefab[OriginHeroClass.Count][];
 		for (int i = 0; i < OriginHeroClass.Count; i++)
 		{
-			pf[i] = new Id.Prefab[OriginWeaponType.Count];
+			prefabs[i] = new Id.Prefab[OriginWeaponType.Count];
 		}
 		
 		// ボーンデータに必要なプレハブ作る
-		for (int i = 0; i < max_bone_; i++)
+		for (int i = 0; i < bone_max; i++)
 		{
-			Id.Prefab prefab = (Id.Prefab)reader_bone_.GetInt();
-			int class_id = reader_bone_.GetInt();
-			int weapon_id = reader_bone_.GetInt();
+			Id.Prefab prefab = (Id.Prefab)bone_reader.GetInt();
+			int class_id = bone_reader.GetInt();
+			int weapon_id = bone_reader.GetInt();
 			// A class or weapon id outside the grid throws; a repeated pair overwrites the earlier
 			// prefab.
-			pf[class_id][weapon_id] = prefab;
+			prefabs[class_id][weapon_id] = prefab;
 		}
 
 
@@ -122,7 +122,7 @@ public class OriginHero : OriginChara
 		Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.DATHEROLIST);
 		
 		// データ1行目は汎用データ
-		reader.Pos = 8;
+		reader.Pos = OriginData.BYTES_HEADER;
 
 		// 総行数取得
 		int max = reader.GetInt();
@@ -169,7 +169,7 @@ public class OriginHero : OriginChara
 			data.Personality = reader.GetInt();
 
 			// Heroes of the same job share one prefab row array rather than a copy.
-			data.Prefabs = pf[(int)data.Job];
+			data.Prefabs = prefabs[(int)data.Job];
 
 			// リストに登録
 			list_[i] = data;

@@ -57,7 +57,7 @@ public class OriginHeroClass
 		Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.DATHEROCLASSLIST);
 		
 		// データ1行目は汎用データ
-		reader.Pos = 8;
+		reader.Pos = OriginData.BYTES_HEADER;
 
 		// 総行数取得
 		int max = reader.GetInt();

@@ -21,7 +21,7 @@ public class OriginIcon
 	public string Name { get; private set; }
 	public Id.Atlas Atlas { get; private set; }
 	public int Width { get; private set; }
-	public int Hight { get; private set; }
+	public int Height { get; private set; }
 
 	/// <summary>
 	/// ID指定でのデータ取得
@@ -64,7 +64,7 @@ public class OriginIcon
 		Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.RESICONLIST);
 		
 		// データ1行目は汎用データ
-		reader.Pos = 8;
+		reader.Pos = OriginData.BYTES_HEADER;
 
 		// 総行数取得
 		int max = reader.GetInt();
@@ -81,7 +81,7 @@ public class OriginIcon
 			// The stored int is cast straight to the atlas enum with no range check.
 			data.Atlas = (Id.Atlas)reader.GetInt();
 			data.Width        = reader.GetInt();
-			data.Hight        = reader.GetInt();
+			data.Height        = reader.GetInt();
 
 			// リストに登録
 			list_[i] = data;

@@ -83,7 +83,7 @@ public class OriginInitial
 		Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.DATINITIALDATALIST);
 		
 		// データ1行目は汎用データ
-		reader.Pos = 8;
+		reader.Pos = OriginData.BYTES_HEADER;
 		
 		// 総行数取得
 		int max = reader.GetInt();
@@ -93,7 +93,7 @@ public class OriginInitial
 		dic_ = new Dictionary<string, int>();
 		
 		string type;
-		string tmp;
+		string value;
 		// データ登録
 		for (int i = 0; i < max; i++) {
 			OriginInitial data = new OriginInitial();
@@ -102,16 +102,16 @@ public class OriginInitial
 			// Each row is label, type tag, then the value as text; the tag decides how the value
 			// is parsed.
 			type = reader.GetString();
-			tmp  = reader.GetString();
+			value  = reader.GetString();
 			if ("INT" == type) {
 				// An INT value outside int range or not numeric makes Parse throw and stops
 				// loading.
-				data.InitValueLong  = int.Parse(tmp);
+				data.InitValueLong  = int.Parse(value);
 			} else if ("LONG" == type) {
-				data.InitValueLong  = long.Parse(tmp);
+				data.InitValueLong  = long.Parse(value);
 			} else {
 				// Any tag besides INT or LONG keeps the text as-is, and InitValueLong stays 0.
-				data.InitValueStr   = tmp;
+				data.InitValueStr   = value;
 			}
 
 			// リストに登録

@@ -76,7 +76,7 @@ public class OriginItem
 		Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.DATITEMLIST);
 		
 		// データ1行目は汎用データ
-		reader.Pos = 8;
+		reader.Pos = OriginData.BYTES_HEADER;
 
 		// 総行数取得
 		int max = reader.GetInt();

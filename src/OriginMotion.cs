@@ -58,7 +58,7 @@ public class OriginMotion
 		Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.CHRMOTIONLIST);
 		
 		// データ1行目は汎用データ
-		reader.Pos = 8;
+		reader.Pos = OriginData.BYTES_HEADER;
 
 		// 総行数取得
 		int max = reader.GetInt();

@@ -74,7 +74,7 @@ public class OriginQuest
 		Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.DATQUESTLIST);
 		
 		// データ1行目は汎用データ
-		reader.Pos = 8;
+		reader.Pos = OriginData.BYTES_HEADER;
 		
 		// 総行数取得
 		int max = reader.GetInt();
@@ -141,43 +141,43 @@ public class OriginQuest
 			data.Type           = (ID.QUEST_TYPE)Enum.Parse(typeof(ID.QUEST_TYPE), 
 			                                                reader.GetString());
 
-			int Param;
-			int Count;
+			int param;
+			int count;
 			// The meaning of the two option columns depends on the quest type, so they are read
 			// first and parsed afterwards.
-			string tmp1 = reader.GetString();
-			string tmp2 = reader.GetString ();
+			string option1 = reader.GetString();
+			string option2 = reader.GetString ();
 			data.CountType = reader.GetString ();
 			if(data.Type == ID.QUEST_TYPE.QTYP_0002)
 			{
 				// For these types the first option is a job name, turned into its enum value.
-				Param = (int)Enum.Parse(typeof(ID.JOB_TYPE), tmp1);
+				param = (int)Enum.Parse(typeof(ID.JOB_TYPE), option1);
 				// A count that fails to parse becomes 0.
-				int.TryParse(tmp2, out Count);
+				int.TryParse(option2, out count);
 			}
 			else if(data.Type == ID.QUEST_TYPE.QTYP_0003)
 			{
-				Param = (int)Enum.Parse(typeof(ID.JOB_TYPE), tmp1);
-				int.TryParse(tmp2, out Count);
+				param = (int)Enum.Parse(typeof(ID.JOB_TYPE), option1);
+				int.TryParse(option2, out count);
 			}
 			else if(data.Type == ID.QUEST_TYPE.QTYP_0004)
 			{
 				// Here the first option names a box type instead.
-				Param = (int)Enum.Parse(typeof(ID.BOX_TYPE), tmp1);
-				int.TryParse(tmp2, out Count);
+				param = (int)Enum.Parse(typeof(ID.BOX_TYPE), option1);
+				int.TryParse(option2, out count);
 			}
 			else//QTYP_0001，とQTYP_0005以降
 			{
-				int.TryParse (tmp1, out Param);
-				int.TryParse(tmp2, out Count);
+				int.TryParse (option1, out param);
+				int.TryParse(option2, out count);
 				// Param is stored only in this branch; the enum-parsed branches leave the property
 				// at 0 and pass the value only to the task.
-				data.Param = Param;
+				data.Param = param;
 			}
 
 			// The task gets the parsed values whatever the branch, including those not kept on the
 			// quest.
-			data.QuestTask = QuestEffect.System.Create(data.Type, Param, Count);
+			data.QuestTask = QuestEffect.System.Create(data.Type, param, count);
 
 			data.PreQuest1      = reader.GetString();
 			data.PreQuest2      = reader.GetString();

@@ -58,7 +58,7 @@ public class OriginSe
 		Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.SNDSELIST);
 		
 		// データ1行目は汎用データ
-		reader.Pos = 8;
+		reader.Pos = OriginData.BYTES_HEADER;
 
 		// 総行数取得
 		int max = reader.GetInt();
@@ -72,7 +72,7 @@ public class OriginSe
 			OriginSe data = new OriginSe();
 			data.Label        = reader.GetString();
 			// Only exactly 1 turns on repeat; any other value, 2 included, leaves it off.
-			data.Repeat = reader.GetInt() == 1 ? true : false;
+			data.Repeat = reader.GetInt() == 1;
 
 			// リストに登録
 			list_[i] = data;

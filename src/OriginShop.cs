@@ -78,7 +78,7 @@ public class OriginShop
 		Garrimex.BinaryReader reader = Loader.Bytes.Load(Id.Bytes.DATSHOPLIST);
 		
 		// データ1行目は汎用データ
-		reader.Pos = 8;
+		reader.Pos = OriginData.BYTES_HEADER;
 
 		// 総行数取得
 		int max = reader.GetInt();
@@ -172,7 +172,7 @@ public class OriginShop
 			data.Limit           = reader.GetInt();
 			data.IsDisplay       = reader.GetInt();
 			// Any nonzero value turns the entry on.
-			data.Enable          = reader.GetInt()==0? false: true;
+			data.Enable          = reader.GetInt() != 0;
 
 
 			// リストに登録

@@ -43,7 +43,7 @@ public class OriginShopTab
     {
         Garrimex.BinaryReader bin_read = Loader.Bytes.Load (Id.Bytes.DATSHOPTABLIST);
         // Records start at byte 8, after an 8-byte header, with the record count read next.
-        bin_read.Pos = 8;
+        bin_read.Pos = OriginData.BYTES_HEADER;
         int len = bin_read.GetInt ();
         list_ = new OriginShopTab[len];
         dic_ = new Dictionary<string, int> ();

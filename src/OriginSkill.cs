@@ -82,7 +82,7 @@ public class OriginSkill
         // Layout after the 8-byte header: a record count, then per record the label, four names,
         // four texts, then the numeric fields.
         Garrimex.BinaryReader bin_read = Loader.Bytes.Load (Id.Bytes.CHRSKILLLIST);
-        bin_read.Pos = 8;
+        bin_read.Pos = OriginData.BYTES_HEADER;
         int len = bin_read.GetInt ();
         list_ = new OriginSkill[len];
         dic_ = new Dictionary<string, int> ();

@@ -70,7 +70,7 @@ public class OriginSkillEffect
         // No localized fields here: each record is a flat run of label, name and numbers in
         // declaration order.
         Garrimex.BinaryReader bin_read = Loader.Bytes.Load (Id.Bytes.EFFSKILLLIST);
-        bin_read.Pos = 8;
+        bin_read.Pos = OriginData.BYTES_HEADER;
         int len = bin_read.GetInt ();
         list_ = new OriginSkillEffect[len];
         dic_ = new Dictionary<string, int> ();

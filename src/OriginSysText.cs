@@ -45,7 +45,7 @@ public class OriginSysText
         // same slot order: English 1st, default 2nd, Korean and Chinese 3rd, traditional Chinese
         // 4th.
         Garrimex.BinaryReader bin_read = Loader.Bytes.Load (Id.Bytes.TXTSYSTEM);
-        bin_read.Pos = 8;
+        bin_read.Pos = OriginData.BYTES_HEADER;
         int len = bin_read.GetInt ();
         list_ = new OriginSysText[len];
         dic_ = new Dictionary<string, int> ();

@@ -100,7 +100,7 @@ public class OriginWeapon
         // Depends on OriginItem, OriginIcon and OriginWeaponType having been loaded first, because
         // Init resolves references as it reads.
         Garrimex.BinaryReader bin_read = Loader.Bytes.Load (Id.Bytes.DATWEAPONLIST);
-        bin_read.Pos = 8;
+        bin_read.Pos = OriginData.BYTES_HEADER;
         int len = bin_read.GetInt ();
         list_ = new OriginWeapon[len];
         dic_ = new Dictionary<string, int> ();

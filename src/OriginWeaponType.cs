@@ -43,7 +43,7 @@ public class OriginWeaponType
         // Must be initialized before OriginWeapon, which indexes into this table during its own
         // load.
         Garrimex.BinaryReader bin_read = Loader.Bytes.Load (Id.Bytes.DATARMTIPELIST);
-        bin_read.Pos = 8;
+        bin_read.Pos = OriginData.BYTES_HEADER;
         int len = bin_read.GetInt ();
         list_ = new OriginWeaponType[len];
         dic_ = new Dictionary<string, int> ();

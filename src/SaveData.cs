@@ -9,7 +9,7 @@ using UnityEngine.SocialPlatforms;
 public static class SaveData
 {
 	// パーティ
-	public static int[] PartyId = new int[6];
+	public static int[] PartyId = new int[Config.PLAYER_MAX];
 	// ゲームタブ
 	public static int OutGameTab;
 	// プレイ時間
@@ -92,8 +92,8 @@ public static class SaveData
 		if (string.IsNullOrEmpty(lang)) { lang = Application.systemLanguage.ToString(); }
 
 		// Stored flags are 1 for on; any other value mutes.
-		Bgm.Volume = (bgm == 1) ? 0.8f : 0.0f;
-		Se.Volume = (se == 1) ? 0.5f : 0.0f;
+		Bgm.Volume = (bgm == 1) ? Define.BGM_VOLUME : Define.BGM_OFF;
+		Se.Volume = (se == 1) ? Define.SE_VOLUME : Define.SE_OFF;
 		CommonData.SetLanguage(lang);
 
 		SortData.Load();
@@ -141,8 +141,8 @@ public static class SaveData
 
 		if (update)
 		{
-			Garrimex.Bgm.Volume = (bgm == 1) ? 0.8f : 0.0f;
-			Garrimex.Se.Volume = (se == 1) ? 0.5f : 0.0f;
+			Garrimex.Bgm.Volume = (bgm == 1) ? Define.BGM_VOLUME : Define.BGM_OFF;
+			Garrimex.Se.Volume = (se == 1) ? Define.SE_VOLUME : Define.SE_OFF;
 			CommonData.SetLanguage(lang);
 		}
 		

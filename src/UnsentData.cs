@@ -17,7 +17,7 @@ public static class UnsentData
 		public int		money;			// コイン
 	};
 
-	[SerializeField]
+	[System.Serializable]
 	public class SendFloorDropData
 	{
 		public int		floor;			// 座標
@@ -27,7 +27,7 @@ public static class UnsentData
 	};
 
 	// 勇者未送信データ
-	[SerializeField]
+	[System.Serializable]
 	public class HeroUnsentData
 	{
 		public int	id;				// ID
@@ -119,8 +119,7 @@ public static class UnsentData
 		get
 		{
 			var data = Garrimex.File.Read(filename_);
-			string json = SecretCode.RevertString(data);
-			return json;
+			return SecretCode.RevertString(data);
 		}
 	}
 
@@ -257,15 +256,15 @@ public static class UnsentData
 		int index = 0;
 		foreach (var val in floor_dic_)
 		{
-			SendFloorDropData tmp = new SendFloorDropData();
-			tmp.floor = val.Value.floor;
-			tmp.drops = val.Value.drops.ToArray();
-			tmp.drop_local_ids = val.Value.drop_local_ids.ToArray();
-			tmp.money = val.Value.money;
+			SendFloorDropData floor_data = new SendFloorDropData();
+			floor_data.floor = val.Value.floor;
+			floor_data.drops = val.Value.drops.ToArray();
+			floor_data.drop_local_ids = val.Value.drop_local_ids.ToArray();
+			floor_data.money = val.Value.money;
 			
 			// Each entry is its own JSON string nested in the outer JSON, so the receiver parses
 			// twice.
-			data.floor_datas[index] = JsonUtility.ToJson(tmp);
+			data.floor_datas[index] = JsonUtility.ToJson(floor_data);
 			++index;
 		}
 

@@ -321,8 +321,8 @@ namespace Web
                     }
                     else if (uwr_.isDone)
                     {
-                        var json2 = uwr_.downloadHandler.text;
-                        if (json2 == null)
+                        var reply = uwr_.downloadHandler.text;
+                        if (reply == null)
                         {
                             uwr_.Dispose();
                             uwr_ = null;
@@ -332,16 +332,16 @@ namespace Web
                             state_ = State.RETRY;
                             return;
                         }
-                        var result = JsonUtility.FromJson<CommonResultData>(json2);
+                        var result = JsonUtility.FromJson<CommonResultData>(reply);
                         uwr_.Dispose();
                         uwr_ = null;
                         Icon.Active = false;
                         switch ((ResultCode)result.result)
                         {
                             case ResultCode.NORMAL:
-                                var bodys2 = AESManager.DecryptRJ256(send_.iv, result.bodys);
+                                var reply_bodys = AESManager.DecryptRJ256(send_.iv, result.bodys);
                                 // Only the first body in the reply list is used.
-                                var result_body = JsonHelper.FromJsonList<CommonBodysData>(bodys2)[0];
+                                var result_body = JsonHelper.FromJsonList<CommonBodysData>(reply_bodys)[0];
                                 Finish(result_body.body);
                                 // Done is set after Finish, so callers never see Done with an
                                 // unparsed Result.

@@ -78,10 +78,10 @@ namespace Web
                 ++n;
             }
 
-            var send0 = JsonUtility.ToJson(data);
+            var send = JsonUtility.ToJson(data);
             Model = model;
             Method = method;
-            Body = send0;
+            Body = send;
         }
 
         protected override void Finish(string bodys)
