@@ -242,7 +242,7 @@ public class BaggagePage : BasePage
 		tab_.End();
 	}
 	
-	public void WeaponSrot()
+	public void WeaponSort()
 	{
 		tab_weapon_.Sort();
 	}

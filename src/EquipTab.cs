@@ -195,15 +195,15 @@ using OutFrame;
 
 			// Rows are filled in list order. Only heroes inside the visible range get a frame, at
 			// most five. All other heroes have their icons hidden.
-			foreach( var list in ref_equip_heros_ )
+			foreach( var hero in ref_equip_heros_ )
 			{
 				if( i < EQUIP_DISP_COUNT && IsDispRange( y ) ){
-					frames_[i].SetData( list );
+					frames_[i].SetData( hero );
 					
-					list.IconSpine.Visible = true;
+					hero.IconSpine.Visible = true;
 					frames_[i++].Disp( y );
 				}else{
-					list.IconSpine.Visible = false;
+					hero.IconSpine.Visible = false;
 				}
 				
 				y -= frame_height_;

@@ -12,7 +12,7 @@ public class FooterMenu
 	{
 		// Text environment shared by every footer label set up in Init, so edge and font size set
 		// there apply to all of them.
-		env_ = new Garrimex.Text.Environment(64, TextAlignment.Center);
+		env_ = new Garrimex.Text.Environment(Garrimex.Define.TEXT_SIZE, TextAlignment.Center);
 		step_ = Step.LOAD;
 	
 		Instance_ = this;
@@ -33,8 +33,8 @@ public class FooterMenu
 
 		// Random.Range with int arguments excludes the upper bound, so this stays a valid index.
 		// An empty OriginInformation would give 0 and GetData(0) would then be out of range.
-		int ram = UnityEngine.Random.Range( 0, OriginInformation.Count );
-		foot_ae_[1].String = OriginInformation.GetData( ram ).Text;
+		int index = UnityEngine.Random.Range( 0, OriginInformation.Count );
+		foot_ae_[1].String = OriginInformation.GetData( index ).Text;
 	
 		brave_page_.ChangeLanguage();
 		baggage_page_.ChangeLanguage();
@@ -90,21 +90,21 @@ public class FooterMenu
 		
 	    // Entries with Use 0 go to the normal pool and every other value goes to the mail pool.
 	    info_normal_ = new List<InfoData>();
-	    info_mall_ = new List<InfoData>();
+	    info_mail_ = new List<InfoData>();
 
-		foreach( var list in OriginInformation.List )
+		foreach( var info in OriginInformation.List )
 		{
 			InfoData data = new InfoData();
-			data.Time = list.Time;
-			data.Text = list.Text;
+			data.Time = info.Time;
+			data.Text = info.Text;
 
-			if( list.Use == 0 )
+			if( info.Use == 0 )
 			{
 				info_normal_.Add( data );
 			}
 			else
 			{
-				info_mall_.Add( data );
+				info_mail_.Add( data );
 			}
 		}
 
@@ -175,20 +175,20 @@ public class FooterMenu
 					{
 						// With no mail entries, time_ stays negative and the method returns early
 						// again every frame.
-						if(info_mall_ == null || info_mall_.Count <= 0)
+						if(info_mail_ == null || info_mail_.Count <= 0)
 							
 						{
 							return;
 						}
 
 						// Random.Range excludes the upper bound, so the index is always valid.
-						draw_str_no_ = UnityEngine.Random.Range( 0, info_mall_.Count );
+						draw_str_no_ = UnityEngine.Random.Range( 0, info_mail_.Count );
 						
-						time_ = info_mall_[draw_str_no_].Time;
+						time_ = info_mail_[draw_str_no_].Time;
 						
 						// The prefix is presumably read by the text renderer as a colour tag.
 						// Mail-page entries use this one and the normal pool uses #FFFFFF.
-						foot_ae_[1].String = "#FF0000" + info_mall_[draw_str_no_].Text;
+						foot_ae_[1].String = "#FF0000" + info_mail_[draw_str_no_].Text;
 					
 						ticker_disp_count_--;
 					}
@@ -278,7 +278,7 @@ public class FooterMenu
 					{
 						baggage_page_.ListClear();
 						baggage_page_.ListAdd();
-						baggage_page_.WeaponSrot();
+						baggage_page_.WeaponSort();
 					}
 					page_.Start();
 			
@@ -323,7 +323,7 @@ public class FooterMenu
 							// opened, so it reflects the current inventory.
 							baggage_page_.ListClear();
 							baggage_page_.ListAdd();
-							baggage_page_.WeaponSrot();
+							baggage_page_.WeaponSort();
 							ChangePage( baggage_page_, (int)FooterPage.ITEM );
 						}
 						else if( foot_ae_[6].Tap )
@@ -435,10 +435,10 @@ public class FooterMenu
 			info_normal_ = null;
 		}
 		
-		if( info_mall_ != null )
+		if( info_mail_ != null )
 		{
-			info_mall_.Clear();
-			info_mall_ = null;
+			info_mail_.Clear();
+			info_mail_ = null;
 		}
 		
 		if( api_get_ticker_ != null )
@@ -489,7 +489,7 @@ public class FooterMenu
 	Web.ApiGetTicker api_get_ticker_;
 
 	public List<InfoData> info_normal_;
-	public List<InfoData> info_mall_;
+	public List<InfoData> info_mail_;
 
 	private Garrimex.Task task_;
 	bool	disp_common_bar_flg_;

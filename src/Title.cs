@@ -187,9 +187,9 @@ public class Title : BaseScene
 					// 言語変更
 					ae_[66].String = OriginSysText.GetData("TITLE_BACK").Text;
 					ae_[64].String = OriginSysText.GetData("TITLE_LANGUAGE_JP").Text;
-					ae_[62].Visible = CommonData.Language == SystemLanguage.Japanese ? true : false;
+					ae_[62].Visible = CommonData.Language == SystemLanguage.Japanese;
 					ae_[63].String = OriginSysText.GetData("TITLE_LANGUAGE_EN").Text;
-					ae_[61].Visible = CommonData.Language == SystemLanguage.English ? true : false;
+					ae_[61].Visible = CommonData.Language == SystemLanguage.English;
 
 					// The Chinese layers are optional in the animation, so each is checked before
 					// use.
@@ -199,14 +199,13 @@ public class Title : BaseScene
 						// Chinese counts as Simplified for the highlight, matching the exclusion
 						// test in LANG_CHANGE.
 						ae_[LANG_CS_ON].Visible = CommonData.Language == SystemLanguage.ChineseSimplified ||
-                                                                   CommonData.Language == SystemLanguage.Chinese
-                                                                 ? true : false;
+                                                                   CommonData.Language == SystemLanguage.Chinese;
 					}
 
 					if(ae_.CheckLayerName(LANG_CT))
 					{
 						ae_[LANG_CT].String = OriginSysText.GetData("TITLE_LANGUAGE_CT").Text;
-						ae_[LANG_CT_ON].Visible = CommonData.Language == SystemLanguage.ChineseTraditional ? true : false;
+						ae_[LANG_CT_ON].Visible = CommonData.Language == SystemLanguage.ChineseTraditional;
 					}
 
 					step_ = Step.LANG_CHANGE;

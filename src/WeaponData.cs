@@ -211,9 +211,7 @@ public class WeaponData
         //----------------------------------------//
         public static OriginWeapon GetOrigin(String label)
         {
-            OriginWeapon origin = OriginWeapon.GetData(label);
-
-            return origin;
+            return OriginWeapon.GetData(label);
         }
 
         public void LevelUp(Int32 count )

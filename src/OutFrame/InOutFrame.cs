@@ -39,7 +39,7 @@ namespace OutFrame
 		public void In( float x )
 		{
 			// x is a fraction of a 1080-unit width. For example, 0.5 slides by 540 units.
-			add_ = 1080f * x;
+			add_ = Garrimex.Define.DISP_W * x;
 			X		= base_ = -add_;
 			time_	= 0;
 			sin_	= true;
@@ -54,7 +54,7 @@ namespace OutFrame
 		{
 			// Slides from 0 to add_. A positive x moves the frame right and a negative x moves it
 			// left.
-			add_ = 1080f * x;
+			add_ = Garrimex.Define.DISP_W * x;
 			X		= base_ = 0;
 			time_	= 0;
 			sin_	= false;

@@ -218,8 +218,8 @@ namespace OutFrame {
       // Adds the bonus rate in yellow, then the used count over the limit in green. The run of
       // spaces positions the count within the text box.
       ae_[4].String = ae_[4].String
-        + "\n#ffff00" + string.Format(OriginSysText.GetData("DIALOG_SHOP_BONUS_RATE").Text, percent)
-        + "\n                                                  #008000" + data_.Count + "/" + data_.Origin.Limit;
+        + "\n" + Config.BONUS_TEXT_COLOR + string.Format(OriginSysText.GetData("DIALOG_SHOP_BONUS_RATE").Text, percent)
+        + "\n                                                  " + Config.SHOP_LIMIT_TEXT_COLOR + data_.Count + "/" + data_.Origin.Limit;
     }
   }
 }

@@ -55,7 +55,7 @@ namespace OutFrame {
         // The bonus line appears only when Opt1BInt is non-zero. It shows the base amount plus the
         // bonus.
         if (OriginShop.GetData(data_.Label).Opt1BInt != 0) {
-          str += "\n#ffff00" + OriginShop.GetData(data_.Label).Opt1AInt + " + " + OriginShop.GetData(data_.Label).Opt1BInt + " "
+          str += "\n" + Config.BONUS_TEXT_COLOR + OriginShop.GetData(data_.Label).Opt1AInt + " + " + OriginShop.GetData(data_.Label).Opt1BInt + " "
             + OriginSysText.GetData("DIALOG_SHOP_SXBONUS").Text;
         }
         ae_[4].String = str;

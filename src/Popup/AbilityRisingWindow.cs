@@ -148,10 +148,9 @@ namespace Popup
                         ae_[16].String = specialskill.Text;
 
                         //  召喚スキルの表示
-                        int num = data_.SkillEffect.RangeType;
                         // RangeType picks the icon from icon_no; for example range type 2 shows
                         // unit atlas entry 71.
-                        ae_[24].Texture = icon_atlas_[icon_no[num]];
+                        ae_[24].Texture = icon_atlas_[icon_no[data_.SkillEffect.RangeType]];
 
                         //　比較置いていないときの処理
                         if (situ_ == Situation.DEFAULT)
@@ -185,7 +184,6 @@ namespace Popup
                             // EVO compares the stats in Script.Data.Unit against
                             // Script.Data.PrevUnit, not against data_, so both must be set before
                             // this window is opened in EVO.
-                            OriginHero data1 = Script.Data.PrevUnit.Origin;
   
                             //  HP比較
                             int hp = Script.Data.Unit.HpMax - Script.Data.PrevUnit.HpMax;

@@ -106,7 +106,7 @@ namespace Popup
         {
             // Loaded from AutoSellSetting once, so changes made elsewhere while the window is open
             // are not seen.
-            auto_sell_rank_ = new bool[5]; // 星1～星5
+            auto_sell_rank_ = new bool[AutoSellSetting.RANK_MAX]; // 星1～星5
             result_ = false;
 
             for (int i = 0; i < auto_sell_rank_.Length; i++)

@@ -298,10 +298,10 @@ namespace Popup
             ae_[117].Number = (int)data_.Origin.Equip2;
 
             // 武器の有無
-            ae_[110].Visible = data_.Weapon != null ? true : false;
+            ae_[110].Visible = data_.Weapon != null;
 
             // 武器のレアリティに対して、名前を表示するテキストの表示
-            ae_[93].Visible = data_.Weapon != null ? true : false;
+            ae_[93].Visible = data_.Weapon != null;
 
             //  装備_種別アイコン
             ae_[110].Number = data_.Weapon != null ? (int)data_.Weapon.Origin.Type : (int)ID.ARM_TYPE.SW;
@@ -338,10 +338,9 @@ namespace Popup
             ae_[80].String = skill.Text;
 
             // スキルのアイコン表示
-            int num = data_.SkillEffect.RangeType;
-            ae_[88].Texture = atlas_[icon_no[num]];
+            ae_[88].Texture = atlas_[icon_no[data_.SkillEffect.RangeType]];
 
-            bool CanLvUp = false;
+            bool can_lv_up = false;
 
             {
                 // 強化部分 //
@@ -353,36 +352,36 @@ namespace Popup
                 ae_[77].Number = cost;
                 // A button's cover layers are shown when the hero is dead or its cost exceeds the
                 // money held.
-                CanLvUp = (cost <= CommonData.Money) && (!data_.IsDead);
-                ae_[51].Visible = !CanLvUp;
-                ae_[50].Visible = !CanLvUp;
-                ae_[49].Visible = !CanLvUp;
+                can_lv_up = (cost <= CommonData.Money) && (!data_.IsDead);
+                ae_[51].Visible = !can_lv_up;
+                ae_[50].Visible = !can_lv_up;
+                ae_[49].Visible = !can_lv_up;
 
                 cost = GameCalc.HeroLvUpCost(data_, btn_10_);
                 ae_[76].String = OriginSysText.GetData("OG_COM_LEVEL").Text + btn_10_;
                 ae_[75].Number = cost;
-                CanLvUp = (cost <= CommonData.Money) && (!data_.IsDead);
-                ae_[48].Visible = !CanLvUp;
-                ae_[47].Visible = !CanLvUp;
-                ae_[46].Visible = !CanLvUp;
+                can_lv_up = (cost <= CommonData.Money) && (!data_.IsDead);
+                ae_[48].Visible = !can_lv_up;
+                ae_[47].Visible = !can_lv_up;
+                ae_[46].Visible = !can_lv_up;
 
                 cost = GameCalc.HeroLvUpCost(data_, btn_100_);
                 ae_[74].String = OriginSysText.GetData("OG_COM_LEVEL").Text + btn_100_;
                 ae_[73].Number = cost;
-                CanLvUp = (cost <= CommonData.Money) && (!data_.IsDead);
-                ae_[45].Visible = !CanLvUp;
-                ae_[44].Visible = !CanLvUp;
-                ae_[43].Visible = !CanLvUp;
+                can_lv_up = (cost <= CommonData.Money) && (!data_.IsDead);
+                ae_[45].Visible = !can_lv_up;
+                ae_[44].Visible = !can_lv_up;
+                ae_[43].Visible = !can_lv_up;
 
                 // The money shown is capped at MoneyDispMax; the actual amount is not changed.
                 ae_[72].Number = (CommonData.Money >
                     OriginInitial.GetLong("MoneyDispMax")) ? OriginInitial.GetLong("MoneyDispMax") : CommonData.Money;
                 ae_[71].String = OriginSysText.GetData("DIALOG_DETAIL_EVOLUTION").Text;
                 ae_[70].Number = data_.Rare;
-                CanLvUp = IsEnoughEvo();
-                ae_[42].Visible = !CanLvUp;
-                ae_[41].Visible = !CanLvUp;
-                ae_[40].Visible = !CanLvUp;
+                can_lv_up = IsEnoughEvo();
+                ae_[42].Visible = !can_lv_up;
+                ae_[41].Visible = !can_lv_up;
+                ae_[40].Visible = !can_lv_up;
 
                 // Below rank 5 with a next evolution target, the next rank is shown as Rank + 2
                 // along with its requirements.
@@ -463,15 +462,15 @@ namespace Popup
             {
                 // Uses the counts from the last MaxLvSegment call, so that call must precede this
                 // after any change in money or level.
-                return CommonData.Money >= GameCalc.HeroLvUpCost(data_, btn_1_) ? true : false;
+                return CommonData.Money >= GameCalc.HeroLvUpCost(data_, btn_1_);
             }
             else if (btn == BUTTON.LV10)
             {
-                return CommonData.Money >= GameCalc.HeroLvUpCost(data_, btn_10_) ? true : false;
+                return CommonData.Money >= GameCalc.HeroLvUpCost(data_, btn_10_);
             }
             else if (btn == BUTTON.LV100)
             {
-                return CommonData.Money >= GameCalc.HeroLvUpCost(data_, btn_100_) ? true : false;
+                return CommonData.Money >= GameCalc.HeroLvUpCost(data_, btn_100_);
             }
 
             return false;

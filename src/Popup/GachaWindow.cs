@@ -158,7 +158,7 @@ namespace Popup
 				Main.Pause = true;
 				WebViewManager.Init();
 				WebViewManager.OpenWebView( Garrimex.ServerUrl.WEB + web_view_url + "?lang="  + CommonData.Language + "&label=" + shop_data_.Label );
-				WebViewManager.SetRect( new Vector2( 0, 0 ), new Vector2( 1080, 1920 ) );
+				WebViewManager.SetRect( new Vector2( 0, 0 ), new Vector2( Garrimex.Define.DISP_W, Garrimex.Define.DISP_H ) );
 				state_ = State.RATE_WAIT;
 				}
 				break;

@@ -61,16 +61,14 @@ namespace Popup
 				// 所持数
 				ae_[id.ITEM_NUM].Number = data_.Num;
 				// ランク
-				int rank = data_.Origin.Rank+1;
-				ae_[id.RANK_NUM].Number = rank;
+				ae_[id.RANK_NUM].Number = data_.Origin.Rank+1;
 				// 説明テキスト
 				ae_[id.EXPLAIN_TEXT].String = data_.Origin.Text;
 				// With none owned, the sell-all price is hidden and its placeholder text is shown
 				// instead; the same rule, using 10 and 1, applies to the other two buttons.
 				if( data_.Num > 0 ) {
 					// 全部売る
-					long allsellcost = data_.Origin.SellPrice * data_.Num;
-					ae_[id.SELL_ALL_NUM].Number = allsellcost;
+					ae_[id.SELL_ALL_NUM].Number = data_.Origin.SellPrice * data_.Num;
 					ae_[id.SELL_ALL_NUM.My( 3 )].Number = data_.Num;
 					ae_[id.SELL_ALL_TEXT].Visible = false;
 					ae_[id.SELL_ALL_NUM.My( 1 )].Visible = false;
@@ -170,8 +168,7 @@ namespace Popup
 				// Repeats the visibility rules from CREATE against the reduced stock.
 				if( data_.Num > 0 ) {
 					// 全部売る
-					long allsellcost = data_.Origin.SellPrice * data_.Num;
-					ae_[id.SELL_ALL_NUM].Number = allsellcost;
+					ae_[id.SELL_ALL_NUM].Number = data_.Origin.SellPrice * data_.Num;
 					ae_[id.SELL_ALL_NUM.My( 3 )].Number = data_.Num;
 					ae_[id.SELL_ALL_TEXT].Visible = false;
 					ae_[id.SELL_ALL_NUM.My( 1 )].Visible = false;

@@ -98,33 +98,32 @@ namespace Popup
 
 				switch( type_ ) {
 				case Type.HERO:
-					string itemlvupmes = string.Format( OriginSysText.GetData( "DIALOG_HERO_LVUP_TEXT1" ).Text, cost_ );
-					ae_[id.DESCRIPTION_TEXT].String = itemlvupmes;
+					ae_[id.DESCRIPTION_TEXT].String = string.Format( OriginSysText.GetData( "DIALOG_HERO_LVUP_TEXT1" ).Text, cost_ );
 					// 消費額
-					long usecost = GameCalc.HeroLvUpCost( hero_data_, cost_ );
+					long hero_cost = GameCalc.HeroLvUpCost( hero_data_, cost_ );
 					ae_[id.COST_TEXT].String = OriginSysText.GetData( "DIALOG_HERO_LVUP_TEXT2" ).Text;
-					ae_[id.COST_NUM.My(1)].String = usecost.ToString();
+					ae_[id.COST_NUM.My(1)].String = hero_cost.ToString();
 					// 消費後所持金
 					ae_[id.AFTER_MONEY_TEXT].String = OriginSysText.GetData( "DIALOG_HERO_LVUP_TEXT3" ).Text;
 					// Shows the projected balance only. It may be negative, and nothing is spent
 					// until OK is tapped.
-					ae_[id.AFTER_MONEY_NUM.My(1)].String  = ( CommonData.Money - usecost ).ToString();
+					ae_[id.AFTER_MONEY_NUM.My(1)].String  = ( CommonData.Money - hero_cost ).ToString();
 					break;
 				case Type.ITEM:
-					string itemlvupmes2 = string.Format( OriginSysText.GetData( "DIALOG_HERO_LVUP_TEXT1" ).Text, cost_ );
+					string description = string.Format( OriginSysText.GetData( "DIALOG_HERO_LVUP_TEXT1" ).Text, cost_ );
 
 					// Example: "Sword x 7 / 3" means 7 material items are owned and 3 will be
 					// used.
-					itemlvupmes2 += "\n\n" + item_data_.Name + " x " + item_data_.Num.ToString() + " / " + cost_.ToString();
+					description += "\n\n" + item_data_.Name + " x " + item_data_.Num.ToString() + " / " + cost_.ToString();
 
-					ae_[id.DESCRIPTION_TEXT].String = itemlvupmes2;
+					ae_[id.DESCRIPTION_TEXT].String = description;
 					// 消費額
-					long usecost2 = GameCalc.WeaponLvUpCost( weapon_data_, cost_ );
+					long weapon_cost = GameCalc.WeaponLvUpCost( weapon_data_, cost_ );
 					ae_[id.COST_TEXT].String = OriginSysText.GetData( "DIALOG_HERO_LVUP_TEXT2" ).Text;
-					ae_[id.COST_NUM.My(1)].String = usecost2.ToString();
+					ae_[id.COST_NUM.My(1)].String = weapon_cost.ToString();
 					// 消費後所持金
 					ae_[id.AFTER_MONEY_TEXT].String = OriginSysText.GetData( "DIALOG_HERO_LVUP_TEXT3" ).Text;
-					ae_[id.AFTER_MONEY_NUM.My(1)].String  = ( CommonData.Money - usecost2 ).ToString();
+					ae_[id.AFTER_MONEY_NUM.My(1)].String  = ( CommonData.Money - weapon_cost ).ToString();
 					break;
 				}
 				break;

@@ -57,8 +57,8 @@ namespace Popup
 
 							ae_[16].String = get_ + OriginSysText.GetData("DIALOG_ADV_POINT").Text;
 
-							ae_[14].Number = (long)CommonData.Popular;
-							ae_[13].Number = (long)CommonData.Popular + get_;
+							ae_[14].Number = CommonData.Popular;
+							ae_[13].Number = CommonData.Popular + get_;
 
 							ae_.Loop = false;
 							ae_.Play();

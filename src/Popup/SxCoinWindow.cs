@@ -65,7 +65,7 @@ namespace Popup
 			// throws.
 			pay_data_ = mode == Mode.GET ? (PayShopData)product_data : null;
 			shop_data_ = mode == Mode.USE ? (ShopData)product_data : null;
-			bonus_env_ = new Garrimex.Text.Environment(64, UnityEngine.TextAlignment.Center, 0, 0, true);
+			bonus_env_ = new Garrimex.Text.Environment(Garrimex.Define.TEXT_SIZE, UnityEngine.TextAlignment.Center, 0, 0, true);
 		}
 
 		Garrimex.Text.Environment bonus_env_;
@@ -113,10 +113,10 @@ namespace Popup
 							{
 								var shop = OriginShop.GetData(pay_data_.Label);
 								ae_[26].Environment = bonus_env_;
-								bonus_env_.FontSize = 30;
+								bonus_env_.FontSize = Config.BONUS_FONT_SIZE;
 								// The leading color tag makes the text yellow; it reads as base
 								// coins plus bonus coins.
-								ae_[26].String = "#ffff00"+ shop.Opt1AInt + " + "+ shop.Opt1BInt +" "+ OriginSysText.GetData("DIALOG_SHOP_SXBONUS").Text;
+								ae_[26].String = Config.BONUS_TEXT_COLOR + shop.Opt1AInt + " + "+ shop.Opt1BInt +" "+ OriginSysText.GetData("DIALOG_SHOP_SXBONUS").Text;
 							}
 							else
 							{

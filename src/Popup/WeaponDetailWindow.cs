@@ -199,8 +199,7 @@ namespace Popup
 		/// <param name="lv"></param>
 		private bool IsCostEnough(int lv)
 		{
-            bool result = CommonData.Money >= GameCalc.WeaponLvUpCost(data_, lv);
-            return result;
+            return CommonData.Money >= GameCalc.WeaponLvUpCost(data_, lv);
         }
 
 		private void UpdateAe()
