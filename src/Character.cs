@@ -468,7 +468,7 @@ public class Character : SpineObject
 
     protected virtual bool UpdateExtinction()
     {
-        return spine_.IsEndExitinction;
+        return spine_.IsEndExtinction;
     }
 
 
@@ -492,9 +492,9 @@ public class Character : SpineObject
         if (Hp > 0)
         {
             Vector3 pos = spine_.GameObject.transform.localPosition;
-            // 576 is the offset added to the sprite's local y to place the HP gauge above the
-            // body. Units with no HP show no gauge.
-            HpGauge.Disp(pos.x, pos.y + 576.0f, Hp, HpMax);
+            // IN_GAME_CAMERA_Y is the offset added to the sprite's local y to place the HP gauge
+            // above the body. Units with no HP show no gauge.
+            HpGauge.Disp(pos.x, pos.y + Config.IN_GAME_CAMERA_Y, Hp, HpMax);
         }
     }
 

@@ -15,7 +15,7 @@ public class CharacterEnemy : Character
     // 落としたスキル宝石
     public static List<SkillCrest> SkillCrestList { get { return skill_crest_; } }
         
-    public CharacterEnemy(float size = 100.0f) : base(size)
+    public CharacterEnemy(float size = Config.CHARA_DEFAULT_SIZE) : base(size)
     {
 
         Front = -1.0f;
@@ -111,8 +111,7 @@ public class CharacterEnemy : Character
         float width = 540.0f;
         float x = UnityEngine.Random.Range(width * id_ + 100 + width, (width * (id_ + 1)) + width);
         float y = UnityEngine.Random.Range(100.0f, 200.0f);
-        var pos = new UnityEngine.Vector3(x, y, 0);
-        WorldPos = pos;
+        WorldPos = new UnityEngine.Vector3(x, y, 0);
     }
 
     protected override void InitMotion()
@@ -149,7 +148,7 @@ public class CharacterEnemy : Character
     protected override bool UpdateExtinction()
     {
 
-        if (spine_.IsEndExitinction == false)
+        if (spine_.IsEndExtinction == false)
         {
             return false;
         }

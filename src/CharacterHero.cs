@@ -4,12 +4,12 @@
 public class CharacterHero : Character
 {
     public const int HAVE_CHARACTER = 2;
-    protected const float PATICIPATE_SPEED = 300.0f;   // 参戦速度
+    protected const float PARTICIPATE_SPEED = 300.0f;   // 参戦速度
 
     private float move_pos_;
 
 
-    public CharacterHero() : base(100.0f)
+    public CharacterHero() : base(Config.CHARA_DEFAULT_SIZE)
     {
         RotationDir = UnityEngine.Quaternion.identity;
         Friend = InGame.HeroList;
@@ -102,9 +102,9 @@ public class CharacterHero : Character
     // 初期位置
     protected override void InitPos()
     {
-        // Random y between Size and 300 − Size, which is PATICIPATE_SPEED reused as a height.
+        // Random y between Size and RANGE_CHARA_Y − Size.
         // Mid-battle entry places the hero one screen-half and one Size behind the camera.
-        WorldPos.y = UnityEngine.Random.Range(Size, PATICIPATE_SPEED - Size);
+        WorldPos.y = UnityEngine.Random.Range(Size, Config.RANGE_CHARA_Y - Size);
         if (InGame.Playing)
         {
             WorldPos.x = -SpineManager.Camera.x - 540.0f - Size;
@@ -181,7 +181,7 @@ public class CharacterHero : Character
         }
         participate_time_ += UnityEngine.Time.deltaTime;
 
-        WorldPos.x += PATICIPATE_SPEED * UnityEngine.Time.deltaTime;
+        WorldPos.x += PARTICIPATE_SPEED * UnityEngine.Time.deltaTime;
         return false;
     }
 

@@ -218,7 +218,7 @@ public class Collider2d
 	{
 		Vector3 wp = owner_.WorldPos + SpineManager.Camera;
 		// Debug drawing only; the offset moves in-game coordinates into screen space.
-		if (add_ingame_y) { wp.y += 576.0f; }
+		if (add_ingame_y) { wp.y += Config.IN_GAME_CAMERA_Y; }
 		if (fig_ == 0)
 		{
 			Garrimex.Fig.Square.Disp(new Garrimex.Rect(wp.x + x_, wp.y + y_, w_, h_), col);

@@ -55,14 +55,14 @@ public static class DamageManager
 		while (work != entry_)
 		{
 			// Next is saved first because UnLink clears work.Next.
-			var tmp = work.Next;
+			var next = work.Next;
 			work.Disp();
 			if (work.IsEnd)
 			{
 				UnLink(work);
 				Link(pool_, work);
 			}
-			work = tmp;
+			work = next;
 		}
 	}
 

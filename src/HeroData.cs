@@ -56,7 +56,7 @@ public class HeroData : CharaData
 	}
 
 	/// <summary>A hero found fallen when the party loads stands up again.</summary>
-	public void InitDeadProccess()
+	public void InitDeadProcess()
 	{
 		Hp = HpMax;
 		UnsentData.UpdateHero(this);

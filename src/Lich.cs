@@ -1,7 +1,7 @@
 public class Lich : Unique
 {
 
-    private string[] rich_attaches_ =
+    private string[] lich_attaches_ =
     {
         "WPI_SC_A", "WPI_SC_B"
     };
@@ -18,11 +18,11 @@ public class Lich : Unique
     {
         if (Enemy.Origin.IsBoss)
         {
-            spine_.SetAttachment(rich_attaches_[1], rich_attaches_[1]);
+            spine_.SetAttachment(lich_attaches_[1], lich_attaches_[1]);
         }
         else
         {
-            spine_.SetAttachment(rich_attaches_[0], rich_attaches_[0]);
+            spine_.SetAttachment(lich_attaches_[0], lich_attaches_[0]);
         }
     }
 }

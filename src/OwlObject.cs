@@ -8,7 +8,7 @@ public class OwlObject : TapDestroyObject
 		: base(100)
 	{
 		//表示位置をランダム化
-		WorldPos = new Vector3(1080.0f * Random.Range(1.2f, 1.8f), 480, 0);
+		WorldPos = new Vector3(Garrimex.Define.DISP_W * Random.Range(1.2f, 1.8f), 480, 0);
 
 		//スパイン生成
 		CreateSpine(Id.Prefab.SPINE_OWL, Color.cyan, Color.cyan);
@@ -36,7 +36,7 @@ public class OwlObject : TapDestroyObject
 		//移動
 		WorldPos += Vector3.left * 80 * Time.deltaTime;
 
-		if (!tap_enable_ && spine_.IsEndExitinction)
+		if (!tap_enable_ && spine_.IsEndExtinction)
 		{
 			// Clears the global owl reference before removal so no stale object stays registered.
 			if (InGame.Owl != null) InGame.Owl = null;

@@ -39,16 +39,16 @@ public static class Party
 	{
 		get
 		{
-			int temp = 0;
-			foreach (var iterator in SaveData.PartyId)
+			int count = 0;
+			foreach (var id in SaveData.PartyId)
 			{
 				// An id of 0 marks an empty slot, so ids are expected to be positive.
-				if (iterator > 0)
+				if (id > 0)
 				{
-					temp++;
+					count++;
 				}
 			}
-			return temp;
+			return count;
 		}
 	}
 
@@ -81,7 +81,7 @@ public static class Party
                         // 死亡モーションの場合生きていることに
                     if (unit_data.Hp <= 0)
                     {
-                        unit_data.InitDeadProccess();
+                        unit_data.InitDeadProcess();
                     }
                 }
                 else

@@ -35,7 +35,7 @@ public class SpineController
 	MeshRenderer mesh_renderer_;
 	Spine.Unity.SkeletonAnimation animation_;
 	Spine.TrackEntry track_entry_;
-	bool exitinction_;
+	bool extinction_;
 	float frame_;
 	List<Spine.Slot> sub_slots_;
 	List<Spine.Slot> sub_slots_head_;
@@ -117,7 +117,7 @@ public class SpineController
 			Garrimex.UnityEx.Delete(gameObject_);
 			gameObject_ = null;
 			prefab_ = null;
-			exitinction_ = false;
+			extinction_ = false;
 		}
 		else
 		{
@@ -170,7 +170,7 @@ public class SpineController
 
 	//アニメーションの終了判定
 	public bool IsEndAnimation
-	{ get { return ((AnimationTime >= AnimationEnd) ? true : false); } }
+	{ get { return AnimationTime >= AnimationEnd; } }
 
 	//アニメーションの再生速度を設定する
 	public float TimeScale
@@ -191,8 +191,8 @@ public class SpineController
 	}
 
 	//消滅演出終了判定
-	public bool IsEndExitinction
-	{ get { return !exitinction_; } }
+	public bool IsEndExtinction
+	{ get { return !extinction_; } }
 
 
 	//ソート優先度を設定する
@@ -262,10 +262,10 @@ public class SpineController
 	}
 
 	//アニメーションを追加する
-	public void AddMotion(ID.MOTION name, bool loop, float deley = 0.0f, int track_index = 0)
+	public void AddMotion(ID.MOTION name, bool loop, float delay = 0.0f, int track_index = 0)
 	{
 		// Not deferred, so it needs Ready; before loading, animation_ is null.
-		track_entry_ = animation_.state.AddAnimation(track_index, MotionData.Table[(int)name], loop, deley);
+		track_entry_ = animation_.state.AddAnimation(track_index, MotionData.Table[(int)name], loop, delay);
 	}
 
 	//武器の設定をする
@@ -321,7 +321,7 @@ public class SpineController
 	//消失演出開始
 	public void Extinction()
 	{
-		exitinction_ = true;
+		extinction_ = true;
 		frame_ = 0;
 	}
 	
@@ -415,7 +415,7 @@ public class SpineController
 	//アニメーション更新を呼び出された時に実行される
 	void AnimationUpdateEvent(Spine.Unity.ISkeletonAnimation animated)
 	{
-		if (exitinction_) UpdateExtinction();
+		if (extinction_) UpdateExtinction();
 	}
 	
 	//読み込み開始
@@ -446,7 +446,7 @@ public class SpineController
 		{
 			frame_ = 0.0f;
 			scale.y = 0.0f;
-			exitinction_ = false;
+			extinction_ = false;
 		}
 		gameObject_.transform.localScale = scale;
 	}

@@ -83,15 +83,15 @@ public class SpineManager
 		}
 
 		//タップチェック
-		if (!InGame.Pause && InGame.Playing && !Event.Manager.Active && Garrimex.Touch.Edge() && Garrimex.Touch.Y() > 192.0f)
+		if (!InGame.Pause && InGame.Playing && !Event.Manager.Active && Garrimex.Touch.Edge() && Garrimex.Touch.Y() > Config.INGAME_Y)
 		{
 			//タップ座標
 			float touch_x = Garrimex.Touch.X();
 			float touch_y = Garrimex.Touch.Y();
 			
 			//タップ距離、優先度の初期化
-			float work_d = float.MaxValue;
-			int work_p = -1;
+			float nearest_distance = float.MaxValue;
+			int nearest_priority = -1;
 
 			//判定対象
 			SpineObject hit_object = null;
@@ -122,7 +122,7 @@ public class SpineManager
 				}
 
 				//優先度確認
-				if (work.TapPriority < work_p)
+				if (work.TapPriority < nearest_priority)
 				{
 					work = work.Next;
 					continue;
@@ -138,30 +138,30 @@ public class SpineManager
 				//絶対座標
 				Vector3 pos = work.Spine.Position;
 				pos.x -= touch_x;
-				// Moves the target point up to the object's centre; the 576 offset converts
-				// between spine and touch coordinates.
-				pos.y += work.CenterY + 576.0f - touch_y;
+				// Moves the target point up to the object's centre; the IN_GAME_CAMERA_Y offset
+				// converts between spine and touch coordinates.
+				pos.y += work.CenterY + Config.IN_GAME_CAMERA_Y - touch_y;
 
 				//タップまでの距離を算出
-				float dir = pos.x * pos.x + pos.y * pos.y;
+				float distance = pos.x * pos.x + pos.y * pos.y;
 
 				//タップまでの距離が現在のものより大きい場合はスキップ
-				if (dir >= work_d && work.TapPriority == work_p)
+				if (distance >= nearest_distance && work.TapPriority == nearest_priority)
 				{
 					work = work.Next;
 					continue;
 				}
 
 				//タップまでの距離が範囲外ならスキップ
-				if (dir > work.SizeHalf * work.SizeHalf)
+				if (distance > work.SizeHalf * work.SizeHalf)
 				{
 					work = work.Next;
 					continue;
 				}
 
 				//情報を更新
-				work_d = dir;
-				work_p = work.TapPriority;
+				nearest_distance = distance;
+				nearest_priority = work.TapPriority;
 				hit_object = work;
 
 				//次

@@ -37,7 +37,7 @@ public class TapDestroyObject : SpineObject
 			init_flg_ = true;
 		}
 
-		if (!tap_enable_ && spine_.IsEndExitinction)
+		if (!tap_enable_ && spine_.IsEndExtinction)
 		{
 			Destroy();
 		}

@@ -67,7 +67,7 @@ public class TreasureChest : SpineObject
 					if (MaxCheck())
 					{
 						//最上位オブジェクト上にテキスト出す
-						env_ = new Garrimex.Text.Environment(64, TextAlignment.Center, 0, 0, true);
+						env_ = new Garrimex.Text.Environment(Garrimex.Define.TEXT_SIZE, TextAlignment.Center, 0, 0, true);
 						env_.FontSize = 40;
 						env_.SetEdge(4, Garrimex.ColorEx.White);
 						ae_ = Loader.AePlayer.Load(Id.Ae.ITEMOVER, null, false);
@@ -120,8 +120,7 @@ public class TreasureChest : SpineObject
 					//最上位オブジェクト上に「満杯」文字表示
 					ae_[0].Environment = env_;
 					// Type 0 is an item; any other type shows the weapon-full text.
-					string work_text = drop_.Type == 0 ? OriginSysText.GetData("INGAME_ITEM_FULL").Text : OriginSysText.GetData("INGAME_WEAPON_FULL").Text;
-					ae_[0].String = work_text;
+					ae_[0].String = drop_.Type == 0 ? OriginSysText.GetData("INGAME_ITEM_FULL").Text : OriginSysText.GetData("INGAME_WEAPON_FULL").Text;
 
 					ae_.Play();
 					state_ = State.BOX_OVER_PLAY;
@@ -136,7 +135,7 @@ public class TreasureChest : SpineObject
 					break;
 				case State.END:
 					//アニメーション終了まで待機
-					if (!Spine.IsEndExitinction) break;
+					if (!Spine.IsEndExtinction) break;
 					Delete();
 					state_ = State.NONE;
 					break;

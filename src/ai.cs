@@ -121,11 +121,10 @@ public class Ai{
 					//カメラ内で生きててレートが高い.
 					if(chara.InCamera && 0<chara.Hp){
 						//レート取得.
-						int tmp_rate=Random.Range(1,100);
+						int rate=Random.Range(1,100);
 						//レートが高ければ.
-						if(random_rate<tmp_rate){
-							//tmp.
-							random_rate=tmp_rate;
+						if(random_rate<rate){
+							random_rate=rate;
 							//キャラを取得.
 							Target=chara;
                             // Called on every new best candidate, so the attack type of the final
@@ -280,8 +279,8 @@ public class Ai{
         }
 
         // 上限を超えたら戻す
-        if (v.y > 300) {
-            v.y = 300;
+        if (v.y > Config.RANGE_CHARA_Y) {
+            v.y = Config.RANGE_CHARA_Y;
             owner_.WorldPos = v;
         }
 				

@@ -117,7 +117,7 @@ namespace SoundDebug {
 		/** 更新 */
 		private void UpdateMain() {
 			// Draws the in-game render texture every frame, before any state handling.
-			Garrimex.Sprite.Disp( InGameRender, 0f, 576, Garrimex.Attribute.NORMAL );
+			Garrimex.Sprite.Disp( InGameRender, 0f, Config.IN_GAME_CAMERA_Y, Garrimex.Attribute.NORMAL );
 			switch( State ) {
 				case STATE.INIT :
 				{
