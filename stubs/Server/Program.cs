@@ -17,7 +17,7 @@ using System.Text.Json.Nodes;
 
 public static partial class Server
 {
-	static string data_, res_, maintenance_, pkgver_ = "1.2", msg_;
+	static string data_, res_, maintenance_, pkgver_ = Garrimex.Define.VERSION, msg_;
 	static int port_;
 	static readonly Dictionary<string, int[]> fail_ = new Dictionary<string, int[]>();
 	static readonly Dictionary<string, string> replies_ = new Dictionary<string, string>();
