@@ -58,10 +58,9 @@ public class SortData
 	/// </summary>
 	public static void Init()
 	{
-		// Sizes are fixed at 2 and 3 and must match LABEL.MAX and ITEM.MAX.
-		sort_value_ = new int[2][];	// 2種 = 勇者|アイテム
-		for(int i=0; i<2; i++) {	// 項目数
-			sort_value_[i] = new int[3];
+		sort_value_ = new int[(int)LABEL.MAX][];	// 2種 = 勇者|アイテム
+		for(int i=0; i<(int)LABEL.MAX; i++) {	// 項目数
+			sort_value_[i] = new int[(int)ITEM.MAX];
 		}
 	}
 
@@ -70,7 +69,7 @@ public class SortData
 	/// </summary>
 	public static void OnDestroy()
 	{
-		for(int i=0; i<2; i++) {
+		for(int i=0; i<(int)LABEL.MAX; i++) {
 			sort_value_[i] = null;
 		}
 		sort_value_ = null;

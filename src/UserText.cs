@@ -75,7 +75,7 @@ public static class UserText
     {
         Garrimex.BinaryReader reader = new Garrimex.BinaryReader("PkgBytes/UserText");
         // Skips two ints before the record count.
-        reader.Pos = sizeof(int) * 2;
+        reader.Pos = OriginData.BYTES_HEADER;
 
         int len = reader.GetInt();
         list_ = new Item[len];
