@@ -415,9 +415,9 @@ public class Character : SpineObject
     }
 
 
-    protected virtual void MotionIdle(bool roop)
+    protected virtual void MotionIdle(bool loop)
     {
-        spine_.SetMotion(ID.MOTION.IDLE, roop);
+        spine_.SetMotion(ID.MOTION.IDLE, loop);
     }
 
 
@@ -426,9 +426,9 @@ public class Character : SpineObject
         spine_.SetMotion(ID.MOTION.DEAD, false);
     }
 
-    protected virtual void MotionFan(bool roop)
+    protected virtual void MotionFan(bool loop)
     {
-        spine_.SetMotion(ID.MOTION.FAN, roop);
+        spine_.SetMotion(ID.MOTION.FAN, loop);
     }
 
 
@@ -438,9 +438,9 @@ public class Character : SpineObject
     }
 
 
-    protected virtual void MotionWalk(bool roop)
+    protected virtual void MotionWalk(bool loop)
     {
-        spine_.SetMotion(ID.MOTION.WALK, roop);
+        spine_.SetMotion(ID.MOTION.WALK, loop);
     }
 
 
@@ -727,9 +727,10 @@ public class Character : SpineObject
             case State.WITHDRAWAL:
                 if (InCamera)
                 {
-                    // Withdraws away from Front at 700 units per second until the unit leaves the
-                    // camera. The state stays WITHDRAWAL after that; only IsWithdrawal is cleared.
-                    WorldPos.x -= 700.0f * Front * UnityEngine.Time.deltaTime;
+                    // Withdraws away from Front at WITHDRAWAL_SPEED units per second until the unit
+                    // leaves the camera. The state stays WITHDRAWAL after that; only IsWithdrawal is
+                    // cleared.
+                    WorldPos.x -= Config.WITHDRAWAL_SPEED * Front * UnityEngine.Time.deltaTime;
                 }
                 else
                 {

@@ -135,7 +135,7 @@ public class Title : BaseScene
 				ae_.Loop = true;
 				ae_.Play(4, 3);
 
-				Fade.In(0.3f);
+				Fade.In(Config.FADE_SPEED);
                 step_ = Step.FADE_IN;
 				break;
 
@@ -334,7 +334,7 @@ public class Title : BaseScene
 				break;
 
 			case Step.END:
-				Fade.Out(0.3f);
+				Fade.Out(Config.FADE_SPEED);
 				step_ = Step.FADE_OUT;
 				break;
 

@@ -80,7 +80,7 @@ public class Arrow{
 		parabola_=100f/time_rate_;
 		//角度.
 		rot_.z=Garrimex.Math.Sin(ROT_START);
-		// A rotation about z only; the same Sx.Math angle units are used for the rotation in MOVE.
+		// A rotation about z only; the same Garrimex.Math angle units are used for the rotation in MOVE.
 		rot_.w=Garrimex.Math.Cos(ROT_START);
 		//時間リセット.
 		time_=0;
@@ -113,18 +113,18 @@ public class Arrow{
 				if(prefab_.Ready){
 					//ソート順.
 					if (init_) {
-						var mat = prefab_.Object.GetComponent<MeshRenderer>();
+						var mesh_renderer = prefab_.Object.GetComponent<MeshRenderer>();
 						// The sort order is set on the prefab object before it is taken from the
 						// pool.
-						mat.sortingOrder = 950;
+						mesh_renderer.sortingOrder = 950;
 					}
 					go_=prefab_.GetObject(true);
 					//ルート.
 					Garrimex.UnityEx.SetParent(go_,SpineManager.RootObject);
 					//位置.
-					Vector3 v=new Vector3(0,owner_.CenterY,0)+SpineManager.Camera;
+					Vector3 offset=new Vector3(0,owner_.CenterY,0)+SpineManager.Camera;
 					//位置.
-					go_.transform.localPosition=owner_.WorldPos+v;
+					go_.transform.localPosition=owner_.WorldPos+offset;
 					//移動.
 					state_=State.MOVE;
                     // The first rotation is set only once the object exists.
@@ -145,10 +145,10 @@ public class Arrow{
 					state_=State.HIT;
 				}
                 //位置.
-                Vector3 v2 = new Vector3(0, owner_.CenterY + Garrimex.Math.Sin(t * 32768) * parabola_, 0) + SpineManager.Camera;
+                Vector3 arc = new Vector3(0, owner_.CenterY + Garrimex.Math.Sin(t * 32768) * parabola_, 0) + SpineManager.Camera;
                 // Moves in a straight line toward the target's current position, so a moving
                 // target is still reached, and the arc from the sine is added to the height.
-                go_.transform.localPosition = owner_.WorldPos + (target_.WorldPos - owner_.WorldPos) * t + v2;
+                go_.transform.localPosition = owner_.WorldPos + (target_.WorldPos - owner_.WorldPos) * t + arc;
 
                 // Tilts the arrow over the flight, in the same angle units as ROT_START.
                 rot_.z=Garrimex.Math.Sin(t*-8192+ROT_START);

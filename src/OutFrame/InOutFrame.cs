@@ -77,7 +77,7 @@ namespace OutFrame
 				IsMoving = false;
 			}
 
-			// 0x4000 appears to map a time_ of 1 to a quarter turn in Sx.Math's angle units,
+			// 0x4000 maps a time_ of 1 to a quarter turn in Garrimex.Math's angle units,
 			// taking t from 0 to 1. Sin eases out on entry and 1 - Cos eases in on exit.
 			float t	= sin_ ?
 					  Garrimex.Math.Sin( time_ * 0x4000 ) :

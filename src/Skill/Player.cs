@@ -120,13 +120,11 @@ namespace Skill
             // Others attach to the character's spine with scale 1, so they follow its own flip.
             if (Origin.RangeType == (byte)ID.SKILL_EFFECT_SCOPE.ALL)
             {
-                var parent = SpineManager.RootObject;
-                effect.Play(parent, chara_.Front);
+                effect.Play(SpineManager.RootObject, chara_.Front);
             }
             else
             {
-                var parent = chara_.Spine.GameObject;
-                effect.Play(parent, 1);
+                effect.Play(chara_.Spine.GameObject, 1);
             }
         }
         protected Effect effect_;
