@@ -209,7 +209,7 @@ public static partial class Server
 		foreach (var f in body["floor_datas"]?.AsArray() ?? new JsonArray())
 		{
 			var floor = JsonNode.Parse((string)f);
-			u["money"] = (long.Parse((string)u["money"]) + Long(floor["money"])).ToString();
+			AddMoney(u, Long(floor["money"]));
 			var drops = floor["drops"]?.AsArray() ?? new JsonArray();
 			var ids = floor["drop_local_ids"]?.AsArray() ?? new JsonArray();
 			for (int i = 0; i < drops.Count; i++)
@@ -261,7 +261,7 @@ public static partial class Server
 			if (!string.IsNullOrEmpty((string)b["lang"])) { u["bgm"] = Int(b["bgm"]); u["se"] = Int(b["se"]); u["lang"] = (string)b["lang"]; }
 			long last = Long(u["last_login"]);
 			long bonus = last == 0 ? 0 : Math.Max(0, Now - last) * Int(u["floor"]);
-			u["money"] = (long.Parse((string)u["money"]) + bonus).ToString();
+			AddMoney(u, bonus);
 			u["last_login"] = Now;
 			var r = (JsonObject)u.DeepClone();
 			foreach (var key in new[] { "hash", "smile_id", "mail", "back", "last_login", "summon_list" }) { r.Remove(key); }
@@ -287,7 +287,7 @@ public static partial class Server
 				int num = Int(mail["reward_num"]);
 				switch (Int(mail["reward_type"]))
 				{
-					case 1: u["money"] = (long.Parse((string)u["money"]) + num).ToString(); r["money"] = num; break;
+					case 1: AddMoney(u, num); r["money"] = num; break;
 					case 2: u["sx_coin"]["pay"] = Int(u["sx_coin"]["pay"]) + num; break;
 					case 3: AddItem(u, label, num); r["item"] = new JsonObject { ["label"] = label, ["count"] = num }; break;
 					case 4: var w = NewWeapon(u, label, 0); ((JsonArray)u["weapon"]).Add(w); r["weapon"] = new JsonArray(w.DeepClone()); break;
@@ -462,7 +462,7 @@ public static partial class Server
 	static void MaxHp(JsonNode unit)
 	{
 		int old = Int(unit["max_hp"]);
-		unit["max_hp"] = GameCalc.HpCalc(int.Parse(Row("DATHEROLIST", (string)unit["label"])[18]), Int(unit["lv"]));
+		unit["max_hp"] = GameCalc.HpCalc(OriginHero.GetData((string)unit["label"]).HpBase, Int(unit["lv"]));
 		unit["hp"] = Int(unit["hp"]) + Int(unit["max_hp"]) - old;
 	}
 
