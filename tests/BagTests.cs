@@ -66,8 +66,7 @@ public class BagTests
 			Assert.Contains("api item/sell retry=0", game.ServerLog);
 
 			// A new start reopens the bag: the hammers show one, the sword (last by level) its level 2.
-			System.Threading.Thread.Sleep(1100);
-			string output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\ndrag -300 -500 500\nwait 30\ntap -210 70\nwait 20\n", speed: 100);
+			string output = game.Restart("wait 30\ndrag -300 -500 500\nwait 30\ntap -210 70\nwait 20\n");
 			Assert.Matches("11 text11 \\S+ 0x0 \"2\"\n(  .*\n)*  14 text14 \\S+ 0x0 \"Sword\"", output);
 			Assert.Matches("9 text9 \\S+ 0x0 \"1\"\n(  .*\n)*  14 text14 \\S+ 0x0 \"Hammer\"", output);
 		}
@@ -101,8 +100,7 @@ public class BagTests
 			Assert.Contains("\"AutoSell0\":1", System.IO.File.ReadAllText(game.AppFile("PlayerPrefs.json")));
 			Assert.Contains("43 text43 0,0 0x0 \"On\"\n  44 text44 0,0 0x0 \"On\"\n  45 text45 0,0 0x0 \"Off\"\n  46 text46 0,0 0x0 hidden \"Off\"", output);
 			// A second away at least, so that the login's away bonus window shows; the game reopens on the bag page, its list filled.
-			System.Threading.Thread.Sleep(1100);
-			output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 4000\n", speed: 100);
+			output = game.Restart("wait 4000\n");
 			Assert.Contains("9 text9 0,0 0x0 \"7\"", output);
 			Assert.DoesNotContain("9 text9 0,0 0x0 \"0\"", output);
 			var user = game.User();

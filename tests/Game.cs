@@ -128,6 +128,16 @@ public sealed class Game : IDisposable
 		lock (output) { return output.ToString().Contains(until); }
 	}
 
+	/// <summary>
+	/// A new start of the game a second after the last (so the away bonus has something to pay):
+	/// the title's tap, the bonus window closed, the Main scene, then the script.
+	/// </summary>
+	public string Restart(string script)
+	{
+		Thread.Sleep(1100);
+		return Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\n" + script, speed: 100);
+	}
+
 	/// <summary>Run, after agreeing to the download on a first start.</summary>
 	public string Install(string script, int speed = 20, int seed = 7)
 	{

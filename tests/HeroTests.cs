@@ -59,8 +59,7 @@ public class HeroTests
 			Assert.Equal(("30", 5), ((string)game.User()["popular"], game.User()["unit"].AsArray().Count));
 
 			// After a new start the two stay gone and the popularity stays.
-			System.Threading.Thread.Sleep(1100);
-			output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\n", speed: 100);
+			output = game.Restart("wait 30\n");
 			Assert.Contains("popular -480,132 260x60 \"30\"", output);
 			Assert.DoesNotContain("\"Bran\"", output);
 		}
@@ -81,8 +80,7 @@ public class HeroTests
 			Assert.Contains("api summon/summon retry=0", game.ServerLog);
 			Assert.Contains("api hero/lv_up retry=0", game.ServerLog);
 
-			System.Threading.Thread.Sleep(1100);
-			output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\ntap -90 -890\nwait 20\n", speed: 100);
+			output = game.Restart("wait 30\ntap -90 -890\nwait 20\n");
 			Assert.Matches("30 text30 \\S+ 0x0 \"Hugo\"", output);
 			Assert.DoesNotContain("\"Hugo 400\"", output);
 		}
@@ -101,9 +99,8 @@ public class HeroTests
 			user["unit"].AsArray().First(u => (string)u["label"] == "HR_ALDO")["lv"] = 95;
 			user["item"].AsArray().Remove(user["item"].AsArray().First(i => (string)i["label"] == "IT_EVO_STONE"));
 			System.IO.File.WriteAllText(System.IO.Directory.GetFiles(System.IO.Path.Combine(game.DataPath, "server"), "*.json")[0], user.ToJsonString());
-			System.Threading.Thread.Sleep(1100);
-			string output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\ntap -90 -890\nwait 20\n"
-				+ "tap 420 70\nuntil Sort heroes\nwait 15\ntap -300 -270\nwait 2\ntap 0 -510\nwait 20\n" + ROW0 + LV1 + "wait 20\n" + LV10 + "wait 20\n" + LV100 + "wait 20\n" + CLOSE + "wait 30\n", speed: 100);
+			string output = game.Restart("wait 30\ntap -90 -890\nwait 20\n"
+				+ "tap 420 70\nuntil Sort heroes\nwait 15\ntap -300 -270\nwait 2\ntap 0 -510\nwait 20\n" + ROW0 + LV1 + "wait 20\n" + LV10 + "wait 20\n" + LV100 + "wait 20\n" + CLOSE + "wait 30\n");
 			Assert.Contains("115 text115 0,0 0x0 \"Aldo\"", output);
 			Assert.Contains("66 text66 0,0 0x0 \"0\"", output);
 			Assert.DoesNotContain("ae LEVELUP_DIALOG", output);
@@ -120,8 +117,7 @@ public class HeroTests
 			// By rarity, highest first: Gale (rank 2) leads.
 			string output = game.Install(HEROES + SORT_RARITY, speed: 100);
 			Assert.Matches("ae EQUIP_LIST\n(  .*\n)*  30 text30 \\S+ 0x0 \"Gale\"", output.Substring(output.LastIndexOf("scene Main")));
-			System.Threading.Thread.Sleep(1100);
-			output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 30\ntap -90 -890\nwait 20\n", speed: 100);
+			output = game.Restart("wait 30\ntap -90 -890\nwait 20\n");
 			Assert.Contains("\"BRAVE-TYPE\":1", System.IO.File.ReadAllText(game.AppFile("PlayerPrefs.json")));
 			int list = output.IndexOf("ae EQUIP_LIST", output.LastIndexOf("scene Main"));
 			Assert.Matches("30 text30 \\S+ 0x0 \"Gale\"", output.Substring(list, 3000));

@@ -24,8 +24,7 @@ public class QuestTests
 			Assert.True((int)game.User()["quest"][0]["count"] >= 3);
 
 			// Each tutorial shows once: after a restart neither the opening's nor the quest page's.
-			System.Threading.Thread.Sleep(1100);
-			output = game.Run("until tap_start\nwait 15\ntap 0 -140\nuntil While you were away\ntap 0 -190\nuntil scene Main\nwait 60\n", speed: 100);
+			output = game.Restart("wait 60\n");
 			Assert.DoesNotContain("Finish quests", output);
 			Assert.DoesNotContain("Heroes climb", output);
 			Assert.DoesNotContain("text24 0,0 0x0 \"Quest complete!\"", output);
